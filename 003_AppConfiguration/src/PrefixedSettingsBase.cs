@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+
+namespace App.Configuration
+{
+    /// <summary>
+    /// Holds settings parsed from "-key value" argument pairs; keys are matched case-insensitively,
+    /// with or without the prefix.
+    /// </summary>
+    class PrefixedSettingsBase
+    {
+        private const string DefaultPrefix = "-";
+
+        Dictionary<string, string> _setting = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        readonly string _irregularCharacter;
+
+        protected PrefixedSettingsBase(string[] settings, string irregularCharacter)
+        {
+            // A null or empty prefix falls back to "-", so the prefix is never empty.
+            _irregularCharacter = (!string.IsNullOrEmpty(irregularCharacter)) ? irregularCharacter : DefaultPrefix;
+
+            if (settings != null && settings.Length > 0)
+            {
+                InitSettings(settings);
+            }
+        }
+
+        protected PrefixedSettingsBase(string[] settings)
+        {
+            _irregularCharacter = DefaultPrefix;
+
+            if(settings != null)
+            {
+                if (settings.Length > 0)
+                {
+                    InitSettings(settings);
+                }
+            }
+        }
+
+        protected string Prefix { get { return _irregularCharacter; } }
+
+        /// <summary>
+        /// Only a token starting with the prefix that has a following token becomes a key; that
+        /// next token is its value even if it also starts with the prefix. A trailing key with no
+        /// value is dropped.
+        /// </summary>
+        private void InitSettings(string[] settings)
+        {
+            for (int i = 0; i < settings.Length; i++)
+            {
+                string sKey = string.Empty;
+                string sVal = string.Empty;
+
+                if (!string.IsNullOrEmpty(settings[i]))
+                {
+                    if (IsIrregularCharacter(settings[i]) && i + 1 < settings.Length)
+                    {
+                        sKey = settings[i];
+                        sVal = settings[i+1];
+
+                        // On duplicate keys the first occurrence wins; later values are ignored.
+                        if (!_setting.ContainsKey(sKey))
+                        {
+                            _setting.Add(sKey, sVal);
+                        }
+
+                        // Skips the value token so it is not read as the next key.
+                        i++;
+                    }
+                }
+            }
+        }
+
+        protected virtual bool TryResolveKey(string key)
+        {
+            string sFoundKey = string.Empty;
+
+            return TryResolveKey(key, out sFoundKey);
+        }
+
+        /// <summary>
+        /// Returns null when no form of the key is present, so callers must handle null.
+        /// </summary>
+        protected virtual string GetValue(string key)
+        {
+            string sFoundKey = string.Empty;
+
+            if (TryResolveKey(key, out sFoundKey))
+            {
+                return _setting[sFoundKey];
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        private bool IsIrregularCharacter(string value)
+        {
+            if (!string.IsNullOrEmpty(value))
+            {
+                return value.StartsWith(_irregularCharacter);
+            }
+            
+            return false;
+        }
+
+        private string SubtractIrregularCharacter(string value)
+        {
+            if (!IsIrregularCharacter(value))
+            {
+                return value;
+            }
+            else
+            {
+                return value.Substring(_irregularCharacter.Length);
+            }
+        }
+
+        private string AppendIrregularCharacter(string value)
+        {
+            if (IsIrregularCharacter(value))
+            {
+                return value;
+            }
+            else
+            {
+                return _irregularCharacter + value;
+            }
+        }
+
+        /// <summary>
+        /// Tries the key as given, then with the prefix added, then with it removed. For
+        /// "CustomerId" and args "-customerid 42" the second try finds "-customerid".
+        /// </summary>
+        private bool TryResolveKey(string key, out string foundKey)
+        {
+            if (!string.IsNullOrEmpty(key))
+            {
+                if (_setting.ContainsKey(key))
+                {
+                    foundKey = key;
+
+                    return true;
+                }
+                else
+                {
+                    string appendKey = AppendIrregularCharacter(key);
+
+                    if (_setting.ContainsKey(appendKey))
+                    {
+                        foundKey = appendKey;
+
+                        return true;
+                    }
+                    else
+                    {
+                        string subKey = SubtractIrregularCharacter(key);
+
+                        if (_setting.ContainsKey(subKey))
+                        {
+                            foundKey = subKey;
+
+                            return true;
+                        }
+                    }
+                }
+            }
+
+            // On failure foundKey is the original key, not a key that exists in the dictionary.
+            foundKey = key;
+
+            return false;
+        }
+    }
+}
