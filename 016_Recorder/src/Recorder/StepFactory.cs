@@ -533,6 +533,9 @@ namespace Recorder
                         case string _ when command.Equals(Config.Commands.ClearAndType.ToLower()):
                             activity = CreateActivity(commands, targetHandler.Name, value);
                             break;
+                        case string _ when command.Equals(Config.Commands.ClickAt.ToLower()):
+                            activity = CreateActivity(commands, targetHandler.Name);
+                            break;
                         case string _ when command.Equals(Config.Commands.MouseOver.ToLower()):
                             activity = CreateActivity(commands, targetHandler.Name);
                             break;
