@@ -1,5 +1,5 @@
-using eG.Common.Config;
-using eG.Common.Utilities;
+using zenroTia.Common.Config;
+using zenroTia.Common.Utilities;
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-using eG.Common.Utilities;
+using zenroTia.Common.Utilities;
 using System;
 using System.Windows.Forms;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Microsoft.Win32;
 using zenroTia.Recorder.Properties;
-using eG.Common.Config;
+using zenroTia.Common.Config;
 using zenroTia.Data.Interface;
 using System.Reflection;
 using Recorder;
