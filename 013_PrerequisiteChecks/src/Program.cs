@@ -1,4 +1,5 @@
 using System;
+using LogonSimulator.Checks;
 
 namespace PrerequisiteChecks
 {
@@ -40,21 +41,21 @@ namespace PrerequisiteChecks
                 var siteUrl = options.SiteUrl;
 
                 Console.Write("\n");
-                Console.WriteLine("Login User: " + PrerequisiteProbe.GetLoginUser());
+                Console.WriteLine("Login User: " + ChecksHelper.GetUserWithDomain());
                 Console.Write("\n");
-                Console.WriteLine("Session ID: " + PrerequisiteProbe.GetSessionId());
+                Console.WriteLine("Session ID: " + ChecksHelper.GetSID());
                 Console.Write("\n");
                 Console.WriteLine("SiteURL: " + siteUrl);
                 Console.Write("\n");
                 Console.Write("Local Administrator Privileges for the Login User: ");
-                if (PrerequisiteProbe.IsLocalAdministrator())
+                if (ChecksHelper.isUserAdmin())
                     ShowPassed("Enabled");
                 else
                     ShowFailed("Not Enabled", "Action: Please provide local administrator privileges to the login user.");
 
                 Console.Write("Registry Access Permission for the Current User: ");
                 
-                string registryAccess = PrerequisiteProbe.CheckRegistryAccess();
+                string registryAccess = ChecksHelper.CheckRegistryAccess();
                 // An empty result means access is allowed; any other result is either a
                 // NoPermission marker or text whose part after the first '~' is the key to report.
                 if (registryAccess.Equals(string.Empty))
@@ -69,7 +70,7 @@ namespace PrerequisiteChecks
                 }
 
                 Console.Write("User Access Control (UAC): ");
-                string uacStatus = PrerequisiteProbe.GetUacStatus();
+                string uacStatus = ChecksHelper.CheckUAC();
                 
                 // Any value other than "OFF" in any letter case counts as enabled and is split on
                 // '~' for the key path, so it must contain a '~'.
