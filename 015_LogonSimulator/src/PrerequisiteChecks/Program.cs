@@ -1,3 +1,5 @@
+using Common.Utilities;
+using LogonSimulator.Checks;
 using System;
 using System.IO;
 using System.Linq;
@@ -28,7 +30,7 @@ namespace PrerequisiteChecks
                 if (args != null)
                 {                 
                     // A single argument counts as too few, since every option takes a flag and a
-                    // value. A null array skips this test and goes on to CheckArguments.
+                    // value. A null array skips this test and goes on to ArgumentsUtil.
                     if (args.Length <= 1)
                     {
                         ShowUsage();
@@ -36,30 +38,30 @@ namespace PrerequisiteChecks
                     }
                 }              
 
-                var commandLine = new CheckArguments(args);
+                var commandLine = new ArgumentsUtil(args);
 
                 _verbose = commandLine.Verbose;
                 // Model and component type are lowercased once here, so later comparisons such as
                 // "free" are case-insensitive.
-                _componentType = commandLine.CompType.ToLower();
+                _componentType = commandLine.ComponentType.ToLower();
                 _model = commandLine.Model.ToLower();               
-                _isProxyEnabled = commandLine.IsProxyEnabled;                
+                _isProxyEnabled = commandLine.isProxyEnabled;                
          
                 ShowHeader();
                 Console.Write("\n");
-                Console.WriteLine("Login User: " + SystemProbe.WindowsLogonUser());
+                Console.WriteLine("Login User: " + ChecksHelper.GetUserWithDomain());
                 Console.Write("\n");
-                Console.WriteLine("Session ID: " + SystemProbe.CurrentSessionID());
+                Console.WriteLine("Session ID: " + ChecksHelper.GetSID());
                 Console.Write("\n");
                 Console.Write("Local Administrator Privileges for the Login User: ");
-                if(SystemProbe.AdminPrivileges())
+                if(ChecksHelper.isUserAdmin())
                     WriteSuccessStatus("Enabled");
                 else
                     WriteFailedStatus("Not Enabled", "Action: Please provide local administrator privileges to the login user.");
 
                 Console.Write("Registry Access Permission for the Current User: ");
-                string registryAccessPermissions = SystemProbe.CheckRegistryAccessPermissions();
-                // Empty string means success; any other text is a failure code from SystemProbe.
+                string registryAccessPermissions = ChecksHelper.CheckRegistryAccess();
+                // Empty string means success; any other text is a failure code from ChecksHelper.
                 if (registryAccessPermissions.Equals(string.Empty))
                     WriteSuccessStatus("Allowed");
                 else
@@ -76,13 +78,13 @@ namespace PrerequisiteChecks
                 }
 
                 Console.Write("Operating System Language: ");
-                if (SystemProbe.IsOSLanguageSupported().ToLower().StartsWith("en-"))
+                if (ChecksHelper.GetSystemLocale().ToLower().StartsWith("en-"))
                     WriteSuccessStatus("Supported");
                 else
                     WriteFailedStatus("Not Supported", "Please provide English version of Windows operating system.");
 
                 Console.Write(".NET Framework: ");
-                var dotNETFrameworks = SystemProbe.CheckDotNETFramework();
+                var dotNETFrameworks = ChecksHelper.GetDotNetVersions();
                 bool is_NETFramework_Supported = false;
                 foreach (string item in dotNETFrameworks)
                 {                   
@@ -119,9 +121,9 @@ namespace PrerequisiteChecks
                     WriteFailedStatus("Not Installed", "Action: Please install .NET Framework 4.5 or above.");
 
                 Console.Write("Chrome Browser: ");                
-                if (SystemProbe.IsChromeInstalled())
+                if (ChecksHelper.isChromeBrowserInstalled())
                 {
-                    if (SystemProbe.CheckChromeMajorVersion() >= 116)
+                    if (ChecksHelper.GetChromeVersion() >= 116)
                     {
                         WriteSuccessStatus("Installed");
                     }
@@ -141,7 +143,7 @@ namespace PrerequisiteChecks
                         Console.Write("Contoso Logon Simulator Agent communication with Contoso SaaS Portal: ");
                         var url = "https://logonsimulator.contoso.example";
                         int httpStatusCode = 0;
-                        if (SystemProbe.CheckConnectivity(url, out httpStatusCode))
+                        if (ChecksHelper.CheckURLStatus(url, out httpStatusCode))
                             WriteSuccessStatus("Successful");
                         else
                         {
