@@ -8,13 +8,11 @@ using zenroTia.Common.Utilities;
 using System.Windows.Forms;
 using OpenQA.Selenium.Interactions;
 using System.Xml;
-using TOTP;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using zenroTia.Common.Command;
 
 namespace Recorder
 {

@@ -63,13 +63,13 @@ namespace zenroTia.Recorder
         {
             try
             {
-                ActivityParser.ActivityDetails objWebItems = ActivityParser.GetActivityDetails(cmbActivity.Text);
-                SetToolTip(btnHelp, cmbActivity.Text, objWebItems.TooltipHeader, objWebItems.TooltipText);
+                ActivityParser.ActivityDetails objWebItems = ActivityParser.GetActivity(cmbActivity.Text);
+                SetToolTip(btnHelp, cmbActivity.Text, objWebItems.Description, objWebItems.Requirements);
 
                 // The marker phrases in the help text decide which fields apply. Editing the help
                 // wording changes both this enabling and the required-field checks in
                 // btnAdd_Click.
-                if (objWebItems.TooltipText.ToLower().Contains("target: not applicable"))
+                if (objWebItems.Requirements.ToLower().Contains("target: not applicable"))
                 {
                     txtTarget.Clear();
                     txtTarget.Enabled = false;
@@ -79,7 +79,7 @@ namespace zenroTia.Recorder
                     txtTarget.Enabled = true;
                 }
 
-                if (objWebItems.TooltipText.ToLower().Contains("value: not applicable"))
+                if (objWebItems.Requirements.ToLower().Contains("value: not applicable"))
                 {
                     txtValue.Clear();
                     txtValue.Enabled = false;
@@ -168,7 +168,7 @@ namespace zenroTia.Recorder
                         return;
                     }
 
-                    string toolTipText = ActivityParser.GetActivityDetails(cmbActivity.Text).TooltipText;
+                    string toolTipText = ActivityParser.GetActivity(cmbActivity.Text).Requirements;
 
                     // With no help text the required-field checks are skipped, and only the
                     // command-specific checks below still apply.
@@ -207,7 +207,7 @@ namespace zenroTia.Recorder
                     // the lower-case comparisons used for masking and help.
                     if (cmbActivity.Text == zenroTia.Common.Config.Commands.Pause)
                     {
-                        if (!InputValidator.NumberValidation(txtTarget.Text))
+                        if (!InputValidator.IsNonNegative(txtTarget.Text))
                         {
                             DialogResult dlgResult = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objValueFocus = txtTarget.Focus();
@@ -217,7 +217,7 @@ namespace zenroTia.Recorder
 
                     if (cmbActivity.Text == zenroTia.Common.Config.Commands.WaitForElementPresent || cmbActivity.Text == zenroTia.Common.Config.Commands.WaitForElementNotPresent)
                     {
-                        if (!InputValidator.NumberValidation(txtValue.Text))
+                        if (!InputValidator.IsNonNegative(txtValue.Text))
                         {
                             DialogResult dlgResult = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objValueFocus = txtValue.Focus();

@@ -217,7 +217,7 @@ namespace zenroTia.Recorder {
 
 					// Pause
 					if(cmbActivity.Text == Common.Config.Commands.Pause) {
-						if(!InputValidator.CheckNonNegativeNumber(txtTarget.Text)) {
+						if(!InputValidator.IsNonNegative(txtTarget.Text)) {
 							DialogResult dlg = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtTarget.Focus();
 							return;
@@ -227,7 +227,7 @@ namespace zenroTia.Recorder {
 					// WaitForElementPresent, WaitForElementNotPresent
 					if(cmbActivity.Text == Common.Config.Commands.WaitForElementPresent || 
 						cmbActivity.Text == Common.Config.Commands.WaitForElementNotPresent) {
-						if(!InputValidator.CheckNonNegativeNumber(txtValue.Text)) {
+						if(!InputValidator.IsNonNegative(txtValue.Text)) {
 							DialogResult dlg = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtValue.Focus();
 							return;
@@ -256,7 +256,7 @@ namespace zenroTia.Recorder {
 							}
 						}
 
-						if(!InputValidator.CheckStringFormat(txtValue.Text, false)) {
+						if(!InputValidator.VariableNameValidation(txtValue.Text, false)) {
 							DialogResult dlg = MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtValue.Focus();
 							return;
@@ -277,7 +277,7 @@ namespace zenroTia.Recorder {
 					if(cmbActivity.Text == Common.Config.Commands.AssertVariableValueExist || cmbActivity.Text == Common.Config.Commands.AssertVariableValueNotExist) {
 						// The true flag requires the @{NAME} wrapper, unlike the bare variable
 						// names accepted when storing.
-						if(!InputValidator.CheckStringFormat(txtTarget.Text, true)) {
+						if(!InputValidator.VariableNameValidation(txtTarget.Text, true)) {
 							DialogResult dr = MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtTarget.Focus();
 							return;

@@ -422,9 +422,9 @@ namespace zenroTia.Recorder
                     return;
                 }
 
-                // ContainsInValidCharacters returning false rejects the name, as the message here
+                // IsValidUserName returning false rejects the name, as the message here
                 // shows.
-                if (!InputValidator.ContainsInValidCharacters(this.txtUser.Text.Trim()))
+                if (!InputValidator.IsValidUserName(this.txtUser.Text.Trim()))
                 {
                     DialogResult diaRes = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.ActiveControl = this.txtUser;
@@ -461,9 +461,9 @@ namespace zenroTia.Recorder
 
                 // Check the script name
                 string scriptName = this.txtScriptName.Text;
-                // The name must pass ValidName before its length is compared with the limit taken
+                // The name must pass IsValidScriptName before its length is compared with the limit taken
                 // from the main form.
-                if (InputValidator.ValidName(scriptName)) // if file name is valid
+                if (InputValidator.IsValidScriptName(scriptName)) // if file name is valid
                 {
                     if (scriptName.Length > this.m_MainForm.MaxRetryCount) // if its length exceeds limit
                     {

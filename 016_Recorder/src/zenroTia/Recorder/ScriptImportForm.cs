@@ -463,14 +463,14 @@ namespace zenroTia.Recorder
                 }
 
                 //validate eg manager port number
-                if(!InputValidator.IsNumeric(txtPort.Text.Trim())) {
+                if(!InputValidator.ValidPort(txtPort.Text.Trim())) {
                     DialogResult dialogResult = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.ActiveControl = txtPort;
                     return;
                 } else {
                     if(cbProxySettings.Checked) {
                         //validate proxy port number
-                        if(!InputValidator.IsNumeric(txtProxyPort.Text.Trim())) {
+                        if(!InputValidator.ValidPort(txtProxyPort.Text.Trim())) {
                             DialogResult dialogResult = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             this.ActiveControl = txtProxyPort;
                             return;
@@ -497,11 +497,9 @@ namespace zenroTia.Recorder
                 }
 
                 string ipAddress = txtIP.Text.Trim();
-                // A number that passes IsNumeric but is outside the Int32 range throws here. The
-                // exception is shown by the catch below.
                 int port = Convert.ToInt32(txtPort.Text.Trim());
 
-                string url = InputValidator.ConstructManagerWebServiceProtocol(protocol, ipAddress, port);
+                string url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
 
                 if(cbProxySettings.Checked) {
                     proxyFlag = true;
@@ -519,7 +517,7 @@ namespace zenroTia.Recorder
 
                 XmlDataSource _XmlDataSource = new zenroTia.Data.Interface.XmlDataSource(url, userName, password);
 
-                XmlDocument xmlDoc = _XmlDataSource.GetScriptFiles(proxyFlag, proxyIPAddress, proxyPort, proxyServerCredentialFlag, proxyUsername, proxyPassword, ref argError);
+                XmlDocument xmlDoc = _XmlDataSource.GetScriptFiles(proxyFlag, proxyIPAddress, proxyPort, proxyServerCredentialFlag, proxyUsername, proxyPassword, out argError);
 
                 // A result counts as success only when a document came back and argError stayed
                 // empty. Either condition alone goes to the error branch.
@@ -605,7 +603,7 @@ namespace zenroTia.Recorder
                 string ipAddress = txtIP.Text.Trim();
                 int port = Convert.ToInt32(txtPort.Text.Trim());
 
-                string url = InputValidator.ConstructManagerWebServiceProtocol(protocol, ipAddress, port);
+                string url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
 
                 if(cbProxySettings.Checked) {
                     proxyFlag = true;
@@ -627,7 +625,7 @@ namespace zenroTia.Recorder
 
                 XmlDataSource _XmlDataSource = new zenroTia.Data.Interface.XmlDataSource(url, userName, password);
 
-                XmlDocument xmlDoc = _XmlDataSource.ImportScriptFile(scriptName, proxyFlag, proxyIPAddress, proxyPort, proxyServerCredentialFlag, proxyUsername, proxyPassword, ref argError);
+                XmlDocument xmlDoc = _XmlDataSource.ImportScriptFile(scriptName, proxyFlag, proxyIPAddress, proxyPort, proxyServerCredentialFlag, proxyUsername, proxyPassword, out argError);
 
                 if(xmlDoc != null && string.IsNullOrEmpty(argError)) {
                     DataReader _DataReader = new zenroTia.Data.Interface.DataReader();

@@ -43,7 +43,7 @@ namespace zenroTia.Recorder
 
         elapsed = 0;
 		
-		global::Recorder.ActivityParser.ActivityDetails objKeyboardEntry = global::Recorder.ActivityParser.GetKeyboardEvent(strActivity);
+		global::Recorder.ActivityParser.ActivityDetails objKeyboardEntry = global::Recorder.ActivityParser.GetActivity(strActivity);
                 lblDescription.Text = objKeyboardEntry.Description;
       }
       catch (Exception exception)
