@@ -261,7 +261,7 @@ namespace Recorder
                                 {
                                     string filename = Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
 
-                                    if (InputValidator.IsValidName(filename))
+                                    if (InputValidator.IsValidScriptName(filename))
                                     {
                                         if (filename.Length <= maxScriptNameLength)
                                         {
@@ -481,9 +481,8 @@ namespace Recorder
 
         private void CloseActiveForm(object sender, EventArgs e)
         {
-            // Closes whichever form is active, which raises HandleFormClosing when it is this
-            // form.
-            Form.ActiveForm.Close();
+            // Closes the main window, which raises HandleFormClosing.
+            this.Close();
         }
 
         private bool ConfirmSaveBeforeClose()

@@ -41,9 +41,9 @@ namespace Recorder
                 // The clipboard is written before the node is removed, so a clipboard failure
                 // skips the removal and nothing is lost.
                 Clipboard.SetDataObject(dataObject, false); 
-                // Removal goes through the tree's root collection, so the later renumbering covers
-                // every transaction.
-                treeView.Nodes.Remove(node);
+                // The node removes itself from whichever collection holds it; the renumbering then
+                // covers every transaction.
+                node.Remove();
                 TransactionTreeBuilder.RenumberTransactions(treeView.Nodes);
 
             }
