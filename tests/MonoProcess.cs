@@ -3,7 +3,7 @@ using System.IO;
 
 namespace Tests
 {
-    /// <summary>Runs a program of the build under Mono as its user runs it; an optional registry hive.</summary>
+    /// <summary>Runs a program of the build under Mono as its user runs it; an optional registry hive (HKLM and HKCU).</summary>
     static class MonoProcess
     {
         public static (int ExitCode, string Output) Run(string exe, string registryPath, params string[] args)
@@ -16,8 +16,8 @@ namespace Tests
                 WorkingDirectory = Path.GetDirectoryName(exe),
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            if (registryPath != null)
-                info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registryPath;
+            if (registryPath != null) // HKLM; Mono keeps HKCU under $HOME/.mono/registry
+                info.EnvironmentVariables["MONO_REGISTRY_PATH"] = info.EnvironmentVariables["HOME"] = registryPath;
             using (var p = Process.Start(info))
             {
                 var error = p.StandardError.ReadToEndAsync();

@@ -1,5 +1,4 @@
 extern alias PrerequisiteChecksExe;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security;
@@ -44,16 +43,8 @@ namespace Tests.PrerequisiteChecks
             return hive;
         }
 
-        /// <summary>Runs the program as its user does; the hive is MONO_REGISTRY_PATH (HKLM) and HOME (HKCU).</summary>
-        static string Run(string hive, string site = "http://127.0.0.1/")
-        {
-            var info = new ProcessStartInfo("mono", $"\"{Exe}\" -SiteURL {site} -Verbose yes")
-            { UseShellExecute = false, RedirectStandardOutput = true };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = info.EnvironmentVariables["HOME"] = hive;
-            using (var p = Process.Start(info))
-                return p.StandardOutput.ReadToEnd();
-        }
+        static string Run(string hive, string site = "http://127.0.0.1/") =>
+            MonoProcess.Run(Exe, hive, "-SiteURL", site, "-Verbose", "yes").Output;
 
         [Fact]
         public void EveryCheckPassesOnASeededHiveAndOneArgumentShowsUsage()
