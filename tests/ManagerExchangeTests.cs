@@ -1,0 +1,122 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using Xunit;
+using zenroTia.Data.Interface;
+
+namespace Tests.ManagerExchange
+{
+    /// <summary>The manager stand-in (stubs/ManagerStub) run as its user starts it, on a free port.</summary>
+    public sealed class ManagerStandIn : IDisposable
+    {
+        public readonly string Url, Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        readonly Process process;
+
+        public ManagerStandIn()
+        {
+            int port = FreePort();
+            Url = "http://127.0.0.1:" + port;
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ManagerStub.exe") + "\" " + port + " \"" + Folder + "\" alice:s3cret bob:pw")
+            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            process = Process.Start(info);
+            if (process.StandardOutput.ReadLine() == null) throw new Exception("stand-in: " + process.StandardError.ReadToEnd());
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Dispose() => process.Kill();
+    }
+
+    public class ManagerExchangeTests : IClassFixture<ManagerStandIn>
+    {
+        readonly ManagerStandIn manager;
+        public ManagerExchangeTests(ManagerStandIn manager) => this.manager = manager;
+
+        static string Script(string transaction)
+        {
+            var writer = new DataWriter();
+            writer.CreateXmlFile("UTF-8");
+            writer.WriteTransaction(transaction, true);
+            writer.WriteActivity(true, "open", "http://127.0.0.1/?a=1&b=2 +", "", "");
+            writer.WriteActivityMaxWaitTime("20");
+            return writer.GetXMLString(Encoding.UTF8);
+        }
+
+        static string Export(XmlDataSource source, string name, string script, bool overwrite) =>
+            source.ExportScriptFile(name, script, false, false, "", 80, "", "", overwrite);
+
+        [Fact]
+        public void ExportedScriptIsListedAndImportsBackAsTheSameScript()
+        {
+            var source = new XmlDataSource(manager.Url, "alice", "s3cret");
+            Assert.Equal("", Export(source, "login flow", Script("Login"), false));
+            Assert.True(File.Exists(Path.Combine(manager.Folder, "alice", "login flow.xml")));
+
+            var list = new ManagerDataReader();
+            Assert.True(list.LoadXmlFile(source.GetScriptFiles(false, "", 80, false, "", "", out string error)));
+            Assert.Equal("", error);
+            Assert.Contains("login flow", list.GetScriptFileNames("alice"));
+            Assert.Empty(list.GetScriptFileNames("bob"));
+
+            var reader = new DataReader();
+            Assert.True(reader.LoadXmlFile(source.ImportScriptFile("login flow", false, "", 80, false, "", "", out error)));
+            Assert.Equal("", error);
+            var transaction = reader.GetAllTransactions()[0];
+            Assert.Equal("Login", transaction.Name);
+            Assert.Equal("http://127.0.0.1/?a=1&b=2 +", transaction.Activities[0].Target);
+            Assert.Equal(20, reader.GetActivityMaxWaitTime());
+        }
+
+        [Fact]
+        public void SameNameAsksForOverwriteAndOverwriteReplacesTheScript()
+        {
+            var source = new XmlDataSource(manager.Url, "bob", "pw");
+            Assert.Equal("", Export(source, "twice", Script("First"), false));
+            Assert.Contains("file already exist", Export(source, "twice", Script("Second"), false).ToLower());
+            Assert.Equal("", Export(source, "twice", Script("Second"), true));
+            Assert.Contains("\"Second\"", File.ReadAllText(Path.Combine(manager.Folder, "bob", "twice.xml")));
+        }
+
+        [Fact]
+        public void FailedAnswerIsShownAsItsMessage()
+        {
+            var source = new XmlDataSource(manager.Url, "alice", "wrong");
+            Assert.Equal("Invalid user name or password.", Export(source, "x", Script("T"), false));
+            source.GetScriptFiles(false, "", 80, false, "", "", out string error);
+            Assert.Equal("Invalid user name or password.", error);
+            new XmlDataSource(manager.Url, "alice", "s3cret").ImportScriptFile("missing", false, "", 80, false, "", "", out error);
+            Assert.Equal("The script file does not exist.", error);
+        }
+
+        [Fact]
+        public void ReplyThatIsNotXmlIsAnErrorWithItsTagsStripped()
+        {
+            string url = "http://127.0.0.1:" + ManagerStandIn.FreePort() + "/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            Task.Run(() =>
+            {
+                var context = listener.GetContext();
+                context.Response.ContentType = "text/html";
+                byte[] page = Encoding.UTF8.GetBytes("<html><body><h1>Proxy login required</h1></body></html>");
+                context.Response.OutputStream.Write(page, 0, page.Length);
+                context.Response.Close();
+            });
+            Assert.Equal("Proxy login required", Export(new XmlDataSource(url.TrimEnd('/'), "alice", "s3cret"), "x", Script("T"), false));
+            listener.Stop();
+        }
+    }
+}
