@@ -1107,7 +1107,7 @@ namespace telvoNia{
             {
                 string? FullName = Reflector.GetPropertyString(arg1, "FullName");
 
-                object dbserver = Reflector.GetPropertyValue(Reflector.GetPropertyValue(Reflector.GetPropertyValue(Reflector.GetPropertyValue(arg1, "Database"), "Server"), "Instance"), "Address");
+                object dbserver = Reflector.GetProperty(Reflector.GetProperty(Reflector.GetProperty(Reflector.GetProperty(arg1, "Database"), "Server"), "Instance"), "Address");
 
                 string? Host = Reflector.GetPropertyString(dbserver, "Host");
 
@@ -1229,7 +1229,7 @@ namespace telvoNia{
 
         public static void azQ(int qType, object currObj)
         {
-            var BlobUri = Reflector.GetPropertyValue(currObj, "Uri");
+            var BlobUri = Reflector.GetProperty(currObj, "Uri");
 
             int queueType = qType;
             string https = "https://";
@@ -1251,7 +1251,7 @@ namespace telvoNia{
             }
             else
             {
-                var StorageUri = Reflector.GetPropertyValue(currObj, "StorageUri");
+                var StorageUri = Reflector.GetProperty(currObj, "StorageUri");
 
                 if (StorageUri != null)
                 {
@@ -1319,11 +1319,11 @@ namespace telvoNia{
             {
                 if (httpReqObj != null)
                 {
-                    System.Net.Http.HttpRequestMessage hrm = (System.Net.Http.HttpRequestMessage)httpReqObj;
+                    System.Net.Http.HttpResponseMessage hrm = (System.Net.Http.HttpResponseMessage)httpReqObj;
 
                     if (hrm != null)
                     {
-                        Imports.TagResHTExit(hrm.Method.ToString());
+                        Imports.TagResHTExit(((int)hrm.StatusCode).ToString());
                     }
                 }
             }

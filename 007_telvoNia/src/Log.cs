@@ -52,7 +52,7 @@ namespace telvoNia
                     applDomId = GetAppDomainIdNonCLR4();
 
                     logger = new Logger(LogFilePath, maxSize, noOfRollingLogFiles, processId, applDomId);
-                    if (logger.ActivateLogger())
+                    if (logger.ConfigureLogger())
                     {
                         // Levels are cumulative: DEBUG enables all four, INFO enables
                         // info/warn/error, WARN enables warn/error, ERROR only error. An
@@ -70,7 +70,7 @@ namespace telvoNia
                     {
                         // Falls back to SelfLogger because this class cannot log about its own
                         // startup failure.
-                        SelfLogger.Error("Unable to start Vexa logger...!");
+                        SelfLogger.LogSelfMessage("Unable to start Vexa logger...!");
                     }
                 }
             }
@@ -79,7 +79,7 @@ namespace telvoNia
                 // Any exception here is swallowed so the static constructor never throws; a
                 // throwing type initializer would make every later Log call fail with
                 // TypeInitializationException.
-                SelfLogger.Error("LogStart Error: " + e);
+                SelfLogger.LogSelfMessage("LogStart Error: " + e);
             }
         }
 
@@ -143,7 +143,7 @@ namespace telvoNia
                 if (cfgLogDebug)
                 {
                     string debugUserInfo = (logGenericInfo) ? GetGenericInfo() : string.Empty;
-                    logger.WriteOnLogger(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[DEBUG] " + Convert.ToString(oMessage) + debugUserInfo);
+                    logger.WriteMessage(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[DEBUG] " + Convert.ToString(oMessage) + debugUserInfo);
                 }
             }
             catch
@@ -163,7 +163,7 @@ namespace telvoNia
                 if (cfgLogInfo)
                 {
                     string infoUserInfo = (logGenericInfo) ? GetGenericInfo() : string.Empty;
-                    logger.WriteOnLogger(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[INFO] " + Convert.ToString(oMessage) + infoUserInfo);
+                    logger.WriteMessage(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[INFO] " + Convert.ToString(oMessage) + infoUserInfo);
                 }
             }
             catch
@@ -182,7 +182,7 @@ namespace telvoNia
                 if (cfgLogWarn)
                 {
                     string warnUserInfo = (logGenericInfo) ? GetGenericInfo() : string.Empty;
-                    logger.WriteOnLogger(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[WARN] " + Convert.ToString(oMessage) + warnUserInfo);
+                    logger.WriteMessage(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[WARN] " + Convert.ToString(oMessage) + warnUserInfo);
                 }
             }
             catch
@@ -201,7 +201,7 @@ namespace telvoNia
                 if (cfgLogError)
                 {
                     string errUserInfo = (logGenericInfo) ? GetGenericInfo() : string.Empty;
-                    logger.WriteOnLogger(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[ERROR] " + Convert.ToString(oMessage) + errUserInfo);
+                    logger.WriteMessage(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[ERROR] " + Convert.ToString(oMessage) + errUserInfo);
                 }
             }
             catch
@@ -224,7 +224,7 @@ namespace telvoNia
                     // Convert.ToString(e) yields an empty string for a null exception, leaving
                     // only the message and a trailing space.
                     string errMsg = msg + " " + Convert.ToString(e);
-                    logger.WriteOnLogger(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[ERROR] " + errMsg + errUserInfo);
+                    logger.WriteMessage(DateTime.Now.ToString(datetime, CultureInfo.InvariantCulture) + "[ERROR] " + errMsg + errUserInfo);
                 }
             }
             catch

@@ -52,9 +52,10 @@ namespace telvoNia
             {
                 if(CreateNewLog())
                 {
-                    // The thread is a foreground thread that loops forever, so it is only stopped
-                    // by an abort.
+                    // The thread loops forever, so it runs in the background and ends with the
+                    // process.
                     Thread tWriter = new Thread(DequeueData);
+                    tWriter.IsBackground = true;
 
                     tWriter.Start();
 

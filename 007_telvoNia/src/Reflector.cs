@@ -18,6 +18,15 @@ namespace telvoNia
         }
 
         /// <summary>
+        /// Reads an instance field, public or not; null when the type has no such field.
+        /// </summary>
+        internal static Object GetFieldValue(Object obj, String fieldName)
+        {
+            FieldInfo fieldInfo = obj.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            return fieldInfo == null ? null : fieldInfo.GetValue(obj);
+        }
+
+        /// <summary>
         /// The name match is case-sensitive and ordinal-by-culture, and a missing property returns
         /// null rather than throwing.
         /// </summary>

@@ -63,8 +63,8 @@ namespace quateNix
         #region "Public methods"
 
         /// <summary>
-        /// The writer thread starts only after the log file can be opened. It is created with
-        /// default settings, so it is a foreground thread. On failure this returns false and no
+        /// The writer thread starts only after the log file can be opened. It is a background
+        /// thread, so it does not keep the process alive. On failure this returns false and no
         /// thread runs.
         /// </summary>
         internal bool CreateNewLogFile()
@@ -75,6 +75,7 @@ namespace quateNix
                 {
                     //Start a logging thread once log file created!!! 
                     Thread loggingThread = new Thread(ProcessLogQueue);
+                    loggingThread.IsBackground = true;
                     loggingThread.Start();
                     return true;
                 }
