@@ -80,7 +80,9 @@ namespace Recorder
 
         private void ctxMenuStrip_Opening(object sender, CancelEventArgs e)
         {
-            TreeNode node = transactionTree.SelectedNode;
+            // The menu may open before the click has selected the node under the mouse.
+            TreeNode node = transactionTree.GetNodeAt(transactionTree.PointToClient(Control.MousePosition)) ?? transactionTree.SelectedNode;
+            transactionTree.SelectedNode = node;
             if (node == null || node.Level == 0)
             {
                 e.Cancel = true;
