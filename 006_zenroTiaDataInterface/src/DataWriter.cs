@@ -108,7 +108,8 @@ namespace zenroTia.Data.Interface
         private void AddText(XmlElement parent, string name, string text)
         {
             XmlElement element = document.CreateElement(name);
-            element.InnerText = text ?? string.Empty;
+            if (!string.IsNullOrEmpty(text))
+                element.InnerText = text;
             parent.AppendChild(element);
         }
     }
