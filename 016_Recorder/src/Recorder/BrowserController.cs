@@ -26,13 +26,15 @@ namespace Recorder
         private readonly string browserType, driverDirectory;
         private readonly int driverPort;
         private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
-        private DriverService service;
-        private int driverProcessId;
-        private bool isBrowserClosed = true;
         private string failure;
 
-        // The browser session the commands run in; null until LaunchBrowser succeeds.
-        internal IWebDriver driver;
+        // One browser session for the program, since its driver takes the configured port: a
+        // controller made anew (the form makes one on each reset) still closes what an earlier one
+        // left open. driver is null until LaunchBrowser succeeds.
+        private static DriverService service;
+        private static int driverProcessId;
+        private static bool isBrowserClosed = true;
+        internal static IWebDriver driver;
 
         // The key names that SendKeys takes, bare (ENTER) or in the ${KEY_ENTER} form, also
         // joined with '+' as in ${KEY_CTRL + c}.
