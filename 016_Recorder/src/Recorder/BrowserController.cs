@@ -2,6 +2,7 @@ using OpenQA.Selenium;
 using OpenQA.Selenium.Chrome;
 using OpenQA.Selenium.Firefox;
 using OpenQA.Selenium.Interactions;
+using OpenQA.Selenium.Remote;
 using OpenQA.Selenium.Support.UI;
 using OtpNet;
 using System;
@@ -130,7 +131,7 @@ namespace Recorder
                     foreach (string xpi in Directory.GetFiles(extensionFolder, "*.xpi"))
                         profile.AddExtension(xpi);
                     FirefoxOptions options = new FirefoxOptions { Profile = profile, AcceptInsecureCertificates = ignoreCertErrors };
-                    driver = new FirefoxDriver((FirefoxDriverService)service, options, TimeSpan.FromSeconds(60));
+                    driver = Connect(options, () => new FirefoxDriver((FirefoxDriverService)service, options, TimeSpan.FromSeconds(60)));
                 }
                 else
                 {
@@ -141,7 +142,7 @@ namespace Recorder
                         options.AddArgument("--ignore-certificate-errors");
                     if (useDefaultUserProfile)
                         options.AddArgument("--user-data-dir=" + DefaultChromeProfile());
-                    driver = new ChromeDriver((ChromeDriverService)service, options, TimeSpan.FromSeconds(60));
+                    driver = Connect(options, () => new ChromeDriver((ChromeDriverService)service, options, TimeSpan.FromSeconds(60)));
                 }
                 isBrowserClosed = false;
                 driverProcessId = service.ProcessId;
@@ -153,6 +154,13 @@ namespace Recorder
                 Log.Debug(ex);
                 return false;
             }
+        }
+
+        // A driver that StartDriver already runs is reached at its address, since a driver made on the
+        // service starts the service again, and the second one would hold on to nothing.
+        private static IWebDriver Connect(DriverOptions options, Func<IWebDriver> create)
+        {
+            return service.IsRunning ? new RemoteWebDriver(service.ServiceUrl, options.ToCapabilities(), TimeSpan.FromSeconds(60)) : create();
         }
 
         // The profile the user's own browser opens with: Chrome's on Windows, Chromium's elsewhere.
