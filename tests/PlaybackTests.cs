@@ -151,6 +151,28 @@ namespace Tests.Playback
         }
     }
 
+    /// <summary>The start of a recording: the driver, the browser with the extension, the page; Exit leaves no driver behind.</summary>
+    [Collection("Playback")]
+    public class RecordingStartTests
+    {
+        [Fact]
+        public void StartDriverLaunchAndOpen_ThenExitStopsTheDriver()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var b = new BrowserController("chrome", "/usr/bin", port);
+            Assert.True(b.StartDriver());
+            Assert.True(b.LaunchBrowser(false, false, AppDomain.CurrentDomain.BaseDirectory + "\\Extension\\"));
+            Assert.True(b.OpenUrl(Site.Url, 10));
+            Assert.Equal("Playback Page", b.GetCurrentFrameName());
+            b.ExitDriverInstance();
+            Assert.True(b.WaitUntilCompleted());
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port));
+        }
+    }
+
     /// <summary>A headless browser that the commands drive in place of the one LaunchBrowser opens.</summary>
     public sealed class HeadlessBrowser : IDisposable
     {
