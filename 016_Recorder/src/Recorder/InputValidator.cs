@@ -48,7 +48,7 @@ namespace Recorder
         /// </summary>
         internal static bool ValidPort(string text)
         {
-            return IsNonNegative(text) && int.Parse(text, CultureInfo.InvariantCulture) is int port && port >= 1 && port <= 65535;
+            return int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int port) && port >= 1 && port <= 65535;
         }
 
         /// <summary>
