@@ -17,22 +17,19 @@ namespace Tests.Recorder
     public sealed class RecorderWindow : IDisposable
     {
         internal readonly MainForm Form;
-        internal readonly string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        internal readonly string Dir = Path.GetTempPath(), Name = Path.GetFileNameWithoutExtension(Path.GetRandomFileName());
         internal readonly string Script;
 
         internal readonly string Config = Path.Combine(Application.StartupPath, "WebAppSimulationRecorder.exe.config");
-        readonly bool ownConfig;
 
         public RecorderWindow()
         {
             // The program reads its config beside the running executable, which here is the test host.
             if (!File.Exists(Config))
-            {
                 File.Copy(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "WebAppSimulationRecorder.exe.config"), Config);
-                ownConfig = true;
-            }
-            Directory.CreateDirectory(Dir);
-            Script = Path.Combine(Dir, "Shop_Login.xml");
+            // Mono's file dialog opens in the folder it last used, else on the desktop, which a fresh machine lacks.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            Script = Path.Combine(Dir, "Shop_" + Name + ".xml");
             var writer = new DataWriter();
             writer.CreateXmlFile("UTF-8");
             writer.WriteTransaction("Home page", true);
@@ -48,6 +45,10 @@ namespace Tests.Recorder
             writer.WriteIgnoreCertErrors("False");
             writer.SaveXMLFile(Script);
 
+            // One window per process, as MainForm.Instance is one: a window that other tests opened is reused.
+            Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+            if (Form != null)
+                return;
             MainForm form = null;
             var shown = new ManualResetEventSlim();
             var ui = new Thread(() =>
@@ -165,13 +166,16 @@ namespace Tests.Recorder
 
         public void Dispose()
         {
-            if (ownConfig)
-                File.Delete(Config);
-            Directory.Delete(Dir, true);
+            foreach (string file in Directory.GetFiles(Dir, "*_" + Name + ".xml"))
+                File.Delete(file);
         }
     }
 
-    public class RecorderTests : IClassFixture<RecorderWindow>
+    [CollectionDefinition("Recorder window")]
+    public class RecorderWindowCollection : ICollectionFixture<RecorderWindow> { }
+
+    [Collection("Recorder window")]
+    public class RecorderTests
     {
         readonly RecorderWindow w;
 
@@ -199,11 +203,11 @@ namespace Tests.Recorder
             Assert.Equal(new[] { "Transaction 1: Home page", "Transaction 2: Login" }, w.Texts());
 
             w.Click(w.Menu("mitSaveAs"));
-            w.ChooseFile(Path.Combine(w.Dir, "bad name.xml"));
+            w.ChooseFile(Path.Combine(w.Dir, "bad name_" + w.Name + ".xml"));
             Assert.Contains("Invalid characters in script file name", w.Answer());
             Assert.Equal("Unable to save file", w.On(() => w.Form.statusLabel.Text));
 
-            string saved = Path.Combine(w.Dir, "Copy_1.xml");
+            string saved = Path.Combine(w.Dir, "Copy_" + w.Name + ".xml");
             w.Click(w.Menu("mitSaveAs"));
             w.ChooseFile(saved);
             Assert.Contains("File saved successfully in " + saved, w.Answer());
@@ -316,6 +320,14 @@ namespace Tests.Recorder
             Assert.Equal(new object[] { 45, 3, 2, 5, true, true },
                 w.On(() => new object[] { w.Form.ActivityMaxWaitTime, w.Form.ActivityWaitTime, w.Form.PlaybackCount, w.Form.PlaybackInterval, w.Form.UseBrowserUserProfile, w.Form.IgnoreCertErrors }));
             Assert.Contains("<level value=\"DEBUG\" />", File.ReadAllText(w.Config));
+
+            w.Click(w.Menu("mitRecorderSettings"));
+            settings = w.Dialog();
+            w.Post(() => { w.Find<Button>(settings, "btnReset").PerformClick(); w.Find<Button>(settings, "btnUpdate").PerformClick(); });
+            Assert.Contains("Settings are updated successfully!", w.Answer());
+            Assert.Equal(new object[] { 30, 1, 1, 10, false, false },
+                w.On(() => new object[] { w.Form.ActivityMaxWaitTime, w.Form.ActivityWaitTime, w.Form.PlaybackCount, w.Form.PlaybackInterval, w.Form.UseBrowserUserProfile, w.Form.IgnoreCertErrors }));
+            Assert.Contains("<level value=\"ERROR\" />", File.ReadAllText(w.Config));
         }
 
         [Fact]
