@@ -1,11 +1,17 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml;
+using Tests.Recorder;
 using Xunit;
 using zenroTia.Data.Interface;
 
@@ -44,7 +50,7 @@ namespace Tests.ManagerExchange
         readonly ManagerStandIn manager;
         public ManagerExchangeTests(ManagerStandIn manager) => this.manager = manager;
 
-        static string Script(string transaction)
+        internal static string Script(string transaction)
         {
             var writer = new DataWriter();
             writer.CreateXmlFile("UTF-8");
@@ -117,6 +123,77 @@ namespace Tests.ManagerExchange
             });
             Assert.Equal("Proxy login required", Export(new XmlDataSource(url.TrimEnd('/'), "alice", "s3cret"), "x", Script("T"), false));
             listener.Stop();
+        }
+    }
+
+    /// <summary>The export and import forms' own rules against the stand-in, in the shared Recorder window.</summary>
+    [Collection("Recorder window")]
+    public class ManagerFormTests : IClassFixture<ManagerStandIn>
+    {
+        readonly RecorderWindow w;
+        readonly ManagerStandIn manager;
+
+        public ManagerFormTests(RecorderWindow w, ManagerStandIn manager)
+        {
+            this.w = w;
+            this.manager = manager;
+        }
+
+        static BackgroundWorker Worker(Form form) => (BackgroundWorker)form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+            .First(f => f.FieldType == typeof(BackgroundWorker)).GetValue(form);
+
+        static void Settle(Form form)
+        {
+            while (Worker(form).IsBusy)
+                Thread.Sleep(100);
+        }
+
+        /// <summary>Opens the form from the File menu, lets it fill itself in, then types the manager and the login.</summary>
+        Form Open(string menu, string user, string password)
+        {
+            w.Click(w.Menu(menu));
+            Form form = w.Dialog();
+            for (int i = 0; i < 20 && !Worker(form).IsBusy; i++)
+                Thread.Sleep(100);
+            Settle(form);
+            w.On(() =>
+            {
+                w.Find<TextBox>(form, "txtIP").Text = "127.0.0.1";
+                w.Find<RadioButton>(form, "rdoHttp").Checked = true;
+                w.Find<TextBox>(form, "txtPort").Text = manager.Url.Split(':').Last();
+                w.Find<TextBox>(form, "txtUser").Text = user;
+                w.Find<TextBox>(form, "txtPwd").Text = password;
+            });
+            return form;
+        }
+
+        void Cancel(Form form)
+        {
+            Settle(form);
+            w.On(() => w.Find<Button>(form, "btnCancel").PerformClick());
+            w.WaitClosed(form);
+        }
+
+        [Fact]
+        public void ExportFormAsksBeforeOverwritingAndNoKeepsTheStoredScript()
+        {
+            string stored = Path.Combine(manager.Folder, "alice", "taken.xml");
+            new XmlDataSource(manager.Url, "alice", "s3cret").ExportScriptFile("taken", ManagerExchangeTests.Script("Kept"), false, false, "", 80, "", "", false);
+            w.Load();
+            Form export = Open("mitExport", "alice", "s3cret");
+            w.On(() => { w.Find<TextBox>(export, "txtScriptName").Text = "taken"; w.Find<Button>(export, "btnExport").PerformClick(); });
+            Assert.Contains("'taken' script file is already exists", w.Answer(DialogResult.No));
+            Cancel(export);
+            Assert.Contains("\"Kept\"", File.ReadAllText(stored));
+        }
+
+        [Fact]
+        public void ImportFormShowsAFailedAnswerAsItsMessage()
+        {
+            Form import = Open("mitImport", "bob", "wrong");
+            w.On(() => w.Find<Button>(import, "btnImport").PerformClick());
+            Assert.Contains("Invalid user name or password.", w.Answer());
+            Cancel(import);
         }
     }
 }
