@@ -175,6 +175,38 @@ namespace Tests.ManagerExchange
         }
 
         [Fact]
+        public void ExportFormUploadsTheTreeAndYesOverwrites()
+        {
+            w.Load();
+            for (int run = 0; run < 2; run++)
+            {
+                Form export = Open("mitExport", "alice", "s3cret");
+                w.On(() => { w.Find<TextBox>(export, "txtScriptName").Text = "shop"; w.Find<Button>(export, "btnExport").PerformClick(); });
+                if (run == 1)
+                    Assert.Contains("already exists", w.Answer(DialogResult.Yes));
+                Assert.Contains("Script exported successfully.", w.Answer());
+                w.WaitClosed(export);
+            }
+            Assert.Equal("File exported", w.On(() => w.Form.statusLabel.Text));
+            Assert.Contains("Home page", File.ReadAllText(Path.Combine(manager.Folder, "alice", "shop.xml")));
+        }
+
+        [Fact]
+        public void ImportFormListsTheScriptsAndLoadsTheChosenOne()
+        {
+            new XmlDataSource(manager.Url, "bob", "pw").ExportScriptFile("cart", File.ReadAllText(w.Script), false, false, "", 80, "", "", false);
+            w.On(() => w.Form.ResetState());
+            Form import = Open("mitImport", "bob", "pw");
+            w.On(() => w.Find<Button>(import, "btnImport").PerformClick());
+            Assert.Contains("Connection succeeded.", w.Answer());
+            Settle(import);
+            w.On(() => { w.Find<ComboBox>(import, "cmbScriptName").SelectedItem = "cart"; w.Find<Button>(import, "btnImport").PerformClick(); });
+            w.WaitClosed(import);
+            Assert.Equal("File imported", w.On(() => w.Form.statusLabel.Text));
+            Assert.Equal(new[] { "Transaction 1: Home page", "Transaction 2: Login" }, w.Texts());
+        }
+
+        [Fact]
         public void ExportFormAsksBeforeOverwritingAndNoKeepsTheStoredScript()
         {
             string stored = Path.Combine(manager.Folder, "alice", "taken.xml");

@@ -26,6 +26,7 @@ namespace zenroTia.Recorder
 
         private string m_recorderRegLocation = @"SOFTWARE\eG Enterprise\Web App Simulation";
         private string m_RecorderSubKey = "Export";
+        private bool ExportSucceeded;
 
         private MainForm m_MainForm;
         
@@ -406,7 +407,7 @@ namespace zenroTia.Recorder
             int _proxyPort = 80;
             string _proxyUserName = string.Empty;
             string _proxyPWd = string.Empty;
-            bool ExportSucceeded = false;
+            ExportSucceeded = false;
 
             try
             {
@@ -607,16 +608,6 @@ namespace zenroTia.Recorder
                     }                    
                     this.cbRememberMe.Enabled = true;
                     this.pnlbtn.Enabled = true;
-
-                    // The form closes only after a successful upload. Closing here, on the UI
-                    // thread, is allowed because FormClosing cancels only while the worker is
-                    // busy. Since this delegate runs through Invoke, the worker is still inside
-                    // DoWork at this point.
-                    if (ExportSucceeded)
-                    {
-                        this.Close();
-                        this.Dispose();
-                    }
                 }));
             }
         }
@@ -745,6 +736,10 @@ namespace zenroTia.Recorder
         private void Do_bgWorker_RunWorkerCompleted(object pSender, RunWorkerCompletedEventArgs pEventArgs)
         {
             Exception error = pEventArgs.Error;
+            // The form closes only after a successful upload, once the worker is done: FormClosing
+            // cancels a close while the worker is busy.
+            if (ExportSucceeded)
+                this.Close();
         }
 
         #endregion BackgroundWorker Event Handlers

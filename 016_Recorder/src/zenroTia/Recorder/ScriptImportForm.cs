@@ -29,6 +29,7 @@ namespace zenroTia.Recorder
         private MainForm parentForm;
         private string actionProtocol = "HTTP";
         private string defaultScriptName = "-- Select Script --";
+        private bool importSucceeded;
         private string registrySubKey = @"SOFTWARE\zenroTia Enterprise\Web App Simulation";
         private string registryPath = "Import";
         private string iniPath = string.Empty;
@@ -575,7 +576,7 @@ namespace zenroTia.Recorder
             int proxyPort = 80;
             string proxyUsername = string.Empty;
             string proxyPassword = string.Empty;
-            bool importSucceeded = false;
+            importSucceeded = false;
 
             #endregion
 
@@ -690,13 +691,6 @@ namespace zenroTia.Recorder
                     cbRememberMe.Enabled = true;
                     lblRememberMe.Enabled = true;
                     pnlbtn.Enabled = true;
-
-                    // The form is closed only after a successful load. On any failure it stays
-                    // open with its controls re-enabled so the user can retry.
-                    if(importSucceeded) {
-                        Close();
-                        this.Dispose();
-                    }
                 }));
             }
         }
@@ -913,6 +907,10 @@ namespace zenroTia.Recorder
         {
             // DoWork catches its own exceptions, so e.Error is normally null here.
             Exception workerException = e.Error;
+            // The form is closed only after a successful load, once the worker is done. On any
+            // failure it stays open with its controls re-enabled so the user can retry.
+            if(importSucceeded)
+                Close();
         }
 
         #endregion
