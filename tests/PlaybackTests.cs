@@ -60,19 +60,6 @@ namespace Tests.Playback
     [Collection("Playback")]
     public class PlaybackWindowTests
     {
-        static MainForm Show()
-        {
-            string config = Path.Combine(Application.StartupPath, "WebAppSimulationRecorder.exe.config");
-            if (!File.Exists(config))
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebAppSimulationRecorder.exe.config"), config);
-            var shown = new ManualResetEvent(false);
-            var ui = new Thread(() => { MainForm.Instance.Shown += (s, e) => shown.Set(); Application.Run(MainForm.Instance); }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(shown.WaitOne(60000), "the window did not open");
-            return MainForm.Instance;
-        }
-
         static string Play(MainForm form, bool withMissingStep)
         {
             string script = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
@@ -119,7 +106,7 @@ namespace Tests.Playback
         [Fact]
         public void Play_RunsTheScriptTwice_AMissingElementFailsItsStep_StopClosesTheBrowser()
         {
-            MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault() ?? Show();
+            MainForm form = Tests.Recorder.RecorderWindow.Show();
             // The start command puts the machine's chromedriver beside the program, and the build ships the extension there.
             string programDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
             if (!File.Exists(Path.Combine(programDir, "chromedriver")))

@@ -20,13 +20,10 @@ namespace Tests.Recorder
         internal readonly string Dir = Path.GetTempPath(), Name = Path.GetFileNameWithoutExtension(Path.GetRandomFileName());
         internal readonly string Script;
 
-        internal readonly string Config = Path.Combine(Application.StartupPath, "WebAppSimulationRecorder.exe.config");
+        internal static readonly string Config = Path.Combine(Application.StartupPath, "WebAppSimulationRecorder.exe.config");
 
         public RecorderWindow()
         {
-            // The program reads its config beside the running executable, which here is the test host.
-            if (!File.Exists(Config))
-                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "WebAppSimulationRecorder.exe.config"), Config);
             // Mono's file dialog opens in the folder it last used, else on the desktop, which a fresh machine lacks.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             Script = Path.Combine(Dir, "Shop_" + Name + ".xml");
@@ -45,11 +42,18 @@ namespace Tests.Recorder
             writer.WriteIgnoreCertErrors("False");
             writer.SaveXMLFile(Script);
 
-            // One window per process, as MainForm.Instance is one: a window that other tests opened is reused.
-            Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
-            if (Form != null)
-                return;
-            MainForm form = null;
+            Form = Show();
+        }
+
+        /// <summary>One window per process, as MainForm.Instance is one: a window that other tests opened is reused.</summary>
+        internal static MainForm Show()
+        {
+            // The program reads its config beside the running executable, which here is the test host.
+            if (!File.Exists(Config))
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "WebAppSimulationRecorder.exe.config"), Config);
+            MainForm form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+            if (form != null)
+                return form;
             var shown = new ManualResetEventSlim();
             var ui = new Thread(() =>
             {
@@ -60,7 +64,7 @@ namespace Tests.Recorder
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(shown.Wait(60000), "the window did not open");
-            Form = form;
+            return form;
         }
 
         internal T On<T>(Func<T> f) => (T)Form.Invoke(f);
@@ -319,7 +323,7 @@ namespace Tests.Recorder
             Assert.Contains("Settings are updated successfully!", w.Answer());
             Assert.Equal(new object[] { 45, 3, 2, 5, true, true },
                 w.On(() => new object[] { w.Form.ActivityMaxWaitTime, w.Form.ActivityWaitTime, w.Form.PlaybackCount, w.Form.PlaybackInterval, w.Form.UseBrowserUserProfile, w.Form.IgnoreCertErrors }));
-            Assert.Contains("<level value=\"DEBUG\" />", File.ReadAllText(w.Config));
+            Assert.Contains("<level value=\"DEBUG\" />", File.ReadAllText(RecorderWindow.Config));
 
             w.Click(w.Menu("mitRecorderSettings"));
             settings = w.Dialog();
@@ -327,7 +331,7 @@ namespace Tests.Recorder
             Assert.Contains("Settings are updated successfully!", w.Answer());
             Assert.Equal(new object[] { 30, 1, 1, 10, false, false },
                 w.On(() => new object[] { w.Form.ActivityMaxWaitTime, w.Form.ActivityWaitTime, w.Form.PlaybackCount, w.Form.PlaybackInterval, w.Form.UseBrowserUserProfile, w.Form.IgnoreCertErrors }));
-            Assert.Contains("<level value=\"ERROR\" />", File.ReadAllText(w.Config));
+            Assert.Contains("<level value=\"ERROR\" />", File.ReadAllText(RecorderWindow.Config));
         }
 
         [Fact]

@@ -22,20 +22,7 @@ namespace Tests.Recording
     [Collection("Recording")]
     public class RecordingTests
     {
-        static readonly MainForm Form = Application.OpenForms.OfType<MainForm>().FirstOrDefault() ?? Show();
-
-        static MainForm Show()
-        {
-            string config = Path.Combine(Application.StartupPath, "WebAppSimulationRecorder.exe.config");
-            if (!File.Exists(config))
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebAppSimulationRecorder.exe.config"), config);
-            var shown = new ManualResetEvent(false);
-            var ui = new Thread(() => { MainForm.Instance.Shown += (s, e) => shown.Set(); Application.Run(MainForm.Instance); }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(shown.WaitOne(60000), "the window did not open");
-            return MainForm.Instance;
-        }
+        static readonly MainForm Form = Tests.Recorder.RecorderWindow.Show();
 
         static EventData Event(string title, string command, string name = "", string frame = "", string value = "", bool encrypted = false)
         {
