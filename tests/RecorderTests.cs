@@ -237,7 +237,7 @@ namespace Tests.Recorder
             w.Post(() => { w.Find<TextBox>(input, "txtInput").Text = "Login page"; ((Button)input.AcceptButton).PerformClick(); });
             Assert.Contains("Transaction added successfully", w.Answer());
             Assert.Equal(new[] { "Transaction 1: Home page", "Transaction 2: Login page", "Transaction 3: Login" }, w.Texts());
-            Assert.Equal(1, w.Texts(1).Length);
+            Assert.Single(w.Texts(1));
 
             w.Context(w.Node(1, 0), "ctxInsertActBlw");
             Form add = w.Dialog();
