@@ -73,14 +73,13 @@ namespace Tests.DataInterface
         [Theory]
         [InlineData("admin")]
         [InlineData("p&ss=w+rd%ü")]
-        public void CryptPairsRoundTripAndTheOldFormIsFormSafeAndMatches005(string text)
+        public void CryptPairsRoundTripAndTheOldFormIsFormSafe(string text)
         {
             Assert.Equal(text, Crypt.Decrypt(Crypt.Encrypt(text)));
             Assert.NotEqual(text, Crypt.Encrypt(text));
             string old = Crypt.EncryptOld(text);
             Assert.Equal(text, Crypt.DecryptOld(old));
             Assert.DoesNotContain(old, c => "&=+%".IndexOf(c) >= 0);
-            Assert.Equal(Controller.Client.Utilities.Encode(text), old);
             Assert.Equal("", Crypt.Decrypt("not encrypted"));
         }
 

@@ -65,64 +65,21 @@ namespace zenroTia.Common.Config
         }
 
         /// <summary>
-        /// Encodes a text as its UTF-8 bytes, each turned into (124 - byte + index * 3) modulo
-        /// 256, written last to first as decimal numbers joined by ':'. Null or empty text comes
-        /// back unchanged; null on failure.
+        /// Encodes a text with 005's codec (Controller.Client.Utilities.Encode, compiled into this
+        /// library): ':'-joined decimal bytes. Null or empty text comes back unchanged; null on failure.
         /// </summary>
         public static string EncryptOld(string text)
         {
-            try
-            {
-                byte[] bytes = null;
-                try
-                {
-                    bytes = Encoding.UTF8.GetBytes(text);
-                }
-                catch
-                {
-                }
-                if (bytes == null || bytes.Length == 0)
-                    return text;
-
-                StringBuilder builder = new StringBuilder(bytes.Length * 4);
-                for (int index = 0; index < bytes.Length; index++)
-                    bytes[index] = (byte)(124 - bytes[index] + index * 3);
-                for (int position = bytes.Length - 1; position >= 0; position--)
-                {
-                    builder.Append(bytes[position]);
-                    if (position != 0)
-                        builder.Append(":");
-                }
-                return builder.ToString();
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Controller.Client.Utilities.Encode(text);
         }
 
         /// <summary>
-        /// Decodes a text made by EncryptOld; null when a part is not a number.
+        /// Decodes a text made by EncryptOld with 005's Controller.Client.Utilities.Decode; null when
+        /// a part is not a number.
         /// </summary>
         public static string DecryptOld(string text)
         {
-            try
-            {
-                string[] parts = text.Split(':');
-                int length = parts.Length;
-                byte[] bytes = new byte[length];
-                for (int index = 0; index < parts.Length; index++)
-                {
-                    // The first part is the last byte, whose index is length - 1 - index.
-                    int offset = parts.Length - 1 - index;
-                    bytes[--length] = (byte)(124 - Int32.Parse(parts[index]) + offset * 3);
-                }
-                return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Controller.Client.Utilities.Decode(text);
         }
     }
 }
