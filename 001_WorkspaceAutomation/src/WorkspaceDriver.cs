@@ -133,15 +133,15 @@ namespace WorkspaceAutomation
                         {
                             try
                             {
-                                return jsExecutor.ExecuteScript("if (document.readyState) return document.readyState;")
+                                // Each poll sets loaded, so a later "complete" clears an earlier
+                                // failed poll.
+                                loaded = jsExecutor.ExecuteScript("if (document.readyState) return document.readyState;")
                                     .ToString().ToLower() == "complete";
+                                return loaded;
                             }
 
                             catch (System.InvalidOperationException ex)
                             {
-                                // An earlier failed poll leaves loaded false even if a later poll
-                                // sees "complete", so one transient error makes the method return
-                                // false.
                                 loaded = false;
                                 // A browser-connection error message ends the wait early by
                                 // returning true, but loaded is already false, so the caller still
@@ -521,9 +521,7 @@ namespace WorkspaceAutomation
                         DateTime lastChangeTime = DateTime.Now;
                         DateTime launchWaitStart = DateTime.Now;
 
-                        // The launch wait is derived from sessionTimeout, not launchTimeout; with
-                        // sessionTimeout 60 the loop polls for 90 seconds.
-                        double launchWaitSeconds = sessionTimeout + 30;
+                        double launchWaitSeconds = launchTimeout;
                         Logger.LogInfo("Waiting to find a launched resource, timeout is " + launchWaitSeconds + " seconds.", false);
 
 
@@ -756,6 +754,7 @@ namespace WorkspaceAutomation
                     // most 10 seconds each; any exception skips the rest and goes straight to the
                     // cleanup below.
                     bool exited = process.WaitForExit(10000);
+                    process.Dispose();
 
                 }
 
