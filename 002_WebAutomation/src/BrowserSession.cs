@@ -231,7 +231,7 @@ namespace WebAutomation
             IWebElement passwordTextBox = null;
             IWebElement loginButton = null;
             string fullUserName = String.Empty;
-            bool loginSuccess = false;
+            bool loginSuccess = true;
 
             if (loginPageType.Equals("AS"))
             {
@@ -276,14 +276,14 @@ namespace WebAutomation
                 else
                 {
                     Logger.Error("UserName textbox not found", false);
-                    // loginSuccess is set to true on every failure path and stays false only when
-                    // all three steps succeed, so callers get true when something went wrong.
-                    loginSuccess = true;
+                    // loginSuccess is set to false on every failure path and stays true only when
+                    // all three steps succeed.
+                    loginSuccess = false;
                 }
             }
             catch (Exception)
             {
-                loginSuccess = true;
+                loginSuccess = false;
             }
 
             try
@@ -296,12 +296,12 @@ namespace WebAutomation
                 else
                 {
                     Logger.Error("Password textbox not found", false);
-                    loginSuccess = true;
+                    loginSuccess = false;
                 }
             }
             catch (Exception)
             {
-                loginSuccess = true;
+                loginSuccess = false;
             }
 
             try
@@ -314,12 +314,12 @@ namespace WebAutomation
                 else
                 {
                     Logger.Error("Login button not found", false);
-                    loginSuccess = true;
+                    loginSuccess = false;
                 }
             }
             catch (Exception)
             {
-                loginSuccess = true;
+                loginSuccess = false;
             }
 
             return loginSuccess;
@@ -615,6 +615,7 @@ namespace WebAutomation
                     }
                     // Waits up to 10 seconds per process; the result is ignored.
                     var exited = process.WaitForExit(10000);
+                    process.Dispose();
                 }
             }
             catch
