@@ -51,8 +51,8 @@ namespace Monitoring
 
         /// <summary>
         /// Fetches every page of an entity set by following the feed's next-page links. It returns
-        /// one entry per page, in server order. Any failure that is not handled stops paging
-        /// quietly, so the caller may receive no pages or a partial list, and gets no error.
+        /// one entry per page, in server order. Any failure that is not handled stops paging and
+        /// is passed on to the caller, so a partial list is never returned as if it were whole.
         /// </summary>
         private List<IEnumerable<IDictionary<string, object>>> QueryAll(string entitySet, string query = null)
         {
@@ -73,8 +73,8 @@ namespace Monitoring
                 {
                     // Throttling is recognised only by text. The whole exception, inner exceptions
                     // included, is lowered and searched for the aggregate wrapper message and for
-                    // "too many requests". Any other failure is rethrown and caught by the outer
-                    // catch, which ends paging.
+                    // "too many requests". Any other failure is rethrown and passed on by the
+                    // outer catch, which ends paging.
                     string errmsg = Convert.ToString(ex).ToLower();
                     if (errmsg.Contains("one or more errors occurred"))
                     {
@@ -82,7 +82,7 @@ namespace Monitoring
                         {
                             // A throttled request is retried exactly once, after a two second
                             // pause. If the retry also fails, the exception goes to the outer
-                            // catch and the pages gathered so far are returned.
+                            // catch and on to the caller.
                             Thread.Sleep(new TimeSpan(0, 0, 2));
                             page = client.FindEntriesAsync(request, annotations).Result;
                         }
@@ -123,7 +123,7 @@ namespace Monitoring
                     nextPageLink = annotations.NextPageLink;
                 }
             }
-            catch { }
+            catch { throw; }
             return pages;
         }
 
@@ -926,8 +926,8 @@ namespace Monitoring
                                     // Below version 4 the failure reason is fetched per connection
                                     // with its own request, by SessionKey. If SessionKey is "-",
                                     // the guid literal is invalid. The request fails inside
-                                    // QueryAll, which returns no pages, so both failure columns
-                                    // stay "-".
+                                    // QueryAll, which throws to the catch below, so both failure
+                                    // columns stay "-".
                                     if (Convert.ToInt32(apiVersion.Substring(1)) < 4)
                                     {
                                         try
