@@ -1088,6 +1088,7 @@ namespace HorizonAutomation
                     // This also runs for drivers that had already exited, where it returns
                     // immediately.
                     bool started = runningDriver.WaitForExit(10000);
+                    runningDriver.Dispose();
                 }
             }
             catch { }
