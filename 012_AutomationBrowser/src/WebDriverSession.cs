@@ -115,20 +115,21 @@ namespace Automation.Browser
                     // support counts as loaded.
                     return (PageReady);
                 }
-                // The lambda reports readiness to WebDriverWait. PageReady is set false on any
-                // probe error, and a later successful probe does not set it back to true.
+                // The lambda reports readiness to WebDriverWait. PageReady is set on every
+                // probe, so a later successful probe clears an earlier probe error.
                 wait.Until(d =>
                 {
                     try
                     {
                         // Returns "complete" only once the document and its subresources are
                         // loaded. Any other state keeps the wait polling.
-                        return jsDriver.ExecuteScript("if (document.readyState) return document.readyState;").ToString().ToLower() == "complete";
+                        PageReady = jsDriver.ExecuteScript("if (document.readyState) return document.readyState;").ToString().ToLower() == "complete";
+                        return PageReady;
                     }
                     catch (InvalidOperationException e)
                     {
                         // Reaching the browser failed. The wait stops early only when the message
-                        // says the browser is gone, and PageReady stays false either way.
+                        // says the browser is gone, and PageReady is false either way.
                         PageReady = false;
                         return e.Message.ToLower().Contains("unable to get browser");
                     }
@@ -480,8 +481,9 @@ namespace Automation.Browser
                     Logger.WriteError("App resource is Null", false);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.WriteError("Connect resource failed: " + ex.Message, false);
             }
         }
 
@@ -587,10 +589,11 @@ namespace Automation.Browser
                 // shown again. Polls once a second for up to iSeconds_For_Loff seconds.
                 while (DateTime.Now.Subtract(dtDateTimeNow).TotalSeconds <= iSeconds_For_Loff)
                 {
+                    element_validate_logoff = null;
                     try
                     {
                         // FindElement throws when nothing matches, so a miss falls through to the
-                        // second control. A stale earlier match keeps its old value.
+                        // second control. Each pass starts again from null.
                         element_validate_logoff = driver.FindElement(By.Id("signIn"));
                     }
                     catch
@@ -659,6 +662,7 @@ namespace Automation.Browser
                     // Waits up to 10000 ms per process so that BrowserHelper.ProcessCleanup runs
                     // after the processes are gone.
                     bool ex = proc.WaitForExit(10000);
+                    proc.Dispose();
                 }
             }
             catch {
