@@ -509,11 +509,10 @@ namespace WebAutomation
                                                 {
                                                     try
                                                     {
-                                                        // Unlike the other fallbacks, this one queries the
-                                                        // driver rather than the tenant. A "." path on the
-                                                        // driver starts at the document, so the image can be
-                                                        // matched outside this folder.
-                                                        resource = driver.FindElement(By.XPath(".//div/img[translate(@alt, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz') = 'icon for " + resourceName.ToLower() + "']"));
+                                                        // Like the other fallbacks, this one queries the
+                                                        // tenant, so the image is matched only inside this
+                                                        // folder.
+                                                        resource = tenant.FindElement(By.XPath(".//div/img[translate(@alt, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz') = 'icon for " + resourceName.ToLower() + "']"));
                                                     }
                                                     catch
                                                     { }
@@ -688,15 +687,16 @@ namespace WebAutomation
 
                             if (pwdPromptTextbox != null && pwdPasswordbox != null && pwdAuthenticateButton != null)
                             {
+                                string fullUserName = SSOUserName;
                                 if (AuthDomainName != null)
                                 {
                                     if (!AuthDomainName.ToLower().Equals("none"))
                                     {
-                                        SSOUserName = AuthDomainName + "\\" + SSOUserName;
+                                        fullUserName = AuthDomainName + "\\" + SSOUserName;
                                     }
                                 }
 
-                                TestLogger.WriteInformation("Setting User : " + SSOUserName, false);
+                                TestLogger.WriteInformation("Setting User : " + fullUserName, false);
                                 pwdPromptTextbox.Click();
                                 pwdPromptTextbox.Clear();
                                 // The field is cleared three ways: Clear, then select-all, a
@@ -705,7 +705,7 @@ namespace WebAutomation
                                 pwdPromptTextbox.SendKeys(Keys.Control + "a");
                                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(1));
                                 pwdPromptTextbox.SendKeys(Keys.Backspace);
-                                pwdPromptTextbox.SendKeys(SSOUserName);
+                                pwdPromptTextbox.SendKeys(fullUserName);
                                 TestLogger.WriteInformation("Setting Password : ***********", false);
                                 pwdPasswordbox.SendKeys(CredentialHelper.Decrypt(SSOUserPass));
                                 TestLogger.WriteInformation("Click submit button", false);
@@ -931,6 +931,7 @@ namespace WebAutomation
                 // session, not the browser tab.
                 while (DateTime.Now.Subtract(startTime).TotalSeconds <= waitTimeInSec)
                 {
+                    eleCloseTab = null;
                     try
                     {
                         eleCloseTab = driver.FindElement(By.XPath("//div[@class='session-close-container']/button"));
@@ -1144,6 +1145,7 @@ namespace WebAutomation
                     // WaitForExit runs even for a process that had already exited, and waits up to
                     // 10 s for each one. An exception from any process ends the loop for the rest.
                     bool exited = process.WaitForExit(10000);
+                    process.Dispose();
                 }
             }
             catch(Exception ex)
