@@ -1262,12 +1262,11 @@ namespace AppAutomation
                     }
                 }
             }
-            // This path returns false on a timeout, which callers read as success, because false
-            // means "not failed" in this method.
+            // A timeout counts as a failure: true means "failed" in this method.
             if (!this.WaitForPageLoad(timeoutSeconds))
             {
                 Logger.Error(this.browserName + " Browser did not respond within time allotted.", false);
-                return false;
+                return true;
             }
             Logger.Success("Setting UserName : " + userName, false);
             if (domain.Length > 0)
