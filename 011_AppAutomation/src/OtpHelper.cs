@@ -178,7 +178,7 @@ namespace AppAutomation
             try
             {
                 // Enable TLS
-                ServicePointManager.SecurityProtocol |= SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                 // Create the HTTP client
                 using (HttpClient client = new HttpClient())
