@@ -406,15 +406,15 @@ namespace AppAutomation
                         {
                             if (proc != null)
                             {
-                                if (!proc.HasExited)
+                                try
                                 {
-                                    try
+                                    if (!proc.HasExited)
                                     {
                                         proc.Kill();
                                     }
-                                    catch
-                                    {
-                                    }
+                                }
+                                catch
+                                {
                                 }
                             }
                         }
@@ -476,12 +476,19 @@ namespace AppAutomation
                         {
                             if (proc != null)
                             {
-                                if (!proc.HasExited)
+                                // A process that cannot be queried is skipped; the search goes on.
+                                try
                                 {
-                                    if (proc.SessionId.Equals(sessionId))
+                                    if (!proc.HasExited)
                                     {
-                                        returnList.Add(proc.Id);
+                                        if (proc.SessionId.Equals(sessionId))
+                                        {
+                                            returnList.Add(proc.Id);
+                                        }
                                     }
+                                }
+                                catch
+                                {
                                 }
                             }
                         }
