@@ -64,20 +64,26 @@ namespace AppAutomation
         {
             try
             {
-                // Kills every running process with this name; a failure while killing one leaves
-                // the rest of the list unhandled.
+                // Kills every running process with this name; a failure while killing one is
+                // ignored so the rest of the list is still handled.
                 Process[] processes = Process.GetProcessesByName(processName);
                 if (processes != null)
                 {
                     foreach (Process process in processes)
                     {
-                        switch (process.HasExited)
+                        try
                         {
-                            case false:
-                                process.Kill();
-                                break;
-                            default:
-                                break;
+                            switch (process.HasExited)
+                            {
+                                case false:
+                                    process.Kill();
+                                    break;
+                                default:
+                                    break;
+                            }
+                        }
+                        catch
+                        {
                         }
                     }
                 }
