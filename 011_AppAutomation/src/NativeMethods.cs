@@ -1001,8 +1001,9 @@ namespace AppAutomation
             }
         }
         /// <summary>
-        /// Builds a single keyboard INPUT with type 1 and passes it to SendInput. Only "{ENTER}",
-        /// "~", "{TAB}" and "{ESC}" are handled; anything else returns without sending.
+        /// Builds a key-down and a key-up keyboard INPUT with type 1 and passes both to SendInput.
+        /// Only "{ENTER}", "~", "{TAB}" and "{ESC}" are handled; anything else returns without
+        /// sending.
         /// </summary>
         internal static void SendSpecialKeyInput(string pText)
         {
@@ -1010,7 +1011,7 @@ namespace AppAutomation
             {
                 if (pText != null)
                 {
-                    InputEvent[] Inputs_For_KBD = new InputEvent[1];
+                    InputEvent[] Inputs_For_KBD = new InputEvent[2];
                     InputEvent Input_For_KBD = default(InputEvent);
 
                     Input_For_KBD.InputType = 1; // Keyboard Press
@@ -1032,12 +1033,15 @@ namespace AppAutomation
                         return;
                     }
 
-                    Input_For_KBD.Union.Keyboard.Flags = KeyEventFlags.Unicode;
+                    // The key is sent by its virtual-key code, so no Unicode flag: key down, then key up.
+                    Input_For_KBD.Union.Keyboard.Flags = 0;
 
                     Inputs_For_KBD[0] = Input_For_KBD;
+                    Input_For_KBD.Union.Keyboard.Flags = KeyEventFlags.KeyUp;
+                    Inputs_For_KBD[1] = Input_For_KBD;
                     // cbSize must be the marshalled size of one InputEvent, which is why
                     // StructSize uses Marshal.SizeOf.
-                    uint anSuccessfulInputCount =  SendInput((uint)1, Inputs_For_KBD, InputEvent.StructSize);
+                    uint anSuccessfulInputCount =  SendInput((uint)2, Inputs_For_KBD, InputEvent.StructSize);
                 }
             }
             catch
