@@ -1155,7 +1155,7 @@ namespace AppAutomation
 
                     string second = wicVersion.Split('.').Length > 1 ? wicVersion.Split('.')[1] : "0";
 
-                    retValue = Convert.ToDouble(first + "." + second);
+                    retValue = Convert.ToDouble(first + "." + second, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
