@@ -97,11 +97,11 @@ namespace AppAutomation
         {
             try
             {
-                // Log with US English culture
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                // Log with US English culture, without changing the calling thread's culture
+                CultureInfo logCulture = new CultureInfo("en-US");
 
                 // Frame the log entry
-                string logEntry = DateTime.Now.ToString("[MM/dd/yyy HH:mm:ss.fff]: ");
+                string logEntry = DateTime.Now.ToString("[MM/dd/yyy HH:mm:ss.fff]: ", logCulture);
                 // Levels are compared by exact value; a level outside the four named ones gets
                 // only the timestamp, with no tag and no message.
                 if (level.Equals(LogLevel.Info))
