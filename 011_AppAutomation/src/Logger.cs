@@ -129,11 +129,13 @@ namespace AppAutomation
                 if (!string.IsNullOrEmpty(logFilePath))
                 {
                     // Opens, appends and closes the file for every entry, so no handle stays open
-                    // between calls; any I/O failure is swallowed by the catch below.
-                    StreamWriter writer = File.AppendText(logFilePath);
-                    writer.AutoFlush = true;
-                    writer.WriteLine(logEntry);
-                    writer.Close();
+                    // between calls, even when a write fails; any I/O failure is swallowed by the
+                    // catch below.
+                    using (StreamWriter writer = File.AppendText(logFilePath))
+                    {
+                        writer.AutoFlush = true;
+                        writer.WriteLine(logEntry);
+                    }
                 }
             }
             catch (Exception) { }
