@@ -206,6 +206,7 @@ namespace AppAutomation
                     object checkPeriodMinutes = regGoogleUpdaterParentKey.GetValue("AutoUpdateCheckPeriodMinutes");
                     object disableAutoUpdateChecks = regGoogleUpdaterParentKey.GetValue("DisableAutoUpdateChecksCheckboxValue");
                     object updateDefault = regGoogleUpdaterParentKey.GetValue("UpdateDefault");
+                    regGoogleUpdaterParentKey.Close();
                     if (checkPeriodMinutes != null && disableAutoUpdateChecks != null && updateDefault != null)
                     {
                         if (Convert.ToDecimal(checkPeriodMinutes) == 0 && Convert.ToDecimal(disableAutoUpdateChecks) == 1 && Convert.ToDecimal(updateDefault) == 0)
