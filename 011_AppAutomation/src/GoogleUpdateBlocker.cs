@@ -245,8 +245,9 @@ namespace AppAutomation
                 if (regGoogleUpdaterParentKey == null)
                 {
                     RegistryKey regGoogleUpdaterKeyClassesRoot = Registry.LocalMachine.CreateSubKey(PolicyKeyPath);
+                    regGoogleUpdaterKeyClassesRoot?.Close();
                 }
-                // Reopened for writing, because the key returned by CreateSubKey is discarded.
+                // Reopened for writing, because the key returned by CreateSubKey is closed.
                 regGoogleUpdaterParentKey = Registry.LocalMachine.OpenSubKey(PolicyKeyPath, true);
                 if (regGoogleUpdaterParentKey != null)
                 {
