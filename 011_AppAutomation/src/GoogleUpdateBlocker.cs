@@ -32,21 +32,23 @@ namespace AppAutomation
             {
                 // The constructor does not check the service exists; reading Status throws for a
                 // missing service and the catch absorbs it.
-                ServiceController serviceController = new ServiceController(serviceName);
-                if (serviceController != null)
+                using (ServiceController serviceController = new ServiceController(serviceName))
                 {
-                    switch (serviceController.Status)
+                    if (serviceController != null)
                     {
-                        case ServiceControllerStatus.Running:
-                            // Service is running.
-                            TimeSpan timeout = TimeSpan.FromMilliseconds(timeoutMilliseconds);
-                            serviceController.Stop();
-                            // WaitForStatus throws if the service has not stopped within the
-                            // timeout, which the catch also absorbs.
-                            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
-                            break;
-                        default:
-                            break;
+                        switch (serviceController.Status)
+                        {
+                            case ServiceControllerStatus.Running:
+                                // Service is running.
+                                TimeSpan timeout = TimeSpan.FromMilliseconds(timeoutMilliseconds);
+                                serviceController.Stop();
+                                // WaitForStatus throws if the service has not stopped within the
+                                // timeout, which the catch also absorbs.
+                                serviceController.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                                break;
+                            default:
+                                break;
+                        }
                     }
                 }
             }
