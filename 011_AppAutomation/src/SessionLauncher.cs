@@ -1378,10 +1378,9 @@ namespace AppAutomation
                     // options load late. A domain that never appears is not counted as a failure.
                     while (DateTime.Now.Subtract(calledOn).TotalSeconds <= this.domainSelectTimeout)
                     {
-                        // An XPath starting with "//" searches the whole document, not just the
-                        // dropdown, so an option in any other select with the same text can be
-                        // clicked.
-                        foreach (var option in domainList.FindElements(By.XPath("//option")))
+                        // The XPath starts at the dropdown (".//"), so only its own options are
+                        // searched.
+                        foreach (var option in domainList.FindElements(By.XPath(".//option")))
                         {
                             if (!string.IsNullOrEmpty(option.Text))
                             {
