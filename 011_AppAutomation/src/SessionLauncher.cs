@@ -1522,6 +1522,7 @@ namespace AppAutomation
         internal bool WaitForResourcesPage(bool clickContinue, string storeName, int retries)
         {
             IWebElement userMenu = null;
+            bool resourcesPageFound = false;
             for (int i = 1; i <= retries; i++)
             {
                 IWebElement continueButton = null;
@@ -1544,6 +1545,7 @@ namespace AppAutomation
                     if (userMenu.Displayed)
                     {
                         Logger.Success("Successfully found Resources page", false);
+                        resourcesPageFound = true;
                         break;
                     }
                 }
@@ -1563,9 +1565,8 @@ namespace AppAutomation
                 Logger.Info("Try #" + i + ": Still looking for resources page...", false);
                 Thread.Sleep(new TimeSpan(0, 0, 1));
             }
-            // Returns true whenever the menu element was found on the last pass, even if it was
-            // not displayed, because Displayed is not checked again here.
-            if (userMenu != null)
+            // Returns true only when the menu element was found and displayed on some pass.
+            if (resourcesPageFound)
             {
                 return true;
             }
