@@ -161,8 +161,8 @@ namespace AppAutomation
         /// </summary>
         internal bool WaitForPageLoad(int timeoutSeconds)
         {
-            // Starts true. Any exception inside the poll sets it false for good, even if a later
-            // poll succeeds, so one transient failure makes the whole wait report false.
+            // Starts true. Each poll sets it, so the last poll decides: a transient failure
+            // followed by a page that reads complete reports true.
             bool pageLoaded = true;
             // TimeSpan(0,0,s) accepts values above 59; for example 90 becomes 1 minute 30 seconds.
             TimeSpan timeout = new TimeSpan(0, 0, timeoutSeconds);
@@ -185,7 +185,8 @@ namespace AppAutomation
                         // If the script returns null because readyState is missing, ToString
                         // throws, the general catch returns false, and polling continues until the
                         // timeout.
-                        return executor.ExecuteScript("if (document.readyState) return document.readyState;", new object[0]).ToString().ToLower() == "complete";
+                        pageLoaded = executor.ExecuteScript("if (document.readyState) return document.readyState;", new object[0]).ToString().ToLower() == "complete";
+                        return pageLoaded;
                     }
                     catch (InvalidOperationException ex)
                     {
