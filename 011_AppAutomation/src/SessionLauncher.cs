@@ -2288,7 +2288,7 @@ namespace AppAutomation
 
         /// <summary>
         /// Logs the traffic and error counters for the monitored session. Latency counters are
-        /// added only when the client version is above 2.2 and the minor number is above 2.
+        /// added only when the client version is above 2.2.
         /// </summary>
         private void LogSessionCounters(WFICALib.ICAClient client)
         {
@@ -2306,9 +2306,8 @@ namespace AppAutomation
                         int major = (versionParts.Length > 0) ? Convert.ToInt32(versionParts[0]) : 0;
                         int minor = versionParts.Length > 1 ? Convert.ToInt32(versionParts[1]) : 0;
 
-                        // Both numbers are checked separately, so version 3.1 fails the minor test
-                        // and leaves out latency.
-                        if ((major >= 2) && (minor > 2))
+                        // Above 2.2: a higher major, or major 2 with a minor above 2.
+                        if ((major > 2) || ((major == 2) && (minor > 2)))
                         {
                             Logger.Info("SessionAverageLatency: " + client.GetSessionCounter(WFICALib.ICASessionCounter.ICA_SessionAverageLatency), false);
                             Logger.Info("SessionLastLatency: " + client.GetSessionCounter(WFICALib.ICASessionCounter.ICA_SessionLastLatency), false);
