@@ -2034,14 +2034,15 @@ namespace AppAutomation
                 {
                     break;
                 }
-                // Enumerates again on each pass. Earlier handles are not closed, and only the last
-                // one is kept for LogoffAllSessions.
+                // Enumerates again on each pass. A pass that finds no session closes its handle,
+                // so only the one that found sessions is kept for LogoffAllSessions.
                 enumHandle = client.EnumerateCCMSessions();
                 sessionCount = client.GetEnumNameCount(enumHandle);
                 if (sessionCount > 0)
                 {
                     break;
                 }
+                client.CloseEnumHandle(enumHandle);
                 Logger.Info("Try #" + sessionAttempt + ": Waiting to find a Session", false);
                 Thread.Sleep(new TimeSpan(0, 0, 1));
                 sessionAttempt++;
@@ -2283,6 +2284,7 @@ namespace AppAutomation
                 }
                 Logger.Error("Unable to connect that session launched for " + resourceName, false);
                 NativeMethods.CaptureScreenshot(false);
+                this.LogoffAllSessions(client, sessionCount, enumHandle, logoffTimeoutSeconds);
             }
         }
 
