@@ -2369,6 +2369,7 @@ namespace AppAutomation
                         // If enumeration throws, the old count is kept, so the loop keeps waiting
                         // instead of reporting that logoff finished.
                         sessionCount = client.GetEnumNameCount(enumHandle);
+                        client.CloseEnumHandle(enumHandle);
                     }
                     catch
                     {
