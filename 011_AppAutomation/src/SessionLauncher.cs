@@ -1592,11 +1592,10 @@ namespace AppAutomation
             IWebElement resource = null;
             try
             {
-                // The name is inserted into XPath between single quotes. A name containing an
-                // apostrophe makes the expression invalid, the catch swallows that, and the
-                // resource is never found. Matching is an exact, case-insensitive comparison of
-                // the text.
-                IWebElement candidate = driver.FindElement(By.XPath("//button//*/div[translate(text(), 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='" + resourceName.ToLower() + "']"));
+                // The name is inserted into XPath as concat() of single-quoted parts, with each
+                // apostrophe given as "'", so a name containing one stays a valid expression.
+                // Matching is an exact, case-insensitive comparison of the text.
+                IWebElement candidate = driver.FindElement(By.XPath("//button//*/div[translate(text(), 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')=concat('" + resourceName.ToLower().Replace("'", "', \"'\", '") + "', '')]"));
                 if (candidate != null)
                 {
                     if (candidate.Displayed)
