@@ -1347,10 +1347,9 @@ namespace AppAutomation
                                 else
                                 {
                                     Logger.Error("Failed to generate dynamic Two Factor Authentication password", false);
-                                    // Failure is recorded, but the still-encoded secret is then
-                                    // typed into the field as if it were a static code, because
-                                    // execution continues.
-                                    failed = true;
+                                    // The submit is abandoned, so the secret is never typed into
+                                    // the field as if it were a static code.
+                                    return failed = true;
                                 }
                             }
                             Logger.Success("Setting Two Factor Authentication", false);
