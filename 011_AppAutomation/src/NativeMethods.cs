@@ -1428,6 +1428,7 @@ namespace AppAutomation
                 if (HKLM == null)
                 {
                     RegistryKey permHKLM = Registry.LocalMachine.CreateSubKey(getProgramMainKey);
+                    permHKLM?.Close();
                 }
 
                 HKLM = Registry.LocalMachine.OpenSubKey(getProgramMainKey, true);
