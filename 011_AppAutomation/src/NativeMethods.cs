@@ -911,12 +911,12 @@ namespace AppAutomation
         /// </summary>
         private static void ExecuteVBScriptAndHaveTimeout(String script)
         {
-
+            string fileNamePath = string.Empty;
             try
             {
                 // GetTempFileName creates an empty .tmp file. The .vbs path is derived from that
                 // name, so both files are deleted afterwards.
-                string fileNamePath = Path.GetTempFileName().Replace(".tmp", ".vbs");
+                fileNamePath = Path.GetTempFileName().Replace(".tmp", ".vbs");
 
                 File.WriteAllText(fileNamePath, script);
                 ProcessStartInfo wsi = new ProcessStartInfo();
@@ -924,39 +924,49 @@ namespace AppAutomation
                 wsi.WindowStyle = ProcessWindowStyle.Hidden;
                 wsi.FileName = fileNamePath;
 
-                Process wProc = new Process();
-                wProc.StartInfo = wsi;
-
-                bool started = wProc.Start();
-
-                var sw = DateTime.UtcNow;
-
-                while (!wProc.HasExited)
+                using (Process wProc = new Process())
                 {
-                    if (DateTime.UtcNow.Subtract(sw).TotalSeconds >= 30)
+                    wProc.StartInfo = wsi;
+
+                    bool started = wProc.Start();
+
+                    var sw = DateTime.UtcNow;
+
+                    while (!wProc.HasExited)
                     {
-                        if (wProc.HasExited)
+                        if (DateTime.UtcNow.Subtract(sw).TotalSeconds >= 30)
                         {
+                            if (wProc.HasExited)
+                            {
+                                break;
+                            }
+                            wProc.Kill();
                             break;
                         }
-                        wProc.Kill();
-                        break;
+                        Thread.Sleep(new TimeSpan(0, 0, 1));
                     }
-                    Thread.Sleep(new TimeSpan(0, 0, 1));
-                }
 
-                // The files are deleted only when the script has ended. If Kill has not finished
-                // by then, both files stay in the temp folder.
-                if (wProc.HasExited)
+                    // The files are deleted only when the script has ended. If Kill has not
+                    // finished by then, both files stay in the temp folder.
+                    if (wProc.HasExited)
+                    {
+                        File.Delete(fileNamePath);
+                        File.Delete(fileNamePath.Replace(".vbs", ".tmp"));
+                    }
+                }
+            }
+            catch
+            {
+                // A step that throws (the script cannot start, say) leaves the files behind; they
+                // are deleted here.
+                try
                 {
                     File.Delete(fileNamePath);
                     File.Delete(fileNamePath.Replace(".vbs", ".tmp"));
                 }
-
-            }
-            catch
-            {
-
+                catch
+                {
+                }
             }
         }
         /// <summary>
