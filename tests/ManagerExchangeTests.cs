@@ -107,6 +107,15 @@ namespace Tests.ManagerExchange
         }
 
         [Fact]
+        public void ExchangeLeavesSsl3Off()
+        {
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            new XmlDataSource(manager.Url, "alice", "s3cret").GetScriptFiles(false, "", 80, false, "", "", out string error);
+            Assert.Equal("", error);
+            Assert.False(ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Ssl3));
+        }
+
+        [Fact]
         public void ReplyThatIsNotXmlIsAnErrorWithItsTagsStripped()
         {
             string url = "http://127.0.0.1:" + ManagerStandIn.FreePort() + "/";

@@ -33,7 +33,7 @@ namespace zenroTia.Data.Interface
             try
             {
                 file = HttpUtility.UrlEncode(file);
-                string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptUpload&ScriptFileType=" + script_file_type + "&ScriptFileName=" + fileName + "&OverrideFile=" + overrideFile.ToString() + "&WASScript=" + file;                
+                string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptUpload&ScriptFileType=" + script_file_type + "&ScriptFileName=" + HttpUtility.UrlEncode(fileName) + "&OverrideFile=" + overrideFile.ToString() + "&WASScript=" + file;                
                 string url = manager_url + script_path;
                 string errorMessage = string.Empty;
                 XmlDocument response = SendXmlResponse(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out errorMessage);
@@ -106,7 +106,7 @@ namespace zenroTia.Data.Interface
             errorMsg = string.Empty;
             try
             {
-				string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptDownload&TrgtUser=" + Crypt.EncryptOld(user) + "&ScriptFileName=" + scriptFile + "." + script_file_type;
+				string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptDownload&TrgtUser=" + Crypt.EncryptOld(user) + "&ScriptFileName=" + HttpUtility.UrlEncode(scriptFile + "." + script_file_type);
                 string url = manager_url + script_path;
                 string webErrorMsg = string.Empty;
                 xmlDoc = SendXmlResponse(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out webErrorMsg);
@@ -141,7 +141,7 @@ namespace zenroTia.Data.Interface
             errorMsg = string.Empty;
             try
             {
-				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 				ServicePointManager.Expect100Continue = false;
 				HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
 				if (post_data != null)
@@ -174,8 +174,8 @@ namespace zenroTia.Data.Interface
 					webRequest.Method = "GET";
 				}
 
-				WebResponse webResponse = webRequest.GetResponse();
-				Stream responseStream = webResponse.GetResponseStream();
+				using WebResponse webResponse = webRequest.GetResponse();
+				using Stream responseStream = webResponse.GetResponseStream();
 				string responseMediaType = webResponse.ContentType;
 				if (!string.IsNullOrEmpty(responseMediaType) && responseMediaType.ToUpper().Contains("TEXT/XML"))
 				{
