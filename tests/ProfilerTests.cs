@@ -73,6 +73,37 @@ namespace Tests.Profiler
         }
 
         [Fact]
+        public void RequestWithNoRemoteAddressIsReportedWithTheDefaultHost()
+        {
+            DotNetCoreProfiler.unSetThreadSpec();
+            File.Delete(Record);
+            var c = new DefaultHttpContext();
+            c.Request.Method = "GET";
+            c.Request.Scheme = "http";
+            c.Request.Host = new HostString("shop:8080");
+            c.Request.Path = "/orders";
+            c.Request.Headers["eG-GUID"] = "g-5#~#1";
+            DotNetCoreProfiler.CMpr(c, 1);
+            Assert.Equal("::1", Calls("Npr").Single()[2]);
+        }
+
+        [Fact]
+        public void TaskStartedAndFinishedOnAFreshThreadLeavesNoState()
+        {
+            ThreadSpecific left = null;
+            var worker = new Thread(() =>
+            {
+                var task = new System.Threading.Tasks.Task(() => { });
+                DotNetCoreProfiler.msqAlp(315, task);
+                DotNetCoreProfiler.msqAlp(316, task);
+                left = DotNetCoreProfiler.GetThreadSpecific();
+            });
+            worker.Start();
+            worker.Join();
+            Assert.Null(left);
+        }
+
+        [Fact]
         public void OutgoingCallsGetNumberedChildNodesAndResponseStatus()
         {
             Start("/orders", "g-2#~#1.4");
@@ -143,6 +174,31 @@ namespace Tests.Profiler
                 Thread.Sleep(100);
             Assert.Equal(new[] { "log message 4", "log message 3", "log message 2" }, new[] { Read(""), Read("_1"), Read("_2") });
             Assert.False(File.Exists(Path.Combine(dir, "HelperAssemblyLog_1_2_3.txt")));
+        }
+
+        [Fact]
+        public void LoggerKeepsEveryMessageWrittenWhileItDrains()
+        {
+            string dir = Path.Combine(Dir, "busy");
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "HelperAssemblyLog_3_4.txt");
+            var logger = new Logger(dir, int.MaxValue, 0, 3, 4);
+            for (int i = 0; i < 20000; i++)
+                logger.WriteMessage("first " + i);
+            Assert.True(logger.ConfigureLogger());
+            var writers = Enumerable.Range(0, 4).Select(w => new Thread(() =>
+            {
+                for (int i = 0; i < 20000; i++, Thread.Yield())
+                    logger.WriteMessage("writer " + w + " " + i);
+            })).ToList();
+            writers.ForEach(t => t.Start());
+            writers.ForEach(t => t.Join());
+
+            string[] lines = new string[0];
+            for (int i = 0; i < 300 && lines.Length < 100000; i++, Thread.Sleep(100))
+                lines = File.ReadAllLines(file);
+            Assert.Equal(100000, lines.Length);
+            Assert.Equal(100000, lines.Distinct().Count());
         }
     }
 }

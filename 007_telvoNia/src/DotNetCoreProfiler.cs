@@ -580,9 +580,8 @@ namespace telvoNia{
 						string useragent= "";
 						string vAppName = "/";
 						
-						// Throws if the connection has no remote address. The "::1" default is
-						// always overwritten.
-						remoteHost = context.Connection.RemoteIpAddress.ToString();
+						// A connection with no remote address keeps the "::1" default.
+						remoteHost = context.Connection.RemoteIpAddress?.ToString() ?? remoteHost;
 						
 						var headerData = request.Headers["User-Agent"];
 
@@ -847,7 +846,7 @@ namespace telvoNia{
                                             {
                                                 if (o != null)
                                                 {
-                                                    original.Append(string.Format("{0} = {1}{2}{3 }", Convert.ToString(o.ParameterName), Convert.ToString(o.Value), " Direction-", Convert.ToString(o.Direction), " "));
+                                                    original.Append(string.Format("{0} = {1}{2}{3}{4}", Convert.ToString(o.ParameterName), Convert.ToString(o.Value), " Direction-", Convert.ToString(o.Direction), " "));
                                                 }
 
                                             }
@@ -1162,9 +1161,9 @@ namespace telvoNia{
 
 
         /// <summary>
-        /// 313 is ignored. 314 numbers the task as in QTsk, but without the lock. 315 runs as the
-        /// task starts: fresh state is set up in the context for the code that runs it. 316
-        /// finishes the task and clears the state.
+        /// 313 is ignored. 314 numbers the task as in QTsk, under the same lock. 315 runs as the
+        /// task starts: fresh state is set up on the thread and in the context for the code that
+        /// runs it. 316 finishes the task and clears the state.
         /// </summary>
         [System.Security.SecuritySafeCritical]
         public static void msqAlp(int qid, object msqobj)
@@ -1193,9 +1192,13 @@ namespace telvoNia{
 
                     string? val = Reflector.GetPropertyString(msqobj, "Id");
 
-                    curr.taskCount = (curr.taskCount) + 1;
+                    int callbackCount;
+                    lock (curr.locktaskObj)
+                    {
+                        curr.taskCount = (curr.taskCount) + 1;
 
-                    int callbackCount = curr.taskCount;
+                        callbackCount = curr.taskCount;
+                    }
 
                     Imports.StoreTaskGUID(val, callbackCount);
                 }
@@ -1215,6 +1218,7 @@ namespace telvoNia{
 
                 CallContexts.SetData("StartTrac", curT);
                 CallContexts.LogicalSetData("StartTrac", curT);
+                thObj = curT;
 
             }
 

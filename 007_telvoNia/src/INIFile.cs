@@ -189,9 +189,10 @@ namespace telvoNia
                 {
                     foreach (string readLine in File.ReadAllLines(iniPath))
                     {
-                        // A line with no '=' but a matching key throws IndexOutOfRange on
-                        // inputLines[1], and the outer catch then abandons all remaining lines.
+                        // A line with no '=' carries no value and is skipped.
                         string[] inputLines = readLine.Split(new Char[] { '=' });
+                        if (inputLines.Length < 2)
+                            continue;
 
                         if (inputLines[0] == "METHOD_STACK_DEPTH")
                         {

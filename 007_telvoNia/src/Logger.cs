@@ -110,8 +110,10 @@ namespace telvoNia
                                 if (dataCount++ >= maxStreamWrites)
                                     break;
 
-                                // Dequeue runs without the SyncRoot lock that WriteMessage takes.
-                                Object objData = logQueue.Dequeue();
+                                // Dequeue takes the same SyncRoot lock as WriteMessage.
+                                Object objData;
+                                lock (logQueue.SyncRoot)
+                                    objData = logQueue.Dequeue();
 
                                 LogMessage(objData);
                             }
