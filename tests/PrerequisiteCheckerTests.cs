@@ -42,6 +42,17 @@ namespace Tests.PrerequisiteChecker
         }
 
         [Fact]
+        public void DeniedRegistryReplacesAnEarlierSummaryWithFailure()
+        {
+            string exe = MonoProcess.CopyToTemp(typeof(Probe).Assembly.Location);
+            string summary = Path.Combine(Path.GetDirectoryName(exe), "PreCheckSummary.txt");
+            File.WriteAllText(summary, "Success");
+            var run = MonoProcess.Run(exe, MonoProcess.Hive(), "-Model", "free", "-CompType", "Hrzn_Logon_Emulation", "-Verbose", "yes");
+            Assert.Contains("Registry Access Permission for the Current User: Denied", run.Output);
+            Assert.Equal("Failure", File.ReadAllText(summary));
+        }
+
+        [Fact]
         public void GpoNoteFollowsTheChromePolicyKey()
         {
             Assert.True(GpoInHive(Hive("4.8", chromePolicy: true)));

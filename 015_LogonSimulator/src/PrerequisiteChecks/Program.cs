@@ -72,8 +72,9 @@ namespace PrerequisiteChecks
                         WriteFailedStatus("Denied", "Please check the registry key " + registryAccessPermissions.Split(new char[] { '~' })[1] + " in the registry.");
 
                                     
-                    // Once registry access is denied, no further checks run and no summary file is
-                    // written, so an earlier PreCheckSummary.txt stays on disk unchanged.
+                    // Once registry access is denied, no further checks run and the summary says
+                    // "Failure", so an earlier PreCheckSummary.txt is not read as this run's result.
+                    SaveResultSummary("Failure");
                     return;
                 }
 
@@ -334,8 +335,9 @@ namespace PrerequisiteChecks
                 // The file holds only the word "Success" or "Failure", for other tools to read.
                 File.WriteAllText(preCheckSummaryFile, resultSummary);
             }
-            catch{
-
+            catch (Exception ex)
+            {
+                Console.WriteLine("Unable to save the result summary: " + ex.Message);
             }
         }
 
