@@ -117,13 +117,13 @@ namespace Controller.Client
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
 
                 client.Timeout = new TimeSpan(0, 0, 0, 30);
 
                 // .Result blocks the calling thread until the response or the 30-second timeout
                 // arrives.
-                var response = client.GetAsync(url).Result;
+                using var response = client.GetAsync(url).Result;
 
                 if (response != null && response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 {

@@ -42,7 +42,7 @@ namespace App.WindowWatch
             Console.OutputEncoding = Encoding.UTF8;
 
             // Argument errors return silently, with no done marker printed.
-            if (args == null || args.Length == 0)
+            if (args == null || args.Length < 3)
             {
                 return;
             }
