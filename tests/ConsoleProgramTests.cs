@@ -30,7 +30,7 @@ namespace Tests.ConsolePrograms
             var run = MonoProcess.Run(exe, MonoProcess.Hive(), "-Model", "free", "-Verbose", "yes");
             Assert.Contains("Please check the registry key HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows", run.Output);
             Assert.DoesNotContain("Operating System Language", run.Output);
-            Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(exe), "PreCheckSummary.txt")));
+            Assert.Equal("Failure", File.ReadAllText(Path.Combine(Path.GetDirectoryName(exe), "PreCheckSummary.txt")));
 
             Assert.StartsWith("Usage: LogonSimulatorChecks", MonoProcess.Run(exe, null, "-Model").Output.Trim());
         }

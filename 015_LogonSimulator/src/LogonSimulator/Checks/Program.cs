@@ -87,8 +87,10 @@ namespace LogonSimulator.Checks
                         // path.
                         showFailedMsg("Denied", "Please check the registry key " + reStat.Split('~')[1] + " in the registry.");
                     }                    
-                    // A registry failure ends the run early. The remaining checks, the updater
-                    // changes and the summary file are skipped.
+                    // A registry failure ends the run early. The remaining checks and the updater
+                    // changes are skipped; the summary says "Failure", so an earlier one is not
+                    // read as this run's result.
+                    WriteFinalStatusInFile("Failure");
                     return;
                 }
 
