@@ -236,5 +236,44 @@ namespace Tests.ManagerExchange
             Assert.Contains("Invalid user name or password.", w.Answer());
             Cancel(import);
         }
+
+        [Fact]
+        public void SavedSettingsFillTheFormsOnTheWindowsThread()
+        {
+            int ui = w.On(() => Thread.CurrentThread.ManagedThreadId);
+            var forms = new (string, Func<Form>)[]
+            {
+                (@"SOFTWARE\eG Enterprise\Web App Simulation\Export", () => new zenroTia.Recorder.ScriptExportForm()),
+                (@"SOFTWARE\zenroTia Enterprise\Web App Simulation\Import", () => new zenroTia.Recorder.ScriptImportForm()),
+            };
+            foreach (var (key, create) in forms)
+            {
+                using (var saved = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+                    saved.SetValue("ManagerIp", "10.0.0.7");
+                Form form = null;
+                try
+                {
+                    var threads = new System.Collections.Generic.List<int>();
+                    form = w.On(() =>
+                    {
+                        Form f = create();
+                        w.Find<TextBox>(f, "txtIP").TextChanged += (s, e) => threads.Add(Thread.CurrentThread.ManagedThreadId);
+                        f.Show();
+                        return f;
+                    });
+                    for (int i = 0; i < 50 && w.On(() => w.Find<TextBox>(form, "txtIP").Text) != "10.0.0.7"; i++)
+                        Thread.Sleep(100);
+                    Settle(form);
+                    Assert.Equal("10.0.0.7", w.On(() => w.Find<TextBox>(form, "txtIP").Text));
+                    Assert.Equal(new[] { ui }, threads.Distinct());
+                }
+                finally
+                {
+                    if (form != null)
+                        w.On(() => form.Close());
+                    Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
+                }
+            }
+        }
     }
 }

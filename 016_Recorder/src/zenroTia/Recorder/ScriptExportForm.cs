@@ -129,24 +129,28 @@ namespace zenroTia.Recorder
         {
             try
             {
-                // The loading state is set on the UI thread through Invoke, because LoadValues
-                // runs in DoWork on a worker thread.
+                // The loading state and the loaded values are set on the UI thread through Invoke,
+                // because LoadValues runs in DoWork on a worker thread.
                 this.Invoke(new MethodInvoker(Show_MessageInStatusLabel_LoadingDetails));
                 RegistryKey mySubKey = Registry.CurrentUser.OpenSubKey(this.m_recorderRegLocation + @"\" + this.m_RecorderSubKey);
 
-                // The registry key exists only when an earlier export saved the settings with
-                // Remember Me ticked. In that case the setup file is not read.
-                if (mySubKey != null)
-                {
-                    LoadValuesFromRegistry(mySubKey);
-                    this.cbRememberMe.Checked = true;
-                }
-                else
-                {
-                    // With no saved settings, the fields are prefilled from the installed agent's
-                    // setup file, if there is one.
-                    LoadValuesFromIni();
-                }
+                this.Invoke(new MethodInvoker(
+                delegate {
+                    // The registry key exists only when an earlier export saved the settings with
+                    // Remember Me ticked. In that case the setup file is not read.
+                    if (mySubKey != null)
+                    {
+                        LoadValuesFromRegistry(mySubKey);
+                        this.cbRememberMe.Checked = true;
+                        mySubKey.Close();
+                    }
+                    else
+                    {
+                        // With no saved settings, the fields are prefilled from the installed agent's
+                        // setup file, if there is one.
+                        LoadValuesFromIni();
+                    }
+                }));
 
                 this.Invoke(new MethodInvoker(Show_MessageInStatusLabel_ClearText));
             }

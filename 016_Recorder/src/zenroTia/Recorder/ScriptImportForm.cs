@@ -176,28 +176,32 @@ namespace zenroTia.Recorder
         /// </summary>
         private void FormLoadValues()
         {
-            // This runs on the worker thread. Status and enable changes go through Invoke so they
-            // run on the UI thread.
+            // This runs on the worker thread. Status and enable changes and the loaded values go
+            // through Invoke so they run on the UI thread.
             try {
                 object returnVal = this.Invoke(new MethodInvoker(OnLoading));
 
                 RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registrySubKey + @"\" + registryPath);
 
-                // A registry key is present only after a successful import with Remember me
-                // checked, because DeleteCredentials removes it otherwise. The ini file is only
-                // the fallback when no key exists.
-                if(rk != null) {
-                    switch(registryPath) {
-                        default:
-                            LoadRegistryValues(rk); //Load the values from registry
-                            // Remember me is checked here so that the next successful import
-                            // writes the values back instead of deleting them.
-                            cbRememberMe.Checked = true; //Check remember me check box
-                            break;
+                object returnVal2 = this.Invoke(new MethodInvoker(delegate ()
+                {
+                    // A registry key is present only after a successful import with Remember me
+                    // checked, because DeleteCredentials removes it otherwise. The ini file is only
+                    // the fallback when no key exists.
+                    if(rk != null) {
+                        switch(registryPath) {
+                            default:
+                                LoadRegistryValues(rk); //Load the values from registry
+                                // Remember me is checked here so that the next successful import
+                                // writes the values back instead of deleting them.
+                                cbRememberMe.Checked = true; //Check remember me check box
+                                rk.Close();
+                                break;
+                        }
+                    } else {
+                        LoadSetupIni(); //If not found in registry, load from setupini
                     }
-                } else {
-                    LoadSetupIni(); //If not found in registry, load from setupini
-                }
+                }));
 
                 object returnVal1 = this.Invoke(new MethodInvoker(OnLoaded));
             } catch(Exception ex) {
