@@ -275,5 +275,29 @@ namespace Tests.ManagerExchange
                 }
             }
         }
+
+        [Fact]
+        public void ConnectAndExportCheckTheFieldsOnTheWindowsThread()
+        {
+            int ui = w.On(() => Thread.CurrentThread.ManagedThreadId);
+            w.Load();
+            foreach (string menu in new[] { "mitImport", "mitExport" })
+            {
+                Form form = Open(menu, "a;b", "pw");
+                var threads = new System.Collections.Generic.List<int>();
+                w.On(() =>
+                {
+                    if (menu == "mitExport")
+                        w.Find<TextBox>(form, "txtScriptName").Text = "shop";
+                    form.ActiveControl = w.Find<TextBox>(form, "txtIP");
+                    w.Find<TextBox>(form, "txtUser").Enter += (s, e) => threads.Add(Thread.CurrentThread.ManagedThreadId);
+                    w.Find<Button>(form, menu == "mitImport" ? "btnImport" : "btnExport").PerformClick();
+                });
+                Assert.Contains("Invalid characters in user name.", w.Answer());
+                Settle(form);
+                Assert.Equal(new[] { ui }, threads);
+                Cancel(form);
+            }
+        }
     }
 }

@@ -415,129 +415,140 @@ namespace zenroTia.Recorder
 
             try
             {
-                // Check for Manager IP , Port , UserName & Password fields
-                if (!string.IsNullOrEmpty(this.txtScriptName.Text) && !string.IsNullOrEmpty(this.txtIP.Text) && !string.IsNullOrEmpty(this.txtPort.Text)
-                    && !string.IsNullOrEmpty(this.txtUser.Text) && !string.IsNullOrEmpty(this.txtPwd.Text))
-                {
-                    // fields are Valid..
-                }
-                else
-                {
-                    DialogResult diaRes = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return;
-                }
-
-                // IsValidUserName returning false rejects the name, as the message here
-                // shows.
-                if (!InputValidator.IsValidUserName(this.txtUser.Text.Trim()))
-                {
-                    DialogResult diaRes = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.ActiveControl = this.txtUser;
-                    return;
-                }
-
-                if (this.cbProxySettings.Checked)
-                {
-                    // The proxy host and port are checked only when the proxy is ticked. The proxy
-                    // credentials are checked only when proxy authentication is also ticked.
-                    if (!string.IsNullOrEmpty(this.txtProxyIp.Text) && !string.IsNullOrEmpty(this.txtProxyPort.Text))
+                // The fields are checked and read on the UI thread, because TaskExport runs in
+                // DoWork on a worker thread. A failed check returns from the delegate before
+                // fieldsRead is set, and the export ends there.
+                bool fieldsRead = false;
+                string scriptName1 = string.Empty, mgrUser = string.Empty, mgrPwd = string.Empty, mgrUrl = string.Empty;
+                Invoke(new MethodInvoker(
+                delegate {
+                    // Check for Manager IP , Port , UserName & Password fields
+                    if (!string.IsNullOrEmpty(this.txtScriptName.Text) && !string.IsNullOrEmpty(this.txtIP.Text) && !string.IsNullOrEmpty(this.txtPort.Text)
+                        && !string.IsNullOrEmpty(this.txtUser.Text) && !string.IsNullOrEmpty(this.txtPwd.Text))
                     {
-                        // Proxy Fields valid...
+                        // fields are Valid..
                     }
                     else
                     {
-                        DialogResult diaRes = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        DialogResult diaRes = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
-                    if (this.cbProxyUserAuthentication.Checked)
+                    // IsValidUserName returning false rejects the name, as the message here
+                    // shows.
+                    if (!InputValidator.IsValidUserName(this.txtUser.Text.Trim()))
                     {
-                        if (!string.IsNullOrEmpty(this.txtProxyUser.Text) && !string.IsNullOrEmpty(this.txtProxyPwd.Text))
+                        DialogResult diaRes = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.ActiveControl = this.txtUser;
+                        return;
+                    }
+
+                    if (this.cbProxySettings.Checked)
+                    {
+                        // The proxy host and port are checked only when the proxy is ticked. The proxy
+                        // credentials are checked only when proxy authentication is also ticked.
+                        if (!string.IsNullOrEmpty(this.txtProxyIp.Text) && !string.IsNullOrEmpty(this.txtProxyPort.Text))
                         {
-                            // Proxy User Details Valid...
+                            // Proxy Fields valid...
                         }
                         else
                         {
-                            DialogResult diaRes = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            DialogResult diaRes = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
+
+                        if (this.cbProxyUserAuthentication.Checked)
+                        {
+                            if (!string.IsNullOrEmpty(this.txtProxyUser.Text) && !string.IsNullOrEmpty(this.txtProxyPwd.Text))
+                            {
+                                // Proxy User Details Valid...
+                            }
+                            else
+                            {
+                                DialogResult diaRes = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
+                            }
+                        }
+                    }
+
+                    // Check the script name
+                    string scriptName = this.txtScriptName.Text;
+                    // The name must pass IsValidScriptName before its length is compared with the limit taken
+                    // from the main form.
+                    if (InputValidator.IsValidScriptName(scriptName)) // if file name is valid
+                    {
+                        if (scriptName.Length > this.m_MainForm.MaxRetryCount) // if its length exceeds limit
+                        {
+                            DialogResult result = MessageBox.Show("The script file name you specified is too long. The script file name must be less than or equal to " + this.m_MainForm.MaxRetryCount + " characters.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            this.ActiveControl = this.txtScriptName;
                             return;
                         }
                     }
-                }
-
-                // Check the script name
-                string scriptName = this.txtScriptName.Text;
-                // The name must pass IsValidScriptName before its length is compared with the limit taken
-                // from the main form.
-                if (InputValidator.IsValidScriptName(scriptName)) // if file name is valid
-                {
-                    if (scriptName.Length > this.m_MainForm.MaxRetryCount) // if its length exceeds limit
+                    else
                     {
-                        DialogResult result = MessageBox.Show("The script file name you specified is too long. The script file name must be less than or equal to " + this.m_MainForm.MaxRetryCount + " characters.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        DialogResult result = MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_) and hyphen(-) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         this.ActiveControl = this.txtScriptName;
                         return;
                     }
-                }
-                else
-                {
-                    DialogResult result = MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_) and hyphen(-) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.ActiveControl = this.txtScriptName;
-                    return;
-                }
 
-                //try converting the specified port to integer. 
-                if (!InputValidator.ValidPort(this.txtPort.Text.Trim()))
-                {
-                    DialogResult diaRes = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.ActiveControl = this.txtPort;
-                    return;
-                }
-
-                //try converting the specified proxy port to integer. 
-                if (this.cbProxySettings.Checked)
-                {
-                    // The proxy port is validated only when a proxy is used. Otherwise it keeps
-                    // its default of 80 and is not read.
-                    if (!InputValidator.ValidPort(this.txtProxyPort.Text.Trim()))
+                    //try converting the specified port to integer. 
+                    if (!InputValidator.ValidPort(this.txtPort.Text.Trim()))
                     {
-                        DialogResult diaRes = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        this.ActiveControl = this.txtProxyPort;
+                        DialogResult diaRes = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.ActiveControl = this.txtPort;
                         return;
                     }
-                }
 
-                Invoke(new MethodInvoker(Show_MessageInStatusLabel_ExportingFile));
-
-                string scriptName1 = this.txtScriptName.Text.Trim();
-                string mgrUser = this.txtUser.Text.Trim();
-                string mgrPwd = this.txtPwd.Text.Trim();
-                string mgrCon = string.Empty;
-                // The protocol sent to GetMgrUrl is the radio button text in lower case, for
-                // example "http". This differs from the registry, which keeps the original case.
-                if (this.rdoHttp.Checked)
-                    mgrCon = this.rdoHttp.Text.ToLower();
-                else
-                    mgrCon = this.rdoHttps.Text.ToLower();
-
-                string ip = this.txtIP.Text.Trim();
-                int port = Convert.ToInt32(this.txtPort.Text.Trim());
-
-                // calculate Manager URL...
-                string mgrUrl = InputValidator.GetMgrUrl(mgrCon, ip, port);
-
-                //proxy
-                if (this.cbProxySettings.Checked)
-                {
-                    _proxySettingsChecked = true;
-                    _proxyIp = this.txtProxyIp.Text.Trim();
-                    _proxyPort = Convert.ToInt32(this.txtProxyPort.Text.Trim());
-
-                    if (this.cbProxyUserAuthentication.Checked)
+                    //try converting the specified proxy port to integer. 
+                    if (this.cbProxySettings.Checked)
                     {
-                        _proxyAuthChecked = true;
-                        _proxyUserName = this.txtProxyUser.Text.Trim();
-                        _proxyPWd = this.txtProxyPwd.Text.Trim();
+                        // The proxy port is validated only when a proxy is used. Otherwise it keeps
+                        // its default of 80 and is not read.
+                        if (!InputValidator.ValidPort(this.txtProxyPort.Text.Trim()))
+                        {
+                            DialogResult diaRes = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            this.ActiveControl = this.txtProxyPort;
+                            return;
+                        }
                     }
-                }
+
+                    Show_MessageInStatusLabel_ExportingFile();
+
+                    scriptName1 = this.txtScriptName.Text.Trim();
+                    mgrUser = this.txtUser.Text.Trim();
+                    mgrPwd = this.txtPwd.Text.Trim();
+                    string mgrCon = string.Empty;
+                    // The protocol sent to GetMgrUrl is the radio button text in lower case, for
+                    // example "http". This differs from the registry, which keeps the original case.
+                    if (this.rdoHttp.Checked)
+                        mgrCon = this.rdoHttp.Text.ToLower();
+                    else
+                        mgrCon = this.rdoHttps.Text.ToLower();
+
+                    string ip = this.txtIP.Text.Trim();
+                    int port = Convert.ToInt32(this.txtPort.Text.Trim());
+
+                    // calculate Manager URL...
+                    mgrUrl = InputValidator.GetMgrUrl(mgrCon, ip, port);
+
+                    //proxy
+                    if (this.cbProxySettings.Checked)
+                    {
+                        _proxySettingsChecked = true;
+                        _proxyIp = this.txtProxyIp.Text.Trim();
+                        _proxyPort = Convert.ToInt32(this.txtProxyPort.Text.Trim());
+
+                        if (this.cbProxyUserAuthentication.Checked)
+                        {
+                            _proxyAuthChecked = true;
+                            _proxyUserName = this.txtProxyUser.Text.Trim();
+                            _proxyPWd = this.txtProxyPwd.Text.Trim();
+                        }
+                    }
+                    fieldsRead = true;
+                }));
+                if (!fieldsRead)
+                    return;
 
                 // An empty tree XML from the main form is reported as a parsing error, and nothing
                 // is uploaded.

@@ -435,87 +435,99 @@ namespace zenroTia.Recorder
             string proxyPassword = string.Empty;
 
             try {
-                //Automation for negative validations
-                if(string.IsNullOrEmpty(txtIP.Text) ||
-                    string.IsNullOrEmpty(txtPort.Text) ||
-                    string.IsNullOrEmpty(txtUser.Text) || string.IsNullOrEmpty(txtPwd.Text)) {
-                    DialogResult dialogResult = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return;
-                }
+                // The fields are checked and read on the UI thread, because this runs on the
+                // worker thread. A failed check returns from the delegate before fieldsRead is
+                // set, and the connect ends there.
+                bool fieldsRead = false;
+                string userName = string.Empty, password = string.Empty, url = string.Empty;
+                object returnVal0 = this.Invoke(new MethodInvoker(delegate ()
+                {
+                    //Automation for negative validations
+                    if(string.IsNullOrEmpty(txtIP.Text) ||
+                        string.IsNullOrEmpty(txtPort.Text) ||
+                        string.IsNullOrEmpty(txtUser.Text) || string.IsNullOrEmpty(txtPwd.Text)) {
+                        DialogResult dialogResult = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
 
-                //validate username
-                if(!InputValidator.IsValidUserName(txtUser.Text.Trim())) {
-                    DialogResult dialogResult = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.ActiveControl = txtUser;
-                    return;
-                }
+                    //validate username
+                    if(!InputValidator.IsValidUserName(txtUser.Text.Trim())) {
+                        DialogResult dialogResult = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.ActiveControl = txtUser;
+                        return;
+                    }
 
-                #region Proxy Validation
+                    #region Proxy Validation
 
-                //validate proxy
-                if(cbProxySettings.Checked) {
-                    if(string.IsNullOrEmpty(txtProxyIp.Text) || string.IsNullOrEmpty(txtProxyPort.Text)) {
-                        DialogResult dialogResult = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    //validate proxy
+                    if(cbProxySettings.Checked) {
+                        if(string.IsNullOrEmpty(txtProxyIp.Text) || string.IsNullOrEmpty(txtProxyPort.Text)) {
+                            DialogResult dialogResult = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        } else {
+                            if(cbProxyUserAuthentication.Checked) {
+                                if(string.IsNullOrEmpty(txtProxyUser.Text) || string.IsNullOrEmpty(txtProxyPwd.Text)) {
+                                    DialogResult dialogResult = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    return;
+                                }
+                            }
+                        }
+                    }
+
+                    //validate eg manager port number
+                    if(!InputValidator.ValidPort(txtPort.Text.Trim())) {
+                        DialogResult dialogResult = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.ActiveControl = txtPort;
                         return;
                     } else {
-                        if(cbProxyUserAuthentication.Checked) {
-                            if(string.IsNullOrEmpty(txtProxyUser.Text) || string.IsNullOrEmpty(txtProxyPwd.Text)) {
-                                DialogResult dialogResult = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        if(cbProxySettings.Checked) {
+                            //validate proxy port number
+                            if(!InputValidator.ValidPort(txtProxyPort.Text.Trim())) {
+                                DialogResult dialogResult = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                this.ActiveControl = txtProxyPort;
                                 return;
                             }
                         }
                     }
-                }
 
-                //validate eg manager port number
-                if(!InputValidator.ValidPort(txtPort.Text.Trim())) {
-                    DialogResult dialogResult = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    this.ActiveControl = txtPort;
-                    return;
-                } else {
+                    #endregion
+
+                    // Controls are locked before the request starts, and the finally block always
+                    // unlocks them through Imported, whichever path returns.
+                    OnImporting();
+
+                    userName = txtUser.Text.Trim();
+                    password = txtPwd.Text.Trim();
+                    string protocol = string.Empty;
+
+                    if(rdoHttp.Checked) {
+                        // The scheme is the radio caption lowercased, e.g. "HTTPS" becomes "https",
+                        // before the manager URL is built.
+                        protocol = rdoHttp.Text.ToLower();
+                    } else {
+                        protocol = rdoHttps.Text.ToLower();
+                    }
+
+                    string ipAddress = txtIP.Text.Trim();
+                    int port = Convert.ToInt32(txtPort.Text.Trim());
+
+                    url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
+
                     if(cbProxySettings.Checked) {
-                        //validate proxy port number
-                        if(!InputValidator.ValidPort(txtProxyPort.Text.Trim())) {
-                            DialogResult dialogResult = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            this.ActiveControl = txtProxyPort;
-                            return;
+                        proxyFlag = true;
+                        proxyIPAddress = txtProxyIp.Text.Trim();
+                        proxyPort = Convert.ToInt32(txtProxyPort.Text.Trim());
+
+                        if(cbProxyUserAuthentication.Checked) {
+                            proxyServerCredentialFlag = true;
+                            proxyUsername = txtProxyUser.Text.Trim();
+                            proxyPassword = txtProxyPwd.Text.Trim();
                         }
                     }
-                }
-
-                #endregion
-
-                // Controls are locked before the request starts, and the finally block always
-                // unlocks them through Imported, whichever path returns.
-                object returnVal = this.Invoke(new MethodInvoker(OnImporting));
-
-                string userName = txtUser.Text.Trim();
-                string password = txtPwd.Text.Trim();
-                string protocol = string.Empty;
-
-                if(rdoHttp.Checked) {
-                    // The scheme is the radio caption lowercased, e.g. "HTTPS" becomes "https",
-                    // before the manager URL is built.
-                    protocol = rdoHttp.Text.ToLower();
-                } else {
-                    protocol = rdoHttps.Text.ToLower();
-                }
-
-                string ipAddress = txtIP.Text.Trim();
-                int port = Convert.ToInt32(txtPort.Text.Trim());
-
-                string url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
-
-                if(cbProxySettings.Checked) {
-                    proxyFlag = true;
-                    proxyIPAddress = txtProxyIp.Text.Trim();
-                    proxyPort = Convert.ToInt32(txtProxyPort.Text.Trim());
-
-                    if(cbProxyUserAuthentication.Checked) {
-                        proxyServerCredentialFlag = true;
-                        proxyUsername = txtProxyUser.Text.Trim();
-                        proxyPassword = txtProxyPwd.Text.Trim();
-                    }
+                    fieldsRead = true;
+                }));
+                if(!fieldsRead) {
+                    return;
                 }
 
                 string argError = string.Empty;
@@ -585,46 +597,58 @@ namespace zenroTia.Recorder
             #endregion
 
             try {
-                // The placeholder means no script was chosen, so no request is made.
-                if(cmbScriptName.Text.Equals(defaultScriptName)) {
-                    DialogResult dialogResult = MessageBox.Show("Please select a valid script, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    bool focus = cmbScriptName.Focus();
+                // The fields are checked and read on the UI thread, because this runs on the
+                // worker thread. A failed check returns from the delegate before fieldsRead is
+                // set, and the import ends there.
+                bool fieldsRead = false;
+                string userName = string.Empty, password = string.Empty, url = string.Empty, scriptName = string.Empty;
+                object returnVal0 = this.Invoke(new MethodInvoker(delegate ()
+                {
+                    // The placeholder means no script was chosen, so no request is made.
+                    if(cmbScriptName.Text.Equals(defaultScriptName)) {
+                        DialogResult dialogResult = MessageBox.Show("Please select a valid script, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        bool focus = cmbScriptName.Focus();
+                        return;
+                    }
+
+                    // This locks the controls, and the finally block re-enables them on every path.
+                    Importing();
+
+                    userName = txtUser.Text.Trim();
+                    password = txtPwd.Text.Trim();
+                    string protocol = string.Empty;
+
+                    if(rdoHttp.Checked) {
+                        protocol = rdoHttp.Text.ToLower();
+                    } else {
+                        protocol = rdoHttps.Text.ToLower();
+                    }
+
+                    string ipAddress = txtIP.Text.Trim();
+                    int port = Convert.ToInt32(txtPort.Text.Trim());
+
+                    url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
+
+                    if(cbProxySettings.Checked) {
+                        proxyFlag = true;
+                        proxyIPAddress = txtProxyIp.Text.Trim();
+                        proxyPort = Convert.ToInt32(txtProxyPort.Text.Trim());
+
+                        if(cbProxyUserAuthentication.Checked) {
+                            proxyServerCredentialFlag = true;
+                            proxyUsername = txtProxyUser.Text.Trim();
+                            proxyPassword = txtProxyPwd.Text.Trim();
+                        }
+                    }
+
+                    // The selected text is sent as the script name exactly as listed, without
+                    // trimming.
+                    scriptName = cmbScriptName.Text;
+                    fieldsRead = true;
+                }));
+                if(!fieldsRead) {
                     return;
                 }
-
-                // This locks the controls, and the finally block re-enables them on every path.
-                object returnVal = this.Invoke(new MethodInvoker(Importing));
-
-                string userName = txtUser.Text.Trim();
-                string password = txtPwd.Text.Trim();
-                string protocol = string.Empty;
-
-                if(rdoHttp.Checked) {
-                    protocol = rdoHttp.Text.ToLower();
-                } else {
-                    protocol = rdoHttps.Text.ToLower();
-                }
-
-                string ipAddress = txtIP.Text.Trim();
-                int port = Convert.ToInt32(txtPort.Text.Trim());
-
-                string url = InputValidator.GetMgrUrl(protocol, ipAddress, port);
-
-                if(cbProxySettings.Checked) {
-                    proxyFlag = true;
-                    proxyIPAddress = txtProxyIp.Text.Trim();
-                    proxyPort = Convert.ToInt32(txtProxyPort.Text.Trim());
-
-                    if(cbProxyUserAuthentication.Checked) {
-                        proxyServerCredentialFlag = true;
-                        proxyUsername = txtProxyUser.Text.Trim();
-                        proxyPassword = txtProxyPwd.Text.Trim();
-                    }
-                }
-
-                // The selected text is sent as the script name exactly as listed, without
-                // trimming.
-                string scriptName = cmbScriptName.Text;
 
                 string argError = string.Empty;
 
