@@ -179,6 +179,12 @@ namespace zenroTia.Recorder
                 string logLevel = Convert.ToString(this.cmbLog.SelectedItem);
                 this.logDataAccess.SetLogLevel(logLevel);
                 bool result = this.logDataAccess.SaveXMLFile(this.configFile);
+                if (!result)
+                {
+                    DialogResult dlgError = MessageBox.Show("The log level could not be saved to " + this.configFile + ".",
+                        this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
 
                 // Display success message to the user
                 DialogResult dlgResult = MessageBox.Show("Settings are updated successfully!", 
@@ -191,8 +197,8 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                // Any failure in reading, applying or saving ends up here. MainForm values that
-                // were already assigned before the failure are not rolled back.
+                // Any other failure in reading, applying or saving ends up here. MainForm values
+                // that were already assigned before the failure are not rolled back.
                 DialogResult dlgResult = MessageBox.Show("Error in updating recorder settings. " + ex.Message,
                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
