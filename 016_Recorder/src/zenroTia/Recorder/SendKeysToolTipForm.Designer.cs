@@ -106,6 +106,7 @@ namespace zenroTia.Recorder
           SolidBrush myBrush = new SolidBrush(Color.FromArgb(200, 200, 200));
       // Paint the specified cell's interior.
       e.Graphics.FillRectangle(myBrush, e.CellBounds);
+      myBrush.Dispose();
       }
 
       private void timer_Tick(object sender, EventArgs e)
@@ -143,6 +144,11 @@ namespace zenroTia.Recorder
         if (components != null)
         {
           components.Dispose();
+        }
+        // The display timer is not in components, so it is stopped and released here.
+        if (timer != null)
+        {
+          timer.Dispose();
         }
       } // End of if (disposing)
 
