@@ -123,7 +123,9 @@ namespace Recorder
                             {
                                 // Activities are appended in their clipboard order, which is the
                                 // order of the source transaction's child nodes.
-                                TreeNode activityNode = TransactionTreeBuilder.AddActivityNode(transactionNode.Parent, transactionNode, clipBoardActivity.Command, clipBoardActivity.Target, clipBoardActivity.Value, true, true);
+                                TreeNode activityNode = TransactionTreeBuilder.AddActivityNode(transactionNode.Parent, transactionNode, clipBoardActivity.Command, PlainTarget(clipBoardActivity), PlainValue(clipBoardActivity), true, true);
+                                if (activityNode.Tag is Activity pasted)
+                                    pasted.TargetSelector = clipBoardActivity.TargetSelector;
                             }
                         }
                         return;
@@ -150,7 +152,10 @@ namespace Recorder
                         {
                             // The target node is taken to be an activity: the pasted activity goes
                             // into its parent transaction, under that transaction's parent.
-                            TreeNode activityNode = TransactionTreeBuilder.InsertActivityNode(node.Parent.Parent, node.Parent, clipBoardActivity.Command, clipBoardActivity.Target, clipBoardActivity.Value, index, true);
+                            TreeNode activityNode = TransactionTreeBuilder.InsertActivityNode(node.Parent.Parent, node.Parent, clipBoardActivity.Command, PlainTarget(clipBoardActivity), PlainValue(clipBoardActivity), index, true);
+                            // The builder sets its own selector kind; the copied step keeps its own.
+                            if (activityNode.Tag is Activity pasted)
+                                pasted.TargetSelector = clipBoardActivity.TargetSelector;
                         }
                     }
 
@@ -211,27 +216,11 @@ namespace Recorder
                 if (activity != null)
                 {
                     clipBoardActivity.Command = activity.Command;
-                    // For this command the target is stored encrypted and goes on the clipboard as
-                    // plain text, so pasting carries the readable value.
-                    if (activity.Command.ToLower().Equals(Commands.StoreTotpMFAToken.ToLower()))
-                    {
-                        clipBoardActivity.Target = Crypt.Decrypt(activity.Target);
-                    }
-                    else
-                    {
-                        clipBoardActivity.Target = activity.Target;
-                    }
+                    // A stored TOTP secret and an encrypted typed value go on the system-wide
+                    // clipboard as they are stored, encrypted; PasteNode decrypts them.
+                    clipBoardActivity.Target = activity.Target;
                     clipBoardActivity.TargetSelector = activity.TargetSelector;
-                    // Values of this command are decrypted the same way; a pasted activity is
-                    // rebuilt from that plain text.
-                    if (activity.Command.ToLower().Equals(Commands.TypeWithEncrypt.ToLower()))
-                    {
-                        clipBoardActivity.Value = Crypt.Decrypt(activity.Value);
-                    }
-                    else
-                    {
-                        clipBoardActivity.Value = activity.Value;
-                    }
+                    clipBoardActivity.Value = activity.Value;
                 }
             }
             catch (Exception ex)
@@ -240,6 +229,23 @@ namespace Recorder
                 Log.Debug(ex);
             }
             return clipBoardActivity;
+        }
+
+        /// <summary>
+        /// The clipboard holds a TOTP secret as it is stored, encrypted; the tree builders take it
+        /// as plain text and encrypt it again.
+        /// </summary>
+        private static string PlainTarget(ClipBoardActivity clipBoardActivity)
+        {
+            return clipBoardActivity.Command.ToLower().Equals(Commands.StoreTotpMFAToken.ToLower()) ? Crypt.Decrypt(clipBoardActivity.Target) : clipBoardActivity.Target;
+        }
+
+        /// <summary>
+        /// The same for the encrypted value of a TypeWithEncrypt step.
+        /// </summary>
+        private static string PlainValue(ClipBoardActivity clipBoardActivity)
+        {
+            return clipBoardActivity.Command.ToLower().Equals(Commands.TypeWithEncrypt.ToLower()) ? Crypt.Decrypt(clipBoardActivity.Value) : clipBoardActivity.Value;
         }
 
     }
