@@ -13,6 +13,7 @@ namespace Recorder
         internal bool LoadTransactions(DataReader dataReader)
         {
             bool ok = false;
+            bool isTreeLocked = false;
 
             try
             {
@@ -23,9 +24,10 @@ namespace Recorder
                 {
                     // This method may run off the UI thread, so every tree change and tooltip
                     // update goes through Invoke. The tree stays locked while nodes are added and
-                    // is unlocked only after the last transaction. An exception inside the loop
-                    // skips the unlock.
+                    // is unlocked after the last transaction, or in the catch below when an
+                    // exception ends the loop.
                     this.Invoke(new Action(LockPageTreeForPlayback));
+                    isTreeLocked = true;
 
                     // One root node is created per load, and each transaction is added beneath it.
                     // BuildXmlWriter later reads transactions from the children of the first top
@@ -64,6 +66,9 @@ namespace Recorder
                             }
 
                             TreeNode activityNode = TransactionTreeBuilder.AddActivityNode(parentNode, transNode, command1, target, value, true, isEnableActivity);
+                            // The builder sets its own selector kind; the file's one replaces it.
+                            if (activityNode.Tag is Activity loaded)
+                                loaded.TargetSelector = act.TargetSelector;
 
                             // Only "open" commands set the tooltip. With several open activities,
                             // the last one loaded sets the final tooltip.
@@ -78,6 +83,7 @@ namespace Recorder
                     }
 
                     this.Invoke(new Action(UnlockPageTreeAfterPlayback));
+                    isTreeLocked = false;
                 }
 
                 // The four script settings are read even when the file has no transactions, so an
@@ -96,6 +102,8 @@ namespace Recorder
             catch (Exception ex)
             {
                 zenroTia.Common.Utilities.Log.Error("XMLDataToTreeView Error: " + ex.Message);
+                if (isTreeLocked)
+                    this.Invoke(new Action(UnlockPageTreeAfterPlayback));
             }
 
             return ok;
@@ -345,8 +353,8 @@ namespace Recorder
                     if (trans_nodes.Count > 0)
                     {
                         // Each transaction node's Tag must hold a Transaction and each child's Tag
-                        // an Activity. A node of any other kind makes the cast throw, and the rest
-                        // of the tree and the settings are not written.
+                        // an Activity. A node of any other kind makes the cast throw, and no writer
+                        // is returned.
                         foreach (TreeNode transactionNode in trans_nodes)
                         {
                             string transactionName = ((Transaction)transactionNode.Tag).Name;
@@ -367,9 +375,8 @@ namespace Recorder
                                 string value = activity.Value;
 
                                 // Activities are written in tree order under the transaction
-                                // written just before them. TargetSelector comes from the node's
-                                // Activity, because LoadTransactions does not pass it to the tree
-                                // builder.
+                                // written just before them, each with the TargetSelector of its
+                                // node's Activity.
                                 dataWriter.WriteActivity(isEnableActivity, command, target, targetSelector, value);
                             }
                         }
@@ -386,10 +393,10 @@ namespace Recorder
             catch (Exception ex)
             {
                 zenroTia.Common.Utilities.Log.Error("XML Data conversion failed: " + ex.Message);
+                dataWriter = null;
             }
 
-            // The writer is returned even after a failure, so a non-null result does not mean
-            // every node was written.
+            // Null after a failure, so a partly written script is neither saved nor exported.
             return dataWriter;
         }
 
@@ -403,9 +410,8 @@ namespace Recorder
 
                 if (dataWriter != null)
                 {
-                    // The file is written only when BuildXmlWriter returns a writer. The result
-                    // depends only on SaveXMLFile, so a build that failed partway can still save
-                    // and report true.
+                    // The file is written only when BuildXmlWriter returns a writer, which it
+                    // does only when every node was written.
                     ok = dataWriter.SaveXMLFile(lastSavePath);
                 }
             }
@@ -508,9 +514,9 @@ namespace Recorder
                             if (ret.ToLower().Equals("ok"))
                             {
                                 bool isLoaded = SaveXmlFile(transTree);
-                                // Closing is allowed once a save has been attempted. The result of
-                                // SaveXmlFile does not decide it.
-                                allow = true;
+                                // Closing is allowed only once the save has succeeded; a failed
+                                // save keeps the form open with its changes.
+                                allow = isLoaded;
                             }
                             else
                             {
@@ -522,7 +528,7 @@ namespace Recorder
                             //Save to existing file.
 
                             bool isLoaded = SaveXmlFile(transTree);
-                            allow = true;
+                            allow = isLoaded;
                         }
                     }
                     else if (dr3 == DialogResult.No)
