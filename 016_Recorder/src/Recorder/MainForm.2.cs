@@ -35,7 +35,7 @@ namespace Recorder
                     if (rootTxn.Nodes.Count > 0)
                     {
                         ResetNodeTree(rootTxn.Nodes);
-                        StatusIcon.Image = Resources.Playing;
+                        this.Invoke(new Action(() => StatusIcon.Image = Resources.Playing));
                         statusLabel.Invoke(new Action(ShowPlayingStatus));
                         HintLabel.Invoke(new Action(ShowPlaybackWaitHint));
 
@@ -139,7 +139,9 @@ namespace Recorder
                                             else
                                                 isRecordSuccess = true;
                                         }
-                                        else if (node1.NextNode == null)
+                                        // A disabled last transaction fails the replay only when
+                                        // no enabled transaction before it has run.
+                                        else if (node1.NextNode == null && !isRecordSuccess)
                                         {
                                             isRecordSuccess = false;
                                         }
@@ -382,7 +384,7 @@ namespace Recorder
                     {
                         ResetNodeTree(rootTxn.Nodes);
 
-                        StatusIcon.Image = Resources.Playing;
+                        this.Invoke(new Action(() => StatusIcon.Image = Resources.Playing));
 
                         statusLabel.Invoke(new Action(ShowPlaybackStatus));
 
@@ -494,6 +496,10 @@ namespace Recorder
                                 {
                                     isSuccess = false;
                                 }
+                            }
+                            else
+                            {
+                                isSuccess = false;
                             }
 
                             //  If error occured while replaying transaction;
