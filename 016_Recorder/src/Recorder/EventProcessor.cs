@@ -67,8 +67,9 @@ namespace Recorder
         #region "Public Methods"
 
         /// <summary>
-        /// Starts the worker once. Returns true if a worker is already alive, or once the new one
-        /// is running. Returns false if it has already ended or startup throws.
+        /// Starts the worker once. Returns true if a running worker is alive, or once the new one
+        /// is running. A worker that StopEventProcessor has stopped is waited for first, and a new
+        /// one started. Returns false if it has already ended or startup throws.
         /// </summary>
         internal static bool StartEventProcessor()
         {
@@ -78,7 +79,9 @@ namespace Recorder
                 {
                     if (processorThread.IsAlive)
                     {
-                        return true;
+                        if (isRunning)
+                            return true;
+                        processorThread.Join();
                     }
                 }
 

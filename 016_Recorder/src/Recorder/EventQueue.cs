@@ -48,7 +48,7 @@ namespace Recorder
         {
             get
             {
-                lock (syncLock)
+                lock (pendingEvents.SyncRoot)
                 {
                     return pendingEvents.Count;
                 }

@@ -84,19 +84,20 @@ namespace Recorder
                 }
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
-                // Ignore
+                Log.Error("Prerequisite check failed: " + ex.Message);
+                Log.Debug(ex);
             }
-            // Any exception during the checks counts as a failed prerequisite, and no dialog is
-            // shown for it.
+            // Any exception during the checks counts as a failed prerequisite; it is logged, and
+            // no dialog is shown for it.
             return false;
         }
 
         // Global exception handling
         static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            Log.Error("Unhandled Exception: " + e.ToString());
+            Log.Error("Unhandled Exception: " + e.ExceptionObject);
             // Exit code 0 is returned even after an unhandled exception.
             Environment.Exit(0);
         }
