@@ -299,6 +299,85 @@ namespace Tests.Recorder
         }
 
         [Fact]
+        public void TreeEditing_CopyKeepsStoredSecretsEncryptedOnTheClipboardAndPastesThem()
+        {
+            w.Load();
+            w.On(() =>
+            {
+                TransactionTreeBuilder.AddActivityNode(w.Node(), w.Node(1), "typewithencrypt", "//input[@name='pwd']", "pa55word");
+                TransactionTreeBuilder.AddActivityNode(w.Node(), w.Node(1), "storetotpmfatoken", "JBSWY3DPEHPK3PXP", "CODE");
+            });
+            w.Context(w.Node(1), "ctxCopy");
+            var copied = w.On(() => (zenroTia.Recorder.Event.ClipBoardTransaction)Clipboard.GetDataObject().GetData(ClipboardFormats.CopyTransactionFormat));
+            Assert.DoesNotContain(copied.Activities, a => a.Value == "pa55word" || a.Target == "JBSWY3DPEHPK3PXP");
+
+            w.Context(w.Node(1), "ctxPasteBlw");
+            var pasted = w.On(() => w.Node(2).Nodes.Cast<TreeNode>().Select(n => (Activity)n.Tag).ToArray());
+            Assert.Equal("pa55word", zenroTia.Common.Config.Crypt.Decrypt(pasted[2].Value));
+            Assert.Equal("JBSWY3DPEHPK3PXP", zenroTia.Common.Config.Crypt.Decrypt(pasted[3].Target));
+        }
+
+        [Fact]
+        public void OpenCopyAndSave_KeepTheTargetSelectorsOfTheScript()
+        {
+            var writer = new DataWriter();
+            writer.CreateXmlFile("UTF-8");
+            writer.WriteTransaction("Home page", true);
+            writer.WriteActivity(true, "open", "http://localhost:8000/", "", "");
+            writer.WriteActivity(true, "asserttitle", "Shop", "", "");
+            writer.WriteActivity(true, "type", "#user", "css", "alice");
+            writer.WriteActivity(true, "click", "go", "id", "");
+            string script = Path.Combine(w.Dir, "Selectors_" + w.Name + ".xml");
+            writer.SaveXMLFile(script);
+            w.On(() =>
+            {
+                w.Form.ResetState();
+                var reader = new DataReader();
+                reader.LoadXmlFile(script);
+                w.Form.LoadTransactions(reader);
+            });
+            w.Context(w.Node(0, 2), "ctxCopy");
+            w.Context(w.Node(0, 3), "ctxPasteBlw");
+
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml(w.On(() => w.Form.GetTreeXmlString()));
+            var read = new DataReader();
+            Assert.True(read.LoadXmlFile(xml));
+            Assert.Equal(new[] { "", "", "css", "id", "css" }, read.GetAllTransactions()[0].Activities.Select(a => a.TargetSelector).ToArray());
+        }
+
+        [Fact]
+        public void SaveAndExit_AFailedSaveKeepsTheFileAndTheWindow()
+        {
+            w.Load();
+            string saved = Path.Combine(w.Dir, "Kept_" + w.Name + ".xml");
+            w.Click(w.Menu("mitSaveAs"));
+            w.ChooseFile(saved);
+            Assert.Contains("File saved successfully", w.Answer());
+            string before = File.ReadAllText(saved);
+
+            // A node that is no step, under the second transaction: the script cannot be written whole.
+            w.On(() => { w.Node(1).Nodes.Add(new TreeNode("not a step")); w.Form.IsRecordingEnabled = true; });
+            w.Click(w.Menu("mitSave"));
+            string status = "";
+            for (int i = 0; i < 50 && status != "Unable to save file" && status != "File saved"; i++)
+            {
+                Thread.Sleep(100);
+                status = w.On(() => w.Form.statusLabel.Text);
+            }
+            if (status == "File saved")
+                w.Answer();
+            Assert.Equal("Unable to save file", status);
+            Assert.Equal(before, File.ReadAllText(saved));
+
+            w.Click(w.Menu("mitExit"));
+            Assert.Contains("Do you want to save current changes before quitting?", w.Answer(DialogResult.Yes));
+            Thread.Sleep(1000);
+            Assert.True(w.On(() => w.Form.Visible));
+            Assert.Equal(before, File.ReadAllText(saved));
+        }
+
+        [Fact]
         public void Settings_ChangesTheWindowsValuesAndTheLogLevelInTheConfig()
         {
             w.Click(w.Menu("mitRecorderSettings"));
