@@ -138,6 +138,141 @@ namespace Tests.Playback
         }
     }
 
+    /// <summary>Playback and the replay before a continued recording, each run in the window as a user runs it.</summary>
+    [Collection("Playback")]
+    public class ReplayWindowTests
+    {
+        static readonly string ProgramDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+
+        /// <summary>The machine's chromedriver and the extension beside the program, and no browser open from before.</summary>
+        public ReplayWindowTests()
+        {
+            if (!File.Exists(Path.Combine(ProgramDir, "chromedriver")))
+                File.Copy("/usr/bin/chromedriver", Path.Combine(ProgramDir, "chromedriver"));
+            Directory.CreateDirectory(Path.Combine(ProgramDir, "Extension"));
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extension")))
+                File.Copy(file, Path.Combine(ProgramDir, "Extension", Path.GetFileName(file)), true);
+            new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+        }
+
+        static void Load(MainForm form, bool lastEnabled)
+        {
+            string script = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            var writer = new DataWriter();
+            writer.CreateXmlFile("UTF-8");
+            writer.WriteTransaction("Playback Page", true);
+            writer.WriteActivity(true, "open", Site.Url, "", "");
+            writer.WriteActivity(true, "asserttitle", "Playback Page", "", "");
+            writer.WriteTransaction("Later", lastEnabled);
+            writer.WriteActivity(true, "echo", "later", "", "");
+            writer.WriteActivityMaxWaitTime("5");
+            writer.WriteActivityWaitTime("0");
+            writer.WriteBrowserDefaultUserProfile("False");
+            writer.WriteIgnoreCertErrors("False");
+            writer.SaveXMLFile(script);
+            form.Invoke(new Action(() =>
+            {
+                form.ResetState();
+                form.recordButton.Enabled = form.PauseButton.Enabled = true;
+                var reader = new DataReader();
+                reader.LoadXmlFile(script);
+                form.LoadTransactions(reader);
+                form.PlaybackCount = 2;
+                form.PlaybackInterval = 2;
+                form.UseBrowserUserProfile = form.IgnoreCertErrors = false;
+            }));
+            File.Delete(script);
+        }
+
+        static string WaitForStatus(MainForm form, params string[] ends)
+        {
+            string status = "";
+            for (int i = 0; i < 240 && !ends.Any(status.StartsWith); i++)
+            {
+                Thread.Sleep(250);
+                status = (string)form.Invoke(new Func<string>(() => form.statusLabel.Text));
+            }
+            return status;
+        }
+
+        [Fact]
+        public void Play_FailsWhenALaterRunGetsNoDriver()
+        {
+            MainForm form = Tests.Recorder.RecorderWindow.Show();
+            string driverFile = Path.Combine(ProgramDir, "chromedriver"), kept = driverFile + ".kept";
+            try
+            {
+                Load(form, true);
+                // Once the first run's browser is open, the driver is taken away from the program's folder.
+                var takeDriver = new Thread(() =>
+                {
+                    for (int i = 0; i < 240 && BrowserController.driver == null; i++)
+                        Thread.Sleep(250);
+                    File.Move(driverFile, kept);
+                });
+                takeDriver.Start();
+                form.Invoke(new Action(() => form.recordButton.PerformClick()));
+                takeDriver.Join();
+                Assert.Equal("Playback failed", WaitForStatus(form, "Playback "));
+            }
+            finally
+            {
+                if (File.Exists(kept))
+                    File.Move(kept, driverFile);
+                new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+            }
+        }
+
+        [Fact]
+        public void Play_ChangesTheStatusIconOnTheWindowsThread()
+        {
+            MainForm form = Tests.Recorder.RecorderWindow.Show();
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                Load(form, true);
+                form.Invoke(new Action(() => form.recordButton.PerformClick()));
+                Assert.StartsWith("Playback completed in ", WaitForStatus(form, "Playback "));
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+                new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+            }
+        }
+
+        [Fact]
+        public void ContinueRecording_ReplaysTheEnabledTransactionsThoughTheLastIsDisabled_ThenRecords()
+        {
+            using (var w = new Tests.Recorder.RecorderWindow())
+            {
+                try
+                {
+                    Load(w.Form, false);
+                    w.Post(() => w.Form.PauseButton.PerformClick());
+                    w.Dialog(true);
+                    // The replay's first control change, the status icon, is checked for the window's thread.
+                    Control.CheckForIllegalCrossThreadCalls = true;
+                    Assert.Contains("Do you want to continue recording?", w.Answer(DialogResult.Yes));
+                    Assert.Equal("Playing...", WaitForStatus(w.Form, "Playing"));
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                    Assert.Contains("Start your recording now!", w.Answer());
+                    Assert.Equal("Recording...", WaitForStatus(w.Form, "Recording"));
+
+                    w.Post(() => w.Form.StopButton.PerformClick());
+                    Assert.Equal("Recording stopped", WaitForStatus(w.Form, "Recording stopped", "Could not"));
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                    new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+                    ListenerProbe.CloseHttpInstance();
+                    EventProcessor.StopEventProcessor();
+                }
+            }
+        }
+    }
+
     /// <summary>The start of a recording: the driver, the browser with the extension, the page; Exit leaves no driver behind.</summary>
     [Collection("Playback")]
     public class RecordingStartTests
