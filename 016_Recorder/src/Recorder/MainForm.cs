@@ -132,7 +132,7 @@ namespace Recorder
         internal bool IgnoreCertErrors { get { return ignoreCertErrors; } set { ignoreCertErrors = value; } }
         internal bool IsRecordingEnabled { get { return hasUnsavedChanges; } set { hasUnsavedChanges = value; } }
 
-        internal int MaxRetryCount { get { return maxScriptNameLength; } }
+        internal int MaxScriptNameLength { get { return maxScriptNameLength; } }
 
         /// <summary>
         /// The form is created lazily on first access. The setter lets the startup code register

@@ -477,9 +477,9 @@ namespace zenroTia.Recorder
                     // from the main form.
                     if (InputValidator.IsValidScriptName(scriptName)) // if file name is valid
                     {
-                        if (scriptName.Length > this.m_MainForm.MaxRetryCount) // if its length exceeds limit
+                        if (scriptName.Length > this.m_MainForm.MaxScriptNameLength) // if its length exceeds limit
                         {
-                            DialogResult result = MessageBox.Show("The script file name you specified is too long. The script file name must be less than or equal to " + this.m_MainForm.MaxRetryCount + " characters.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            DialogResult result = MessageBox.Show("The script file name you specified is too long. The script file name must be less than or equal to " + this.m_MainForm.MaxScriptNameLength + " characters.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             this.ActiveControl = this.txtScriptName;
                             return;
                         }
