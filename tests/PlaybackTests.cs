@@ -94,26 +94,14 @@ namespace Tests.Playback
                 form.recordButton.PerformClick();
             }));
             File.Delete(script);
-            string status = "";
-            for (int i = 0; i < 240 && !status.StartsWith("Playback "); i++)
-            {
-                Thread.Sleep(250);
-                status = (string)form.Invoke(new Func<string>(() => form.statusLabel.Text));
-            }
-            return status;
+            return ReplayWindowTests.WaitForStatus(form, "Playback ");
         }
 
         [Fact]
         public void Play_RunsTheScriptTwice_AMissingElementFailsItsStep_StopClosesTheBrowser()
         {
             MainForm form = Tests.Recorder.RecorderWindow.Show();
-            // The start command puts the machine's chromedriver beside the program, and the build ships the extension there.
-            string programDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-            if (!File.Exists(Path.Combine(programDir, "chromedriver")))
-                File.Copy("/usr/bin/chromedriver", Path.Combine(programDir, "chromedriver"));
-            Directory.CreateDirectory(Path.Combine(programDir, "Extension"));
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extension")))
-                File.Copy(file, Path.Combine(programDir, "Extension", Path.GetFileName(file)), true);
+            string programDir = ReplayWindowTests.PutDriverAndExtensionBesideTheProgram();
 
             try
             {
@@ -144,15 +132,22 @@ namespace Tests.Playback
     {
         static readonly string ProgramDir = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
 
-        /// <summary>The machine's chromedriver and the extension beside the program, and no browser open from before.</summary>
+        /// <summary>No browser open from before.</summary>
         public ReplayWindowTests()
+        {
+            PutDriverAndExtensionBesideTheProgram();
+            new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+        }
+
+        /// <summary>The start command puts the machine's chromedriver beside the program, and the build ships the extension there.</summary>
+        internal static string PutDriverAndExtensionBesideTheProgram()
         {
             if (!File.Exists(Path.Combine(ProgramDir, "chromedriver")))
                 File.Copy("/usr/bin/chromedriver", Path.Combine(ProgramDir, "chromedriver"));
             Directory.CreateDirectory(Path.Combine(ProgramDir, "Extension"));
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Extension")))
                 File.Copy(file, Path.Combine(ProgramDir, "Extension", Path.GetFileName(file)), true);
-            new BrowserController("chrome", ProgramDir, 0).ExitDriverInstance();
+            return ProgramDir;
         }
 
         static void Load(MainForm form, bool lastEnabled)
@@ -184,7 +179,7 @@ namespace Tests.Playback
             File.Delete(script);
         }
 
-        static string WaitForStatus(MainForm form, params string[] ends)
+        internal static string WaitForStatus(MainForm form, params string[] ends)
         {
             string status = "";
             for (int i = 0; i < 240 && !ends.Any(status.StartsWith); i++)

@@ -34,7 +34,7 @@ namespace Tests.Profiler
                 Path.Combine(Path.GetDirectoryName(typeof(Imports).Assembly.Location), lib), true);
         }
 
-        static DefaultHttpContext Start(string path, string header)
+        static DefaultHttpContext Start(string path, string header, bool withRemoteAddress = true)
         {
             DotNetCoreProfiler.unSetThreadSpec();
             File.Delete(Record);
@@ -45,7 +45,8 @@ namespace Tests.Profiler
             c.Request.Path = path;
             if (header != null)
                 c.Request.Headers["eG-GUID"] = header;
-            c.Connection.RemoteIpAddress = IPAddress.Loopback;
+            if (withRemoteAddress)
+                c.Connection.RemoteIpAddress = IPAddress.Loopback;
             DotNetCoreProfiler.CMpr(c, 1);
             return c;
         }
@@ -75,15 +76,7 @@ namespace Tests.Profiler
         [Fact]
         public void RequestWithNoRemoteAddressIsReportedWithTheDefaultHost()
         {
-            DotNetCoreProfiler.unSetThreadSpec();
-            File.Delete(Record);
-            var c = new DefaultHttpContext();
-            c.Request.Method = "GET";
-            c.Request.Scheme = "http";
-            c.Request.Host = new HostString("shop:8080");
-            c.Request.Path = "/orders";
-            c.Request.Headers["eG-GUID"] = "g-5#~#1";
-            DotNetCoreProfiler.CMpr(c, 1);
+            Start("/orders", "g-5#~#1", withRemoteAddress: false);
             Assert.Equal("::1", Calls("Npr").Single()[2]);
         }
 
