@@ -429,11 +429,11 @@ namespace AppAutomation
         /// Does nothing if the id no longer exists, because GetProcessById throws and the exception
         /// is swallowed.
         /// </summary>
-        internal static void KillProcessById(int wRepPID)
+        internal static void KillProcessById(int processId)
         {
             try
             {
-                Process process = Process.GetProcessById(wRepPID);
+                Process process = Process.GetProcessById(processId);
                 if (process != null)
                 {
                     if (process != null)
@@ -460,13 +460,13 @@ namespace AppAutomation
         /// Returns the ids of live processes with any of the given names whose session equals
         /// sessionId. The list is empty on error or when there is no match, and it is never null.
         /// </summary>
-        internal static List<int> GetProcessIdsInSession(List<string> prcoessNames, int sessionId)
+        internal static List<int> GetProcessIdsInSession(List<string> processNames, int sessionId)
         {
             List<int> returnList = new List<int>();
             try
             {
                 Process[] procList = null;
-                foreach (string procName in prcoessNames)
+                foreach (string procName in processNames)
                 {
                     procList = Process.GetProcessesByName(procName);
                     if (procList != null)
@@ -566,7 +566,7 @@ namespace AppAutomation
         }
         internal static string GetWindowTitleById(int pID)
         {
-            string retProc = string.Empty;
+            string title = string.Empty;
 
             try
             {
@@ -575,7 +575,7 @@ namespace AppAutomation
                 {
                     if (!proc.HasExited)
                     {
-                        retProc = proc.MainWindowTitle;
+                        title = proc.MainWindowTitle;
                     }
                 }
             }
@@ -583,11 +583,11 @@ namespace AppAutomation
             {
             }
 
-            return retProc;
+            return title;
         }
         internal static string GetProcessNameById(int pID)
         {
-            string retProc = string.Empty;
+            string name = string.Empty;
 
             try
             {
@@ -596,14 +596,14 @@ namespace AppAutomation
                 {
                     if (!proc.HasExited)
                     {
-                        retProc = proc.ProcessName;
+                        name = proc.ProcessName;
                     }
                 }
             }
             catch
             {
             }
-            return retProc;
+            return name;
         }
         /// <summary>
         /// The handle is truncated to int; callers pass it back through the int-taking helpers
@@ -930,11 +930,11 @@ namespace AppAutomation
 
                     bool started = wProc.Start();
 
-                    var sw = DateTime.UtcNow;
+                    var startedAt = DateTime.UtcNow;
 
                     while (!wProc.HasExited)
                     {
-                        if (DateTime.UtcNow.Subtract(sw).TotalSeconds >= 30)
+                        if (DateTime.UtcNow.Subtract(startedAt).TotalSeconds >= 30)
                         {
                             if (wProc.HasExited)
                             {
@@ -1064,7 +1064,7 @@ namespace AppAutomation
         /// </summary>
         internal static int GetMainWindowHandle(int pID)
         {
-            int retProc = 0;
+            int handle = 0;
 
             try
             {
@@ -1073,7 +1073,7 @@ namespace AppAutomation
                 {
                     if (!proc.HasExited)
                     {
-                        retProc = proc.MainWindowHandle.ToInt32();
+                        handle = proc.MainWindowHandle.ToInt32();
                     }
                 }
             }
@@ -1081,7 +1081,7 @@ namespace AppAutomation
             {
             }
 
-            return retProc;
+            return handle;
         }
         /// <summary>
         /// WaitForInputIdle throws for processes without a message loop; that case is ignored and
@@ -1089,7 +1089,7 @@ namespace AppAutomation
         /// </summary>
         internal static bool IsProcessResponding(int pID)
         {
-            bool retPid = false;
+            bool responding = false;
 
             try
             {
@@ -1106,7 +1106,7 @@ namespace AppAutomation
                         {
                         }
                        
-                      retPid = proc.Responding;
+                      responding = proc.Responding;
                     }
                 }
             }
@@ -1114,7 +1114,7 @@ namespace AppAutomation
             {
             }
 
-            return retPid;
+            return responding;
         }
         /// <summary>
         /// Checks only the two default install folders, x86 first. Each outcome is logged.
@@ -1183,7 +1183,7 @@ namespace AppAutomation
         /// Polls once per second, up to the given count, for any *.ica file in the folder. It
         /// returns true as soon as one exists, and false at once if the folder is missing.
         /// </summary>
-        internal static bool WaitForIcaFiles(string icaFolder, int numberOfMinuteWaitForICAFilePresenceOrTimeout)
+        internal static bool WaitForIcaFiles(string icaFolder, int timeoutSeconds)
         {
             bool retValue = false;
             try
@@ -1191,7 +1191,7 @@ namespace AppAutomation
                 // wait for ICA file to present, with timeout specified
                    if(Directory.Exists(icaFolder))
                         {
-                            for (int i = 1; i <= numberOfMinuteWaitForICAFilePresenceOrTimeout; i++)
+                            for (int i = 1; i <= timeoutSeconds; i++)
                             {
                                 try
                                 {
@@ -1284,7 +1284,7 @@ namespace AppAutomation
         /// The x86 Program Files folder exists only on 64-bit Windows. This is used to choose
         /// between the WOW6432Node and the native registry path.
         /// </summary>
-        private static bool Check_X86_Proram_Existence()
+        private static bool Check_X86_Program_Existence()
         {
             try
             {
@@ -1380,7 +1380,7 @@ namespace AppAutomation
                 else
                 {
                     // check if this system is x64 or x86
-                    if (Check_X86_Proram_Existence())
+                    if (Check_X86_Program_Existence())
                     {
                         // x64
                         returnString = Registry.LocalMachine.ToString() + @"\" + WOW64_CCM_REG_Keypath;
@@ -1412,7 +1412,7 @@ namespace AppAutomation
             {
                 string getProgramMainKey = string.Empty;
 
-                if (Check_X86_Proram_Existence())
+                if (Check_X86_Program_Existence())
                 {
                     getProgramMainKey = WOW64_CCM_REG_Keypath;
                 }
@@ -1524,7 +1524,7 @@ namespace AppAutomation
                 try
                 {
                     // check if this system is x64 or x86
-                    if (Check_X86_Proram_Existence())
+                    if (Check_X86_Program_Existence())
                     {
                         // x64
                         returnString = returnString +
