@@ -1156,14 +1156,14 @@ namespace AppAutomation
 
             try
             {
-                IICAClient wic = new ICAClientClass();
-                string wicVersion = wic.ClientVersion;
+                IICAClient client = new ICAClientClass();
+                string clientVersion = client.ClientVersion;
 
-                if (!String.IsNullOrEmpty(wicVersion))
+                if (!String.IsNullOrEmpty(clientVersion))
                 {
-                    string first = wicVersion.Split('.')[0];
+                    string first = clientVersion.Split('.')[0];
 
-                    string second = wicVersion.Split('.').Length > 1 ? wicVersion.Split('.')[1] : "0";
+                    string second = clientVersion.Split('.').Length > 1 ? clientVersion.Split('.')[1] : "0";
 
                     retValue = Convert.ToDouble(first + "." + second, System.Globalization.CultureInfo.InvariantCulture);
                 }
@@ -1264,8 +1264,8 @@ namespace AppAutomation
                             {
                                 if (line.ToLower().Contains(":"))
                                 {
-                                    string messyLine = line.Split('=')[1];
-                                    retString = messyLine.Remove(messyLine.LastIndexOf(':'));
+                                    string addressValue = line.Split('=')[1];
+                                    retString = addressValue.Remove(addressValue.LastIndexOf(':'));
 
                                     break;
                                 }
@@ -1314,12 +1314,12 @@ namespace AppAutomation
             string retVal = string.Empty;
 
             // check microsoft
-            string tempKey = @"SOFTWARE\Microsoft\Windows";
+            string keyPath = @"SOFTWARE\Microsoft\Windows";
             RegistryKey registryKey = null;
 
             try
             {
-                registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(tempKey, true);
+                registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyPath, true);
                 if (registryKey != null)
                 {
                     retVal = String.Empty;
@@ -1327,7 +1327,7 @@ namespace AppAutomation
                 }
                 else
                 {
-                    retVal = "InValid~" + Microsoft.Win32.Registry.LocalMachine.ToString() + "\\" + tempKey;
+                    retVal = "InValid~" + Microsoft.Win32.Registry.LocalMachine.ToString() + "\\" + keyPath;
                 }
             }
             catch (System.Security.SecurityException)
@@ -1336,7 +1336,7 @@ namespace AppAutomation
             }
             catch (Exception)
             {
-                retVal = "InValid~" + Microsoft.Win32.Registry.LocalMachine.ToString() + "\\" + tempKey;
+                retVal = "InValid~" + Microsoft.Win32.Registry.LocalMachine.ToString() + "\\" + keyPath;
             }
             return retVal;
         }
@@ -1360,22 +1360,22 @@ namespace AppAutomation
         /// </summary>
         private static string ensure_CWA_Requirement_for_citrix_ica_client()
         {
-            RegistryKey wow64Key = null;
+            RegistryKey ccmKey = null;
             string returnString = string.Empty;
 
             try
             {
-                wow64Key = Registry.LocalMachine.OpenSubKey(WOW64_CCM_REG_Keypath);
+                ccmKey = Registry.LocalMachine.OpenSubKey(WOW64_CCM_REG_Keypath);
 
-                if (wow64Key == null)
+                if (ccmKey == null)
                 {
-                    wow64Key = Registry.LocalMachine.OpenSubKey(NON_WOW64_CCM_REG_KeyPath);
+                    ccmKey = Registry.LocalMachine.OpenSubKey(NON_WOW64_CCM_REG_KeyPath);
                 }
 
-                if (wow64Key != null)
+                if (ccmKey != null)
                 {
                     returnString = string.Empty;
-                    wow64Key.Close();
+                    ccmKey.Close();
                 }
                 else
                 {
@@ -1394,9 +1394,9 @@ namespace AppAutomation
             }
             catch (Exception)
             {
-                if (wow64Key != null)
+                if (ccmKey != null)
                 {
-                    wow64Key.Close();
+                    ccmKey.Close();
                 }
             }
 
@@ -1410,15 +1410,15 @@ namespace AppAutomation
         {
             try
             {
-                string getProgramMainKey = string.Empty;
+                string ccmKeyPath = string.Empty;
 
                 if (Check_X86_Program_Existence())
                 {
-                    getProgramMainKey = WOW64_CCM_REG_Keypath;
+                    ccmKeyPath = WOW64_CCM_REG_Keypath;
                 }
                 else
                 {
-                    getProgramMainKey = NON_WOW64_CCM_REG_KeyPath;
+                    ccmKeyPath = NON_WOW64_CCM_REG_KeyPath;
                 }
 
                 // some time the OL key Permission is messed up, resulting may not be able to save the changes, so we need to remove them
@@ -1427,28 +1427,28 @@ namespace AppAutomation
                 {
                     // The whole key tree is removed first, so any other values under CCM are lost
                     // as well.
-                    Registry.LocalMachine.DeleteSubKeyTree(getProgramMainKey);
+                    Registry.LocalMachine.DeleteSubKeyTree(ccmKeyPath);
                 }
                 catch { }
 
-                RegistryKey HKLM = Registry.LocalMachine.OpenSubKey(getProgramMainKey, true);
+                RegistryKey ccmKey = Registry.LocalMachine.OpenSubKey(ccmKeyPath, true);
 
                 // CreateSubKey creates the key; it is then opened again below with write access
                 // before the values are set.
-                if (HKLM == null)
+                if (ccmKey == null)
                 {
-                    RegistryKey permHKLM = Registry.LocalMachine.CreateSubKey(getProgramMainKey);
-                    permHKLM?.Close();
+                    RegistryKey createdKey = Registry.LocalMachine.CreateSubKey(ccmKeyPath);
+                    createdKey?.Close();
                 }
 
-                HKLM = Registry.LocalMachine.OpenSubKey(getProgramMainKey, true);
+                ccmKey = Registry.LocalMachine.OpenSubKey(ccmKeyPath, true);
 
-                if (HKLM != null)
+                if (ccmKey != null)
                 {
-                    HKLM.SetValue("AllowLiveMonitoring", Convert.ToDecimal(1), RegistryValueKind.DWord);
-                    HKLM.SetValue("AllowSimulationAPI", Convert.ToDecimal(1), RegistryValueKind.DWord);
+                    ccmKey.SetValue("AllowLiveMonitoring", Convert.ToDecimal(1), RegistryValueKind.DWord);
+                    ccmKey.SetValue("AllowSimulationAPI", Convert.ToDecimal(1), RegistryValueKind.DWord);
 
-                    HKLM.Close();
+                    ccmKey.Close();
 
                     return true;
                 }
@@ -1475,25 +1475,25 @@ namespace AppAutomation
         /// </summary>
         private static string ensure_CWA_Requirement_for_citrix_ica_client_common(string regName)
         {
-            RegistryKey wow64Key = null;
+            RegistryKey ccmKey = null;
             string returnString = string.Empty;
 
             try
             {
-                wow64Key = Registry.LocalMachine.OpenSubKey(WOW64_CCM_REG_Keypath);
+                ccmKey = Registry.LocalMachine.OpenSubKey(WOW64_CCM_REG_Keypath);
 
-                if (wow64Key == null)
+                if (ccmKey == null)
                 {
-                    wow64Key = Registry.LocalMachine.OpenSubKey(NON_WOW64_CCM_REG_KeyPath);
+                    ccmKey = Registry.LocalMachine.OpenSubKey(NON_WOW64_CCM_REG_KeyPath);
                 }
 
-                if (wow64Key != null)
+                if (ccmKey != null)
                 {
                     try
                     {
                         // A missing value makes ToString throw, which is reported as "Key Invalid"
                         // rather than "Value Invalid".
-                        if (Convert.ToInt64(wow64Key.GetValue(regName).ToString()) == 1)
+                        if (Convert.ToInt64(ccmKey.GetValue(regName).ToString()) == 1)
                         {
                             returnString = string.Empty;
                         }
@@ -1507,7 +1507,7 @@ namespace AppAutomation
                         returnString = "Key Invalid";
                     }
 
-                    wow64Key.Close();
+                    ccmKey.Close();
                 }
                 else
                 {
@@ -1555,12 +1555,12 @@ namespace AppAutomation
             string retVal = string.Empty;
 
             // Check HKLM first
-            string hklmKeyPath = @"SOFTWARE\Policies\Google\Chrome";
+            string policyKeyPath = @"SOFTWARE\Policies\Google\Chrome";
             string valueName = "DownloadDirectory";
 
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(hklmKeyPath))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(policyKeyPath))
                 {
                     if (key != null)
                     {
@@ -1584,7 +1584,7 @@ namespace AppAutomation
             {
                 try
                 {
-                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(hklmKeyPath))
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(policyKeyPath))
                     {
                         if (key != null)
                         {
@@ -1774,10 +1774,10 @@ namespace AppAutomation
                     return;
                 }
 
-                DirectoryInfo diImageFolder = new DirectoryInfo(ScreenshotDirectory);
-                foreach (FileInfo fileImageFolder in diImageFolder.GetFiles("*.jpg"))
+                DirectoryInfo imageFolder = new DirectoryInfo(ScreenshotDirectory);
+                foreach (FileInfo imageFile in imageFolder.GetFiles("*.jpg"))
                 {
-                    fileImageFolder.Delete();
+                    imageFile.Delete();
                 }
             }
             catch
