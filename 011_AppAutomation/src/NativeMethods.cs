@@ -983,15 +983,15 @@ namespace AppAutomation
                     byte key = 0;
                     if (pText.Equals("{ENTER}") || pText.Equals("~"))
                     {
-                            key = 13;
+                            key = (byte)VirtualKeyCode.Enter;
                     }
                     else if (pText.Equals("{TAB}"))
                     {
-                        key = 9;
+                        key = (byte)VirtualKeyCode.Tab;
                     }
                     else if (pText.Equals("{ESC}"))
                     {
-                        key = 27;
+                        key = (byte)VirtualKeyCode.Escape;
                     }
                     else
                     {
@@ -1724,36 +1724,36 @@ namespace AppAutomation
 
         }
         /// <summary>
-        /// When isGetConnectionResult is true, the counter interval is subtracted from the elapsed
-        /// time and the result is floored at 0. For example, 45 s with an interval of 30 gives 15,
+        /// When disclaimerWaited is true, the disclaimer wait is subtracted from the elapsed
+        /// time and the result is floored at 0. For example, 45 s with a wait of 30 gives 15,
         /// and 20 s gives 0. Otherwise the plain elapsed seconds are returned.
         /// </summary>
-        internal static double GetElapsedSeconds(DateTime startTime, DateTime endTime,bool isGetConnectionResult,int currentCWACounterInterval)
+        internal static double GetElapsedSeconds(DateTime startTime, DateTime endTime,bool disclaimerWaited,int disclaimerWaitSeconds)
         {
-            double returnDoubles = 0.0;
+            double elapsedSeconds = 0.0;
 
             try
             {
                 //legacy or not
-                if (isGetConnectionResult)
+                if (disclaimerWaited)
                 {
                     double secondsDiff = (endTime - startTime).TotalSeconds;
 
-                    if (secondsDiff > currentCWACounterInterval)
+                    if (secondsDiff > disclaimerWaitSeconds)
                     {
-                        returnDoubles = secondsDiff - currentCWACounterInterval;
+                        elapsedSeconds = secondsDiff - disclaimerWaitSeconds;
                     }
                 }
                 else
                 {
-                    returnDoubles = (endTime - startTime).TotalSeconds;
+                    elapsedSeconds = (endTime - startTime).TotalSeconds;
                 }
             }
             catch
             {
             }
 
-            return returnDoubles;
+            return elapsedSeconds;
         }
         /// <summary>
         /// The end time comes first. Swapping the arguments gives a negative value.
