@@ -135,16 +135,16 @@ namespace AppAutomation
                     foundKey = key;
                     return true;
                 }
-                string key2 = AddPrefix(key);
-                if (arguments.ContainsKey(key2))
+                string prefixedKey = AddPrefix(key);
+                if (arguments.ContainsKey(prefixedKey))
                 {
-                    foundKey = key2;
+                    foundKey = prefixedKey;
                     return true;
                 }
-                string key3 = RemovePrefix(key);
-                if (arguments.ContainsKey(key3))
+                string unprefixedKey = RemovePrefix(key);
+                if (arguments.ContainsKey(unprefixedKey))
                 {
-                    foundKey = key3;
+                    foundKey = unprefixedKey;
                     return true;
                 }
             }
