@@ -246,8 +246,8 @@ namespace AppAutomation
                 RegistryKey regGoogleUpdaterParentKey = Registry.LocalMachine.OpenSubKey(PolicyKeyPath, true);
                 if (regGoogleUpdaterParentKey == null)
                 {
-                    RegistryKey regGoogleUpdaterKeyClassesRoot = Registry.LocalMachine.CreateSubKey(PolicyKeyPath);
-                    regGoogleUpdaterKeyClassesRoot?.Close();
+                    RegistryKey createdKey = Registry.LocalMachine.CreateSubKey(PolicyKeyPath);
+                    createdKey?.Close();
                 }
                 // Reopened for writing, because the key returned by CreateSubKey is closed.
                 regGoogleUpdaterParentKey = Registry.LocalMachine.OpenSubKey(PolicyKeyPath, true);
