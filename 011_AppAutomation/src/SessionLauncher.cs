@@ -1757,8 +1757,7 @@ namespace AppAutomation
             {
                 for (int k = 1; k < timeoutSeconds; k++)
                 {
-                    List<int> foundIds = NativeMethods.GetProcessIdsInSession(new List<string>() { "wfica32", "cdviewer" }, sessionId);
-                    List<int> processIds = foundIds;
+                    List<int> processIds = NativeMethods.GetProcessIdsInSession(new List<string>() { "wfica32", "cdviewer" }, sessionId);
                     if (processIds.Count > 0)
                     {
                         foreach (var processId in processIds)
@@ -1890,8 +1889,7 @@ namespace AppAutomation
                 }
                 if (!windowFound)
                 {
-                    List<int> foundIds = NativeMethods.GetProcessIdsInSession(new List<string>() { "wfica32", "cdviewer" }, sessionId);
-                    List<int> processIds = foundIds;
+                    List<int> processIds = NativeMethods.GetProcessIdsInSession(new List<string>() { "wfica32", "cdviewer" }, sessionId);
                     if (processIds.Count > 0)
                     {
                         foreach (var processId in processIds)
@@ -2119,12 +2117,11 @@ namespace AppAutomation
                         // neither name are kept as screenshots of a possible error.
                         if (string.IsNullOrEmpty(serverAddress))
                         {
-                            List<int> foundIds = NativeMethods.GetProcessIdsInSession(new List<string>()
+                            List<int> processIds = NativeMethods.GetProcessIdsInSession(new List<string>()
                             {
                                 "wfica32",
                                 "cdviewer"
                             }, sessionId);
-                            List<int> processIds = foundIds;
                             if (processIds.Count > 0)
                             {
                                 foreach (var processId in processIds)
@@ -2163,12 +2160,11 @@ namespace AppAutomation
                                 Logger.Error("Alerts found", false);
                                 break;
                             }
-                            List<int> foundIds = NativeMethods.GetProcessIdsInSession(new List<string>()
+                            List<int> processIds = NativeMethods.GetProcessIdsInSession(new List<string>()
                             {
                                 "wfica32",
                                 "cdviewer"
                             }, sessionId);
-                            List<int> processIds = foundIds;
                             if (processIds.Count > 0)
                             {
                                 foreach (var processId in processIds)
