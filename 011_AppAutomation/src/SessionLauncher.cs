@@ -599,17 +599,17 @@ namespace AppAutomation
         {
             IWebElement continueElement = null;
             IList<IWebElement> candidates = null;
-            string outerText1 = "OK";
-            string outerText2 = "Accept";
-            string outerText3 = "Log on";
-            string outerText4 = "I Accept";
-            string outerText5 = "I Agree";
-            string outerText6 = "Agree";
-            string outerText7 = "Continue";
-            string outerText8 = "Acknowledge";
-            string outerText9 = "I Acknowledge";
+            string okText = "OK";
+            string acceptText = "Accept";
+            string logOnText = "Log on";
+            string iAcceptText = "I Accept";
+            string iAgreeText = "I Agree";
+            string agreeText = "Agree";
+            string continueText = "Continue";
+            string acknowledgeText = "Acknowledge";
+            string iAcknowledgeText = "I Acknowledge";
             // Matching uses Equals, so this label only matches when it is a link's entire text.
-            string outerText10 = "here to continue...";
+            string hereToContinueText = "here to continue...";
 
             //list hyperlinks
             try
@@ -630,7 +630,7 @@ namespace AppAutomation
                         string outerText = item.GetAttribute("outerText");
                         if (!string.IsNullOrEmpty(outerText))
                         {
-                            if (outerText.Equals(outerText1) || (outerText.Equals(outerText2) || (outerText.Equals(outerText3) || (outerText.Equals(outerText4) || (outerText.Equals(outerText5) || (outerText.Equals(outerText6) || (outerText.Equals(outerText7) || (outerText.Equals(outerText8) || (outerText.Equals(outerText9) || outerText.Equals(outerText10))))))))))
+                            if (outerText.Equals(okText) || (outerText.Equals(acceptText) || (outerText.Equals(logOnText) || (outerText.Equals(iAcceptText) || (outerText.Equals(iAgreeText) || (outerText.Equals(agreeText) || (outerText.Equals(continueText) || (outerText.Equals(acknowledgeText) || (outerText.Equals(iAcknowledgeText) || outerText.Equals(hereToContinueText))))))))))
                             {
                                 continueElement = item;
                                 break;
@@ -1876,7 +1876,7 @@ namespace AppAutomation
             // the elapsed-time calculation needs to know that a disclaimer wait took place.
             bool disclaimerWasEnabled = disclaimerEnabled;
             int foundProcessId = 0;
-            string text = string.Empty;
+            string foundTitle = string.Empty;
             int attempt = 1;
             bool screenshotTaken = false;
             Logger.Info("Looking for a Session, time out is " + timeoutSeconds + " seconds.", false);
@@ -1909,7 +1909,7 @@ namespace AppAutomation
                                 }
                                 windowFound = true;
                                 foundProcessId = processId;
-                                text = title;
+                                foundTitle = title;
                                 break;
                             }
                             else
@@ -1966,7 +1966,7 @@ namespace AppAutomation
             {
                 // On success, discards any screenshot taken while the session was still starting.
                 NativeMethods.DeleteScreenshotFile();
-                Logger.Info("Title is " + text, false);
+                Logger.Info("Title is " + foundTitle, false);
                 double elapsedSeconds = NativeMethods.GetElapsedSeconds(launchStartedAt, DateTime.Now, disclaimerWasEnabled, disclaimerWaitSeconds);
                 Logger.Success("Time taken to launch App is: " + elapsedSeconds + " sec(s)", false);
                 if (screenshotOnSuccess)
