@@ -1051,7 +1051,7 @@ namespace AppAutomation
                     Inputs_For_KBD[1] = Input_For_KBD;
                     // cbSize must be the marshalled size of one InputEvent, which is why
                     // StructSize uses Marshal.SizeOf.
-                    uint anSuccessfulInputCount =  SendInput((uint)2, Inputs_For_KBD, InputEvent.StructSize);
+                    uint anSuccessfulInputCount =  SendInput(2, Inputs_For_KBD, InputEvent.StructSize);
                 }
             }
             catch
