@@ -10,8 +10,8 @@ namespace App.Configuration
     {
         internal ClientSettings(string[] settings) : base(settings) {}
 
-        internal ClientSettings(string[] settings, string irregularCharacter)
-            : base(settings, irregularCharacter) { }
+        internal ClientSettings(string[] settings, string prefix)
+            : base(settings, prefix) { }
 
         internal string CustomerId
         {

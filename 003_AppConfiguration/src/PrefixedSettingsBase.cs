@@ -12,12 +12,12 @@ namespace App.Configuration
         private const string DefaultPrefix = "-";
 
         Dictionary<string, string> _setting = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        readonly string _irregularCharacter;
+        readonly string _prefix;
 
-        protected PrefixedSettingsBase(string[] settings, string irregularCharacter)
+        protected PrefixedSettingsBase(string[] settings, string prefix)
         {
             // A null or empty prefix falls back to "-", so the prefix is never empty.
-            _irregularCharacter = (!string.IsNullOrEmpty(irregularCharacter)) ? irregularCharacter : DefaultPrefix;
+            _prefix = (!string.IsNullOrEmpty(prefix)) ? prefix : DefaultPrefix;
 
             if (settings != null && settings.Length > 0)
             {
@@ -27,7 +27,7 @@ namespace App.Configuration
 
         protected PrefixedSettingsBase(string[] settings)
         {
-            _irregularCharacter = DefaultPrefix;
+            _prefix = DefaultPrefix;
 
             if(settings != null)
             {
@@ -38,7 +38,7 @@ namespace App.Configuration
             }
         }
 
-        protected string Prefix { get { return _irregularCharacter; } }
+        protected string Prefix { get { return _prefix; } }
 
         /// <summary>
         /// Only a token starting with the prefix that has a following token becomes a key; that
@@ -54,7 +54,7 @@ namespace App.Configuration
 
                 if (!string.IsNullOrEmpty(settings[i]))
                 {
-                    if (IsIrregularCharacter(settings[i]) && i + 1 < settings.Length)
+                    if (HasPrefix(settings[i]) && i + 1 < settings.Length)
                     {
                         sKey = settings[i];
                         sVal = settings[i+1];
@@ -96,37 +96,37 @@ namespace App.Configuration
             }
         }
 
-        private bool IsIrregularCharacter(string value)
+        private bool HasPrefix(string value)
         {
             if (!string.IsNullOrEmpty(value))
             {
-                return value.StartsWith(_irregularCharacter);
+                return value.StartsWith(_prefix);
             }
             
             return false;
         }
 
-        private string SubtractIrregularCharacter(string value)
+        private string RemovePrefix(string value)
         {
-            if (!IsIrregularCharacter(value))
+            if (!HasPrefix(value))
             {
                 return value;
             }
             else
             {
-                return value.Substring(_irregularCharacter.Length);
+                return value.Substring(_prefix.Length);
             }
         }
 
-        private string AppendIrregularCharacter(string value)
+        private string AddPrefix(string value)
         {
-            if (IsIrregularCharacter(value))
+            if (HasPrefix(value))
             {
                 return value;
             }
             else
             {
-                return _irregularCharacter + value;
+                return _prefix + value;
             }
         }
 
@@ -146,7 +146,7 @@ namespace App.Configuration
                 }
                 else
                 {
-                    string appendKey = AppendIrregularCharacter(key);
+                    string appendKey = AddPrefix(key);
 
                     if (_setting.ContainsKey(appendKey))
                     {
@@ -156,7 +156,7 @@ namespace App.Configuration
                     }
                     else
                     {
-                        string subKey = SubtractIrregularCharacter(key);
+                        string subKey = RemovePrefix(key);
 
                         if (_setting.ContainsKey(subKey))
                         {
