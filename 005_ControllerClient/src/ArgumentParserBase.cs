@@ -60,18 +60,18 @@ namespace Controller.Client
             }
         }
 
-        protected virtual bool TryGetValue(string name)
+        protected virtual bool TryResolveKey(string name)
         {
             string key;
 
-            return TryGetValue(name, out key);
+            return TryResolveKey(name, out key);
         }
 
         protected virtual string GetValue(string name)
         {
             string key;
 
-            if (TryGetValue(name, out key))
+            if (TryResolveKey(name, out key))
                 return arguments[key];
 
             return null;
@@ -105,7 +105,7 @@ namespace Controller.Client
         /// Looks the name up exactly, then with the prefix added, then with it removed, so "Port"
         /// and "-Port" both find "-Port".
         /// </summary>
-        private bool TryGetValue(string name, out string key)
+        private bool TryResolveKey(string name, out string key)
         {
             if (!string.IsNullOrEmpty(name))
             {
