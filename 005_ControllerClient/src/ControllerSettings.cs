@@ -11,8 +11,8 @@ namespace Controller.Client
         internal ControllerSettings(string[] arrParameters)
             : base(arrParameters) { }
 
-        internal ControllerSettings(string[] arrParameters, string strSeparationCharacter)
-            : base(arrParameters, strSeparationCharacter) { }
+        internal ControllerSettings(string[] arrParameters, string strPrefix)
+            : base(arrParameters, strPrefix) { }
 
         internal string ControllerIp
         {
