@@ -78,11 +78,10 @@ namespace Controller.Client
         {
             try
             {
-                var encoded = text;
                 var seed = 124;
                 // The first part is the last byte, so parts are stored from the end of the array,
                 // and offset starts at length - 1 to match the encoder's index * 3.
-                var parts = encoded.Split(':');
+                var parts = text.Split(':');
                 var length = parts.Length;
                 var count = length;
                 var bytes = new byte[length];
