@@ -144,7 +144,7 @@ namespace Controller.Client
         /// <param name="domainName"></param>
         /// <param name="hostName"></param>
         /// <returns></returns>
-        internal static string ResolvePath(string computerName, string domainName, string hostName)
+        internal static string GetFullComputerName(string computerName, string domainName, string hostName)
         {
             // The computer name wins over hostName; the domain is added only when both names are
             // present, giving "DOMAIN\computer".
