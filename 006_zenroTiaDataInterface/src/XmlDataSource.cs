@@ -36,7 +36,7 @@ namespace zenroTia.Data.Interface
                 string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptUpload&ScriptFileType=" + script_file_type + "&ScriptFileName=" + HttpUtility.UrlEncode(fileName) + "&OverrideFile=" + overrideFile.ToString() + "&WASScript=" + file;                
                 string url = manager_url + script_path;
                 string errorMessage = string.Empty;
-                XmlDocument response = SendXmlResponse(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out errorMessage);
+                XmlDocument response = SendXmlRequest(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out errorMessage);
                 if (response != null)
                 {
                     string message = response.InnerText;
@@ -75,7 +75,7 @@ namespace zenroTia.Data.Interface
 				string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptList";
 				string url = manager_url + script_path;
 				string webErrorMsg = string.Empty;
-				scriptFiles = SendXmlResponse(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out webErrorMsg);
+				scriptFiles = SendXmlRequest(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out webErrorMsg);
 				if (scriptFiles != null)
 				{
 					string message = scriptFiles.InnerText;
@@ -109,7 +109,7 @@ namespace zenroTia.Data.Interface
 				string post_data = "User=" + Crypt.EncryptOld(user) + "&Pwd=" + Crypt.EncryptOld(password) + "&action=ScriptDownload&TrgtUser=" + Crypt.EncryptOld(user) + "&ScriptFileName=" + HttpUtility.UrlEncode(scriptFile + "." + script_file_type);
                 string url = manager_url + script_path;
                 string webErrorMsg = string.Empty;
-                xmlDoc = SendXmlResponse(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out webErrorMsg);
+                xmlDoc = SendXmlRequest(url, isProxyEnabled, isProxyUserAuthEnabled, proxyIp, proxyPort, proxyUser, proxyPwd, post_data, out webErrorMsg);
                 if (xmlDoc != null)
                 {
 					string message = xmlDoc.InnerText;
@@ -134,7 +134,7 @@ namespace zenroTia.Data.Interface
             return xmlDoc;
         }
 
-        private XmlDocument SendXmlResponse(string url, bool isProxyEnabled, bool isProxyUserAuthEnabled, string proxyIp, int proxyPort,
+        private XmlDocument SendXmlRequest(string url, bool isProxyEnabled, bool isProxyUserAuthEnabled, string proxyIp, int proxyPort,
                                             string proxyUser, string proxyPwd, string post_data, out string errorMsg)
         {
             XmlDocument xmlDoc = null;
