@@ -17,7 +17,7 @@ namespace PrerequisiteChecks
 
 		protected CommandLineArgs(string[] args, string prefix)
 		{
-			this.prefix = (!string.IsNullOrEmpty(prefix)) ? prefix : "-";
+			this.prefix = (!string.IsNullOrEmpty(prefix)) ? prefix : DefaultPrefix;
 			if (args != null && args.Length != 0)
 			{
 				Parse(args);
@@ -26,7 +26,7 @@ namespace PrerequisiteChecks
 
 		protected CommandLineArgs(string[] args)
 		{
-			prefix = "-";
+			prefix = DefaultPrefix;
 			if (args != null)
 			{
 				if (args.Length != 0)
