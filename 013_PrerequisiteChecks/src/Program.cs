@@ -43,7 +43,7 @@ namespace PrerequisiteChecks
                 Console.Write("\n");
                 Console.WriteLine("Login User: " + ChecksHelper.GetUserWithDomain());
                 Console.Write("\n");
-                Console.WriteLine("Session ID: " + ChecksHelper.GetSID());
+                Console.WriteLine("Session ID: " + ChecksHelper.GetSessionId());
                 Console.Write("\n");
                 Console.WriteLine("SiteURL: " + siteUrl);
                 Console.Write("\n");

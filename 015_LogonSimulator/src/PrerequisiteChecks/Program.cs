@@ -51,7 +51,7 @@ namespace PrerequisiteChecks
                 Console.Write("\n");
                 Console.WriteLine("Login User: " + ChecksHelper.GetUserWithDomain());
                 Console.Write("\n");
-                Console.WriteLine("Session ID: " + ChecksHelper.GetSID());
+                Console.WriteLine("Session ID: " + ChecksHelper.GetSessionId());
                 Console.Write("\n");
                 Console.Write("Local Administrator Privileges for the Login User: ");
                 if(ChecksHelper.isUserAdmin())

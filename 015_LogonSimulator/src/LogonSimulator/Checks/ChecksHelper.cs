@@ -51,10 +51,9 @@ namespace LogonSimulator.Checks
         }
 
         /// <summary>
-        /// Despite the name, this returns the Windows session number of this process, not a
-        /// security identifier.
+        /// The Windows session number of this process, not a security identifier.
         /// </summary>
-        public static string GetSID()
+        public static string GetSessionId()
         {
             string sessionID = string.Empty;
             try

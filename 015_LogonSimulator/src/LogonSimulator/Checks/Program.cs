@@ -55,7 +55,7 @@ namespace LogonSimulator.Checks
                 Console.Write("\n");
                 Console.WriteLine("Login User: " + ChecksHelper.GetUserWithDomain());
                 Console.Write("\n");
-                Console.WriteLine("Session ID: " + ChecksHelper.GetSID());
+                Console.WriteLine("Session ID: " + ChecksHelper.GetSessionId());
                 Console.Write("\n");
 
                 Console.Write("Local Administrator Privileges for the Login User: ");
