@@ -551,8 +551,7 @@ namespace LogonSimulator.Checks
                     {
                         // Languages is a REG_MULTI_SZ value, read as string[]. Any other stored
                         // type makes the cast throw, and the result is empty.
-                        string[] lps = (string[])key.GetValue("Languages");                        
-                        languagePacks = string.Join(" ", lps);
+                        languagePacks = string.Join(" ", (string[])key.GetValue("Languages"));
                     }
                     key.Close();
                 }
