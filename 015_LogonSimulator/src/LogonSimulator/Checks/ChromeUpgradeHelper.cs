@@ -120,20 +120,20 @@ namespace LogonSimulator.Checks
                     Registry.LocalMachine.DeleteSubKeyTree(Key);
                 }
                 catch { }
-                RegistryKey excelRegKey = Registry.LocalMachine.OpenSubKey(Key, true);
-                if (excelRegKey == null)
+                RegistryKey policyKey = Registry.LocalMachine.OpenSubKey(Key, true);
+                if (policyKey == null)
                 {
                     Registry.LocalMachine.CreateSubKey(Key);
                 }
-                excelRegKey = Registry.LocalMachine.OpenSubKey(Key, true);
-                if (excelRegKey != null)
+                policyKey = Registry.LocalMachine.OpenSubKey(Key, true);
+                if (policyKey != null)
                 {
                     // The decimals are converted to DWORD integers by SetValue: a check period of
                     // 0 minutes and an update default of 0.
-                    excelRegKey.SetValue("AutoUpdateCheckPeriodMinutes", Convert.ToDecimal(0), Microsoft.Win32.RegistryValueKind.DWord);
-                    excelRegKey.SetValue("DisableAutoUpdateChecksCheckboxValue", Convert.ToDecimal(1), Microsoft.Win32.RegistryValueKind.DWord);
-                    excelRegKey.SetValue("UpdateDefault", Convert.ToDecimal(0), Microsoft.Win32.RegistryValueKind.DWord);
-                    excelRegKey.Close();
+                    policyKey.SetValue("AutoUpdateCheckPeriodMinutes", Convert.ToDecimal(0), Microsoft.Win32.RegistryValueKind.DWord);
+                    policyKey.SetValue("DisableAutoUpdateChecksCheckboxValue", Convert.ToDecimal(1), Microsoft.Win32.RegistryValueKind.DWord);
+                    policyKey.SetValue("UpdateDefault", Convert.ToDecimal(0), Microsoft.Win32.RegistryValueKind.DWord);
+                    policyKey.Close();
                     return true;
                 }
             }
