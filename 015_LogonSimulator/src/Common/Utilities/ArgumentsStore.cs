@@ -92,8 +92,8 @@ namespace Common.Utilities
         /// <returns>True if the Key exists; otherwise false</returns>
         protected virtual bool ContainsKey(string key)
         {
-            string phoenixKey;
-            return this.ContainsKey(key, out phoenixKey);
+            string adjustedKey;
+            return this.ContainsKey(key, out adjustedKey);
         }
 
         /// <summary>
@@ -103,12 +103,12 @@ namespace Common.Utilities
         /// <returns>The Value of the Key. NULL incase of missing Key</returns>
         protected virtual string GetValue(string key)
         {
-            string valueForKey;
-            if (this.ContainsKey(key, out valueForKey))
+            string adjustedKey;
+            if (this.ContainsKey(key, out adjustedKey))
             {
                 // The adjusted key is the stored form, which may differ from the key asked for by
                 // the leading pattern.
-                return this.parsedArgumentsStore[valueForKey];
+                return this.parsedArgumentsStore[adjustedKey];
             }
             else
             {
