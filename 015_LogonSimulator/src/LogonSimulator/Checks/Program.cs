@@ -69,15 +69,15 @@ namespace LogonSimulator.Checks
                 }
 
                 Console.Write("Registry Access Permission for the Current User: ");
-                string reStat = ChecksHelper.CheckRegistryAccess();
+                string registryAccess = ChecksHelper.CheckRegistryAccess();
                 // An empty status means the registry is writable.
-                if (reStat.Equals(string.Empty))
+                if (registryAccess.Equals(string.Empty))
                 {
                     showSuccessMsg("Allowed");
                 }
                 else
                 {
-                    if (reStat.StartsWith("NoPermission"))
+                    if (registryAccess.StartsWith("NoPermission"))
                     {
                         showFailedMsg("Denied", "Action: Please provide read and write permission to access the registry.");
                     }
@@ -85,7 +85,7 @@ namespace LogonSimulator.Checks
                     {
                         // Any other non-empty status is "InValid~<path>", so index 1 is the key
                         // path.
-                        showFailedMsg("Denied", "Please check the registry key " + reStat.Split('~')[1] + " in the registry.");
+                        showFailedMsg("Denied", "Please check the registry key " + registryAccess.Split('~')[1] + " in the registry.");
                     }                    
                     // A registry failure ends the run early. The remaining checks and the updater
                     // changes are skipped; the summary says "Failure", so an earlier one is not
