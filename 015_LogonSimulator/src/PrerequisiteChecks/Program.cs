@@ -91,24 +91,24 @@ namespace PrerequisiteChecks
                 {                   
                     if (!string.IsNullOrEmpty(item))
                     {
-                        int firstDigit = 0;
+                        int majorPart = 0;
                         try
                         {
-                            firstDigit = Convert.ToInt32(item.Split(new char[] { '.' })[0]);
+                            majorPart = Convert.ToInt32(item.Split(new char[] { '.' })[0]);
                         }
                         catch { }
-                        int lastDigit = 0;
+                        int minorPart = 0;
                         try
                         {
-                            lastDigit = Convert.ToInt32(item.Split(new char[] { '.' })[1]);
+                            minorPart = Convert.ToInt32(item.Split(new char[] { '.' })[1]);
                         }
                         catch { }
                         // The version string is split on '.'; a part that does not parse stays 0.
-                        // "4.5" gives first 4, last 5 and passes, while "4.0" fails. Because the
+                        // "4.5" gives major 4, minor 5 and passes, while "4.0" fails. Because the
                         // minor part is tested whatever the major is, "5.0" also fails.
-                        if (item.StartsWith("4.") || firstDigit >= 4)
+                        if (item.StartsWith("4.") || majorPart >= 4)
                         {
-                            if (lastDigit >= 5)
+                            if (minorPart >= 5)
                             {
                                 is_NETFramework_Supported = true;
                                 break;
