@@ -116,10 +116,9 @@ namespace App.WindowWatch
                     // windows, even without a main window handle.
                     if (GetMainWindowHandle(process) > 0 || (isPackaged && CountProcessWindows(processId) >= 2))
                     {
-                        DateTime utcNow = DateTime.UtcNow;
                         // Ticks / 10000 gives milliseconds since 0001-01-01 UTC, so startTimeMs
                         // must use the same epoch.
-                        long nowMs = utcNow.Ticks / 10000;
+                        long nowMs = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                         // A start time at or after now prints nothing.
                         if (startTimeMs < nowMs)
                         {
@@ -153,8 +152,7 @@ namespace App.WindowWatch
                         }
                         if (GetMainWindowHandle(process) > 0 || (isPackaged && CountProcessWindows(processId) >= 2))
                         {
-                            DateTime utcNow = DateTime.UtcNow;
-                            long nowMs = utcNow.Ticks / 10000;
+                            long nowMs = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                             if (startTimeMs < nowMs)
                             {
                                 elapsed = nowMs - startTimeMs;
