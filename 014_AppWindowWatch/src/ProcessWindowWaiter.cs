@@ -268,7 +268,7 @@ namespace App.WindowWatch
         {
             try
             {
-                bool idle = process.WaitForInputIdle(timeout);
+                process.WaitForInputIdle(timeout);
             }
             catch (Exception)
             {
