@@ -225,7 +225,7 @@ namespace WorkspaceAutomation
                     if (webAccessElement != null)
                     {
 
-                        object l = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].scrollIntoView();", webAccessElement);
+                        ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].scrollIntoView();", webAccessElement);
                         webAccessElement.Click();
 
                         try
