@@ -481,8 +481,7 @@ namespace WebAutomation
                                 // The session is held open for half the launch timeout, using
                                 // integer division. For example, a timeout of 45 gives a 22-second
                                 // hold.
-                                int rtDelay = Convert.ToInt32(timeout / 2);
-                                System.Threading.Thread.Sleep(new TimeSpan(0, 0, rtDelay));
+                                System.Threading.Thread.Sleep(new TimeSpan(0, 0, timeout / 2));
                                 if (performActions)
                                 {
                                     Utilities.PerformResourceActions(false);
