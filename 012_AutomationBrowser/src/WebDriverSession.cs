@@ -190,7 +190,7 @@ namespace Automation.Browser
             IWebElement ElementUserName = null;
             IWebElement ElementPassword = null;
             IWebElement ElementSecurePassword = null;
-            bool bFound = false;
+            bool bFailed = false;
             IWebElement ElementUserSubmit = null;
             IWebElement ElementLoginButton = null;
 
@@ -202,8 +202,8 @@ namespace Automation.Browser
             catch (Exception)
             {
                 Logger.WriteError("User-Submit button not found", false);
-                bFound = true;
-                return bFound;
+                bFailed = true;
+                return bFailed;
             }
 
             Logger.WriteInfo("Getting UserName textbox", false);
@@ -214,8 +214,8 @@ namespace Automation.Browser
             catch (Exception)
             {
                 Logger.WriteError("UserName textbox not found", false);
-                bFound = true;
-                return bFound;
+                bFailed = true;
+                return bFailed;
             }
 
             Logger.WriteDetail("Setting UserName : " + sUserName, false);
@@ -229,8 +229,8 @@ namespace Automation.Browser
             }
             catch 
             {
-                bFound = true;
-                return bFound;
+                bFailed = true;
+                return bFailed;
             }
 
             // The passcode step runs only when a value is given and it is not "none" in any letter
@@ -249,8 +249,8 @@ namespace Automation.Browser
                     catch
                     {
                         Logger.WriteError("Secure Log on button not found", false);
-                        bFound = true;
-                        return bFound;
+                        bFailed = true;
+                        return bFailed;
                     }
 
                     Logger.WriteInfo("Getting Secure Password textbox", false);
@@ -261,8 +261,8 @@ namespace Automation.Browser
                     catch (Exception)
                     {
                         Logger.WriteError("Secure Password textbox not found", false);
-                        bFound = true;
-                        return bFound;
+                        bFailed = true;
+                        return bFailed;
                     }
 
                     Logger.WriteDetail("Setting Secure Password : *********", false);
@@ -290,8 +290,8 @@ namespace Automation.Browser
             catch (Exception)
             {
                 Logger.WriteError("Password textbox not found", false);
-                bFound = true;
-                return bFound;
+                bFailed = true;
+                return bFailed;
             }
 
             Logger.WriteDetail("Setting Password : *********", false);
@@ -310,11 +310,11 @@ namespace Automation.Browser
             catch (Exception)
             {
                 Logger.WriteError("LogOn button not found", false);
-                bFound = true;
-                return bFound;
+                bFailed = true;
+                return bFailed;
             }
 
-            return bFound;
+            return bFailed;
         }
 
         internal bool ClickSignIn()
