@@ -166,7 +166,7 @@ namespace Automation.Browser
             {
                 // Waits for the user-name submit button. Any failure, including a timeout, reports
                 // false.
-                ElementLoginButton = new WebDriverWait(driver, new TimeSpan(0, 0, (int)defatult_Seconds_To_Load)).Until(ExpectedConditions.ElementIsVisible(By.Id("userStoreFormSubmit")));
+                ElementLoginButton = new WebDriverWait(driver, new TimeSpan(0, 0, defatult_Seconds_To_Load)).Until(ExpectedConditions.ElementIsVisible(By.Id("userStoreFormSubmit")));
             }
             catch {
             }
@@ -197,7 +197,7 @@ namespace Automation.Browser
             Logger.WriteInfo("Getting User-Submit button from VMware Workspace page", false);
             try
             {
-                ElementUserSubmit = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("userStoreFormSubmit")));
+                ElementUserSubmit = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("userStoreFormSubmit")));
             }
             catch (Exception)
             {
@@ -244,7 +244,7 @@ namespace Automation.Browser
                     {
                         // Waiting for the sign-in button first lets the passcode page render
                         // before its field is looked up with FindElement, which does not wait.
-                        ElementLoginButton = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("signIn")));
+                        ElementLoginButton = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("signIn")));
                     }
                     catch
                     {
@@ -285,7 +285,7 @@ namespace Automation.Browser
             {
                 // After the user-name or passcode submit, the password field appears on a new
                 // page, so this waits for it instead of using FindElement.
-                ElementPassword = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("password")));
+                ElementPassword = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds)).Until(ExpectedConditions.ElementIsVisible(By.Id("password")));
             }
             catch (Exception)
             {
@@ -338,7 +338,7 @@ namespace Automation.Browser
             {
                 // The user drop-down becoming clickable is taken as the sign of a completed
                 // sign-in.
-                IWebElement ElementAppCarousel = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds)).Until(ExpectedConditions.ElementToBeClickable(By.Id("dropdown-carat")));
+                IWebElement ElementAppCarousel = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds)).Until(ExpectedConditions.ElementToBeClickable(By.Id("dropdown-carat")));
                 return true;
             }
             catch (Exception)
@@ -447,7 +447,7 @@ namespace Automation.Browser
                             IWebElement ElementBodyResourcePage = null;
                             try
                             {
-                                ElementBodyResourcePage = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds_For_Launch)).Until(ExpectedConditions.ElementExists(By.TagName("body")));
+                                ElementBodyResourcePage = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds_For_Launch)).Until(ExpectedConditions.ElementExists(By.TagName("body")));
                             }
                             catch { }
                             if (ElementBodyResourcePage != null)
@@ -459,7 +459,7 @@ namespace Automation.Browser
                                 if (dblTime_In_Seconds > 0)
                                 {
                                     Logger.WriteDetail("Time taken to launch App is: " + dblTime_In_Seconds + " sec(s)", false);
-                                    Thread.Sleep(new TimeSpan(0, 0, (int)iSeconds_For_Launch));
+                                    Thread.Sleep(new TimeSpan(0, 0, iSeconds_For_Launch));
                                 }
                             }
                             else {
@@ -538,7 +538,7 @@ namespace Automation.Browser
             }
             try
             {
-                ElementAppCarousel = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds_For_Loff)).Until(ExpectedConditions.ElementToBeClickable(By.Id("dropdown-carat")));
+                ElementAppCarousel = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds_For_Loff)).Until(ExpectedConditions.ElementToBeClickable(By.Id("dropdown-carat")));
                 if (ElementAppCarousel != null)
                 {
                     ElementAppCarousel.Click();
@@ -554,7 +554,7 @@ namespace Automation.Browser
                 Logger.WriteInfo("Getting log off link", false);
                 try
                 {
-                    ElementLogOff = new WebDriverWait(driver, new TimeSpan(0, 0, (int)iSeconds_For_Loff)).Until(ExpectedConditions.ElementToBeClickable(By.Id("signout-link")));
+                    ElementLogOff = new WebDriverWait(driver, new TimeSpan(0, 0, iSeconds_For_Loff)).Until(ExpectedConditions.ElementToBeClickable(By.Id("signout-link")));
                     if (ElementLogOff != null)
                     {
                         ElementLogOff.Click();
