@@ -661,7 +661,7 @@ namespace Automation.Browser
                     }
                     // Waits up to 10000 ms per process so that BrowserHelper.ProcessCleanup runs
                     // after the processes are gone.
-                    bool ex = proc.WaitForExit(10000);
+                    bool exited = proc.WaitForExit(10000);
                     proc.Dispose();
                 }
             }
