@@ -239,7 +239,7 @@ namespace WebAutomation
             {
                 //Click Next
                 TestLogger.WriteHighlight("Click Next button", false);
-                var innerHTML =  ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleNext);
+                ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleNext);
             }
             else
             {
@@ -291,7 +291,7 @@ namespace WebAutomation
             {
                 //Click login button
                 TestLogger.WriteHighlight("Click Login button", false);
-                var innerHTML =  ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleLoginButton);
+                ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleLoginButton);
             }
             else
             {
@@ -380,7 +380,7 @@ namespace WebAutomation
                 if (eleVerify != null)
                 {
                     TestLogger.WriteHighlight("Click Verify button", false);
-                    var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleVerify);
+                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleVerify);
                 }
                 else
                 {
@@ -416,7 +416,7 @@ namespace WebAutomation
                 if (ele != null)
                 {
                     TestLogger.WriteInformation("Click Yes button in stay signed-in page", false);
-                    var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", ele);
+                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", ele);
                 }
 
                 ele2 = null;
@@ -628,7 +628,7 @@ namespace WebAutomation
 
                 try
                 {
-                    var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", resource);
+                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", resource);
                     TestLogger.WriteInformation("Resource clicked", false);
                 }
                 catch
@@ -647,7 +647,7 @@ namespace WebAutomation
                     IWebElement button = new WebDriverWait(driver, new TimeSpan(0, 0, launchWaitTimeInSec)).Until(ExpectedConditions.ElementToBeClickable(By.XPath("//button[contains(@class,'ms-Button--primary')] | //button//span[contains(text(),'Allow')]")));
                     if (button != null)
                     {
-                        var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", button);
+                        ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", button);
                         TestLogger.WriteInformation("Clicked Allow button", false);
                     }
                 }
@@ -709,7 +709,7 @@ namespace WebAutomation
                                 TestLogger.WriteInformation("Setting Password : ***********", false);
                                 pwdPasswordbox.SendKeys(CredentialHelper.Decrypt(SSOUserPass));
                                 TestLogger.WriteInformation("Click submit button", false);
-                                var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", pwdAuthenticateButton);
+                                ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", pwdAuthenticateButton);
                             }
                         }
                     }
@@ -728,7 +728,7 @@ namespace WebAutomation
                             catch (Exception) { }
                             if (yesButton != null)
                             {
-                                var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", yesButton);
+                                ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", yesButton);
                                 TestLogger.WriteInformation("Yes button clicked in SignIn popup window", false);
                             }
                             IWebDriver mainWindow = driver.SwitchTo().Window(driver.WindowHandles.First());
@@ -943,7 +943,7 @@ namespace WebAutomation
                     {
                         if (eleCloseTab.Displayed)
                         {
-                            var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleCloseTab);
+                            ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleCloseTab);
                             System.Threading.Thread.Sleep(new TimeSpan(0, 0, 1));
                             TestLogger.WriteInformation("Tab close button clicked", false);
                             break; ;
@@ -1025,7 +1025,7 @@ namespace WebAutomation
             {
                 try
                 {
-                    var innerHTML = ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleSignOut);
+                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleSignOut);
                     result = true;
                 }
                 catch
