@@ -759,10 +759,10 @@ namespace WebAutomation
                         HandleDisclaimer(disclaimerWaitTime);
                     }
 
-                    string width = null;
-                    string widthHold = null;
+                    string currentContent = null;
+                    string previousContent = null;
 
-                    var appConnectionTimeoutStartedAt = DateTime.Now;
+                    var lastChangeTime = DateTime.Now;
                     var appConnectTime = DateTime.Now;
                     // The stability window adds a fixed 90 seconds to the connection timeout. With
                     // launchWaitTimeInSec = 60 it lasts 150 s.
@@ -777,28 +777,28 @@ namespace WebAutomation
                             // The canvas container's innerHTML is used as a readiness signal. The
                             // resource only counts as launched once that markup mentions "width"
                             // while AppConnected still reports true.
-                            width = (string)((IJavaScriptExecutor)driver).ExecuteScript("return arguments[0].innerHTML", driver.FindElement(By.XPath("//div[@class='canvascontainer']")));
+                            currentContent = (string)((IJavaScriptExecutor)driver).ExecuteScript("return arguments[0].innerHTML", driver.FindElement(By.XPath("//div[@class='canvascontainer']")));
                         }
                         catch
                         { }
 
                         if (AppConnected())
                         {
-                            if (!string.IsNullOrEmpty(width))
+                            if (!string.IsNullOrEmpty(currentContent))
                             {
-                                if (width.ToLower().Contains("width"))
+                                if (currentContent.ToLower().Contains("width"))
                                 {
                                     launched = true;
 
                                     // Each time the canvas markup changes, the end mark is moved
                                     // forward. The measured launch time therefore ends at the last
                                     // observed change, not at the first sight of the canvas.
-                                    if (!width.Equals(widthHold))
+                                    if (!currentContent.Equals(previousContent))
                                     {
-                                        appConnectionTimeoutStartedAt = DateTime.Now;
+                                        lastChangeTime = DateTime.Now;
                                     }
 
-                                    widthHold = width;
+                                    previousContent = currentContent;
                                     Thread.Sleep(new TimeSpan(0, 0, 0, 0, 250));
                                     continue;
                                 }
@@ -820,7 +820,7 @@ namespace WebAutomation
                             // click to the last canvas change. Insider-fast mode and the
                             // disclaimer wait are passed in as well. Only a result greater than 0
                             // is logged and consolidated.
-                            double totalLaunchTime = CredentialHelper.TimeTakenToLaunchResource(startTime, appConnectionTimeoutStartedAt, insiderFast, disclaimerWaitTime);
+                            double totalLaunchTime = CredentialHelper.TimeTakenToLaunchResource(startTime, lastChangeTime, insiderFast, disclaimerWaitTime);
 
                             if (totalLaunchTime > 0)
                             {
