@@ -402,30 +402,30 @@ namespace WebAutomation
         {
             var answer = false;
             var startTime = DateTime.Now;
-            IWebElement ele;
-            IWebElement ele2;
+            IWebElement eleYes;
+            IWebElement eleUserAccount;
             while (DateTime.Now.Subtract(startTime).TotalSeconds <= timeInSec)
             {
-                ele = null;
+                eleYes = null;
                 try
                 {
-                    ele = new WebDriverWait(driver, new TimeSpan(0, 0, 1)).Until(ExpectedConditions.ElementToBeClickable(By.XPath("//input[@type='submit'][@value='Yes']")));
+                    eleYes = new WebDriverWait(driver, new TimeSpan(0, 0, 1)).Until(ExpectedConditions.ElementToBeClickable(By.XPath("//input[@type='submit'][@value='Yes']")));
                 }
                 catch { }
 
-                if (ele != null)
+                if (eleYes != null)
                 {
                     TestLogger.WriteInformation("Click Yes button in stay signed-in page", false);
-                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", ele);
+                    ((IJavaScriptExecutor)driver).ExecuteScript("arguments[0].click()", eleYes);
                 }
 
-                ele2 = null;
+                eleUserAccount = null;
                 try
                 {
-                    ele2 = new WebDriverWait(driver, new TimeSpan(0, 0, 1)).Until(ExpectedConditions.ElementToBeClickable(By.XPath("//button[@aria-label='User Account']")));
+                    eleUserAccount = new WebDriverWait(driver, new TimeSpan(0, 0, 1)).Until(ExpectedConditions.ElementToBeClickable(By.XPath("//button[@aria-label='User Account']")));
                 }
                 catch { }
-                if (ele2 != null)
+                if (eleUserAccount != null)
                 {
                     answer = true;
                     break;
