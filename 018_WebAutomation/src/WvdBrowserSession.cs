@@ -304,9 +304,9 @@ namespace WebAutomation
             if (!string.IsNullOrEmpty(twoFactorSecret) && !twoFactorSecret.ToLower().Equals("none"))
             {
                 TestLogger.WriteInformation("Getting Two Factor Authentication textbox from Next page", false);
-                var startTime1 = DateTime.Now;
+                var twoFactorWaitStart = DateTime.Now;
 
-                while (DateTime.Now.Subtract(startTime1).TotalSeconds <= timeInSec)
+                while (DateTime.Now.Subtract(twoFactorWaitStart).TotalSeconds <= timeInSec)
                 {
                     try
                     {
@@ -555,9 +555,9 @@ namespace WebAutomation
             TestLogger.WriteInformation("Try to find resource: " + resourceName, false);
 
             //If no folder name is given, find resource under tenant
-            var startTime2 = DateTime.Now;
+            var pageSearchStart = DateTime.Now;
 
-            while (DateTime.Now.Subtract(startTime2).TotalSeconds <= timeInSec)
+            while (DateTime.Now.Subtract(pageSearchStart).TotalSeconds <= timeInSec)
             {
                 try
                 {
@@ -660,8 +660,8 @@ namespace WebAutomation
 
                 bool connected = false;
 
-                var startTime1 = DateTime.Now;
-                while (DateTime.Now.Subtract(startTime1).TotalSeconds <= launchWaitTimeInSec)
+                var connectionWaitStart = DateTime.Now;
+                while (DateTime.Now.Subtract(connectionWaitStart).TotalSeconds <= launchWaitTimeInSec)
                 {
                     if (!SSO)
                     {
