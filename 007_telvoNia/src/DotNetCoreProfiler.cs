@@ -96,7 +96,7 @@ namespace telvoNia{
         /// exactly 1; any higher value is decremented instead, so nested over-cap calls unwind one
         /// level at a time. At 0 nothing happens.
         /// </summary>
-        private static void LatencyLockManageSec(nuint functionID, ref int cutcur)
+        private static void ReportFuncCallExit(nuint functionID, ref int cutcur)
         {
             if (cutcur == 1)
             {
@@ -146,23 +146,23 @@ namespace telvoNia{
             {
                 if (cType == 226)
                 {
-                    CollectFuncCallDetails((nuint)functionID, (nuint)cType, curr.maxFuncLimit, ref curr.funcLimit, ref curr.isFuncUnderLimit);
+                    CollectFuncCallDetails(functionID, (nuint)cType, curr.maxFuncLimit, ref curr.funcLimit, ref curr.isFuncUnderLimit);
 
                 }
                 else if (cType > 299 && cType < 306)
                 {
-                    CollectFuncCallDetails((nuint)functionID, (nuint)cType, curr.maxDBLimit, ref curr.DbCallLimit, ref curr.isDBUnderLimit);
+                    CollectFuncCallDetails(functionID, (nuint)cType, curr.maxDBLimit, ref curr.DbCallLimit, ref curr.isDBUnderLimit);
                 }
                 else
                 {
-                    CollectFuncCallDetails((nuint)functionID, (nuint)cType, curr.maxFuncLimit, ref curr.cutFuncLimit, ref curr.isCutFuncUnderLimit);
+                    CollectFuncCallDetails(functionID, (nuint)cType, curr.maxFuncLimit, ref curr.cutFuncLimit, ref curr.isCutFuncUnderLimit);
                 }
             }
         }
 
         /// <summary>
         /// Exit hook matching Efn. It must pick the same counter that the entry picked for the same
-        /// cType, because LatencyLockManageSec unwinds only what the entry counted.
+        /// cType, because ReportFuncCallExit unwinds only what the entry counted.
         /// </summary>
         public static void Eefn(ulong functionID, int cType)
         {
@@ -172,15 +172,15 @@ namespace telvoNia{
             {
                 if (cType == 226)
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isFuncUnderLimit);
+                    ReportFuncCallExit((nuint)functionID, ref curr.isFuncUnderLimit);
                 }
                 else if (cType > 299 && cType < 306)
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isDBUnderLimit);
+                    ReportFuncCallExit((nuint)functionID, ref curr.isDBUnderLimit);
                 }
                 else
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isCutFuncUnderLimit);
+                    ReportFuncCallExit((nuint)functionID, ref curr.isCutFuncUnderLimit);
                 }
             }
         }
@@ -195,15 +195,15 @@ namespace telvoNia{
             {
                 if (cType == 226)
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isFuncUnderLimit);
+                    ReportFuncCallExit(functionID, ref curr.isFuncUnderLimit);
                 }
                 else if (cType > 299 && cType < 306)
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isDBUnderLimit);
+                    ReportFuncCallExit(functionID, ref curr.isDBUnderLimit);
                 }
                 else
                 {
-                    LatencyLockManageSec((nuint)functionID, ref curr.isCutFuncUnderLimit);
+                    ReportFuncCallExit(functionID, ref curr.isCutFuncUnderLimit);
                 }
             }
         }
@@ -913,7 +913,7 @@ namespace telvoNia{
 
         /// <summary>
         /// Exit hook for MDELog. It ends the native record only when isDBUnderLimit is exactly 1;
-        /// otherwise it decrements. It follows the same counting rule as LatencyLockManageSec.
+        /// otherwise it decrements. It follows the same counting rule as ReportFuncCallExit.
         /// </summary>
         public static void MDEELog(object sqlobj, int flag)
         {
