@@ -240,33 +240,33 @@ namespace telvoNia{
             // already been reported.
             try
             {
-                string[] Files = ret.Split(new char[] { '|' });
+                string[] records = ret.Split(new char[] { '|' });
 
-                if (Files != null && Files.Length != 0)
+                if (records != null && records.Length != 0)
                 {
-                    for (int i = 0; i < Files.Length - 1; i++)
+                    for (int i = 0; i < records.Length - 1; i++)
                     {
-                        string[] obj = Files[i].Split(new char[] { ',' });
+                        string[] fields = records[i].Split(new char[] { ',' });
 
-                        if (obj != null && obj.Length != 0)
+                        if (fields != null && fields.Length != 0)
                         {
                             if (ind == 0)
                             {
-                                Assembly assmFile = Assembly.LoadFrom(obj[3]);
+                                Assembly assmFile = Assembly.LoadFrom(fields[3]);
 
 
                                 if (assmFile != null)
                                 {
-                                    Type objType = assmFile.GetType(obj[4]);
+                                    Type objType = assmFile.GetType(fields[4]);
                                     
 
                                     if (objType != null)
                                     {
-                                        MethodInfo? m = objType.GetMethod(obj[5]);
+                                        MethodInfo? m = objType.GetMethod(fields[5]);
 
                                         if (m != null)
                                         {
-                                            DCStat(m.Invoke(null, null).ToString(), int.Parse(obj[0]));
+                                            DCStat(m.Invoke(null, null).ToString(), int.Parse(fields[0]));
                                         }
                                     }
                                 }
@@ -274,11 +274,11 @@ namespace telvoNia{
                             else if (ind == 1 && thObj.Dcinitialize)
                             {
                                 
-                                string? d = dcmap.GetData(obj[3]);
+                                string? d = dcmap.GetData(fields[3]);
                                 
                                 if (d != null)
                                 {
-                                    DCStat(d.ToString(), int.Parse(obj[0]));
+                                    DCStat(d.ToString(), int.Parse(fields[0]));
                                 }
                             }
                         }
@@ -318,7 +318,7 @@ namespace telvoNia{
         /// sections begins with a 9-character prefix that is dropped before parsing. Section 0 is
         /// handled with ind 0 (reflection) and section 1 with ind 1 (dcmap).
         /// </summary>
-        private static bool fillingBits(string val)
+        private static bool CollectReplyStats(string val)
         {
             string? proceduredata = "";
 
@@ -634,14 +634,14 @@ namespace telvoNia{
                             );
 
 
-                        string? temp = Marshal.PtrToStringUni(ptr);
+                        string? reply = Marshal.PtrToStringUni(ptr);
 
-                        if (temp != null)
+                        if (reply != null)
                         {
                             // True means the request node is complete. The closing data is
                             // fetched, the RUM script is written if the response is HTML, and the
                             // trace is torn down. Otherwise the state stays for later hooks.
-                            if (fillingBits(temp))
+                            if (CollectReplyStats(reply))
                             {
                                 nint ptrRet = Imports.FinT();
 
