@@ -18,7 +18,7 @@ namespace telvoNia{
     [Serializable, System.Security.SecuritySafeCritical]
     public class DotNetCoreProfiler : Imports
     {
-        private static int MONGOSCC = 108;
+        private static int DbConnectionFlag = 108;
         [ThreadStatic]
         private static ThreadSpecific thObj = null;
 
@@ -36,12 +36,12 @@ namespace telvoNia{
                 return thObj;
             }
             
-            object tempObj = CallContexts.LogicalGetData("StartTrac");
+            object callContextState = CallContexts.LogicalGetData("StartTrac");
             
             
-            if (tempObj != null)
+            if (callContextState != null)
             {
-                return ((ThreadSpecific)tempObj);
+                return ((ThreadSpecific)callContextState);
             }
             return null;
         
@@ -765,7 +765,7 @@ namespace telvoNia{
         }
 
         /// <summary>
-        /// Reports the start of a database call while the DB cap allows it. flag MONGOSCC means
+        /// Reports the start of a database call while the DB cap allows it. flag DbConnectionFlag means
         /// sqlobj is a DbConnection being opened, and its connection string is reported as the call
         /// text. Any other flag means a DbCommand, reported with its parameters. Calls over the cap
         /// only raise isDBUnderLimit, which MDEELog then unwinds.
@@ -784,29 +784,29 @@ namespace telvoNia{
                         String? dataSource = " ";
                         String? dbname = " ";
                         
-                        if (flag == MONGOSCC)
+                        if (flag == DbConnectionFlag)
                         {
-                            System.Data.Common.DbConnection csscObj = (System.Data.Common.DbConnection)sqlobj;
-							if(csscObj != null)
+                            System.Data.Common.DbConnection connObj = (System.Data.Common.DbConnection)sqlobj;
+							if(connObj != null)
 							{
 							string? callq = " ";
 
-							if (csscObj.DataSource != null)
+							if (connObj.DataSource != null)
 							{
-								dataSource = csscObj.DataSource;
+								dataSource = connObj.DataSource;
 							}
 							else
 							{
-								dataSource = GetDataSourceName(csscObj.ConnectionString);
+								dataSource = GetDataSourceName(connObj.ConnectionString);
 							}
 
-							if (csscObj.Database != null)
+							if (connObj.Database != null)
 							{
-								dbname = csscObj.Database;
+								dbname = connObj.Database;
 							}
-							if(csscObj.ConnectionString != null)
+							if(connObj.ConnectionString != null)
 							{
-								callq = csscObj.ConnectionString;
+								callq = connObj.ConnectionString;
 							}
 
 							Imports.lac((IntPtr)1, dbHost, callq, dbname, dataSource, "1");
@@ -1808,13 +1808,13 @@ namespace telvoNia{
         {
             thObj = new ThreadSpecific();
 
-            object tempObj = CallContexts.LogicalGetData("StartTrac");
+            object callContextState = CallContexts.LogicalGetData("StartTrac");
 
-            if (tempObj != null)
+            if (callContextState != null)
             {
                 if (flag == 1)
                 {
-                    ThreadSpecific master = (ThreadSpecific)tempObj;
+                    ThreadSpecific master = (ThreadSpecific)callContextState;
 
                     thObj.reqGUID = master.reqGUID;
 
@@ -1860,11 +1860,11 @@ namespace telvoNia{
         /// </summary>
         public static void tSrt()
         {
-            object tempObj = CallContexts.LogicalGetData("StartTrac");
+            object callContextState = CallContexts.LogicalGetData("StartTrac");
 
-            if (tempObj != null)
+            if (callContextState != null)
             {
-                ThreadSpecific master = (ThreadSpecific)tempObj;
+                ThreadSpecific master = (ThreadSpecific)callContextState;
 
                 long tCountMaster = 0;
                 lock (master.lockObj)
@@ -1881,11 +1881,11 @@ namespace telvoNia{
         /// </summary>
         public static void tCall()
         {
-            object tempObj = CallContexts.LogicalGetData("StartTrac");
+            object callContextState = CallContexts.LogicalGetData("StartTrac");
 
-            if (tempObj != null)
+            if (callContextState != null)
             {
-                ThreadSpecific master = (ThreadSpecific)tempObj;
+                ThreadSpecific master = (ThreadSpecific)callContextState;
 
                 thObj.reqGUID = master.reqGUID;
 
