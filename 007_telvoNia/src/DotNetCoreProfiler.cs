@@ -434,9 +434,7 @@ namespace telvoNia{
                                 // browser-side code can read it.
                                 string EGRUM_BTM = thObj.reqGUID + "#~#" + thObj.nodeStr + "||0";
                                 
-                                var RUMAjax = request.Headers["EGRUM"];
-
-                                if (RUMAjax.ToString() == "isAjax:true")
+                                if (request.Headers["EGRUM"].ToString() == "isAjax:true")
                                 {
                                     context.Response.Headers.Append("EGRUM_BTM",EGRUM_BTM);
                                 }
@@ -475,9 +473,7 @@ namespace telvoNia{
                             {
                                 string EGRUM_BTM = thObj.reqGUID + "#~#" + thObj.nodeStr + "||0";
 
-                                var RUMAjax = request.Headers["EGRUM"];
-
-                                if (RUMAjax.ToString() == "isAjax:true")
+                                if (request.Headers["EGRUM"].ToString() == "isAjax:true")
                                 {
                                     context.Response.Headers.Append("EGRUM_BTM", EGRUM_BTM);
                                 }
@@ -583,13 +579,9 @@ namespace telvoNia{
 						// A connection with no remote address keeps the "::1" default.
 						remoteHost = context.Connection.RemoteIpAddress?.ToString() ?? remoteHost;
 						
-						var headerData = request.Headers["User-Agent"];
-
-                        useragent = headerData.ToString();
+                        useragent = request.Headers["User-Agent"].ToString();
 						
-                        var path = request.PathBase;
-
-                        if(path.HasValue)
+                        if(request.PathBase.HasValue)
 						{
 							vAppName = request.PathBase;							
 						}
@@ -647,8 +639,7 @@ namespace telvoNia{
 
                                 string? data = Marshal.PtrToStringUni(ptrRet);
 
-                                var htmlhdrval =context.Response.Headers["Content-Type"];
-                                if (htmlhdrval.ToString().IndexOf("text/html") != -1)
+                                if (context.Response.Headers["Content-Type"].ToString().IndexOf("text/html") != -1)
                                 {
                                     thObj.isHtml = true;
                                 }
@@ -1575,12 +1566,10 @@ namespace telvoNia{
                                             dcmap.initialize();
                                         }
 
-                                        byte[] temp=(byte[])(va);
+                                        byte[] bytes=(byte[])(va);
 
 
-                                        string str=System.Text.Encoding.UTF8.GetString(temp, 0, temp.Length);
-                                        
-                                        dcmap.SetData(key, str.ToString());
+                                        dcmap.SetData(key, System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length).ToString());
                                     }
                                 }
 
@@ -1899,11 +1888,7 @@ namespace telvoNia{
 
                 thObj.rawURL = master.rawURL;
 
-                string? apps = thObj.apname;
-
-                string? site = thObj.SiteName;
-
-                Imports.NTagThread(thObj.reqGUID, thObj.nodeStr, site, apps, thObj.rawURL);
+                Imports.NTagThread(thObj.reqGUID, thObj.nodeStr, thObj.SiteName, thObj.apname, thObj.rawURL);
 
             }
 
