@@ -45,11 +45,11 @@ namespace telvoNia
                 {
                     if (map.ContainsKey(name))
                     {
-                        string LROutput;
-                        var outputValue = map.TryGetValue(name, out LROutput);
+                        string value;
+                        map.TryGetValue(name, out value);
 
-                        if (LROutput != null)
-                            return LROutput;
+                        if (value != null)
+                            return value;
                     }
                 }
             }
