@@ -36,13 +36,11 @@ namespace telvoNia
 
             foreach (PropertyInfo propertyInfo in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                PropertyInfo myPropInfo = propertyInfo as PropertyInfo;
-
-                if (myPropInfo != null)
+                if (propertyInfo != null)
                 {
                     if (string.Compare(propertyInfo.Name, propertyName) == 0)
                     {
-                        return myPropInfo.GetValue(obj, null);
+                        return propertyInfo.GetValue(obj, null);
                     }
                 }
             }
@@ -56,14 +54,12 @@ namespace telvoNia
 
             foreach (PropertyInfo propertyInfo in obj.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                PropertyInfo myPropInfo = propertyInfo as PropertyInfo;
-
-                if (myPropInfo != null)
+                if (propertyInfo != null)
                 {
                     if (string.Compare(propertyInfo.Name, propertyName) == 0)
                     {
                         // A property whose value is null throws here.
-                        return myPropInfo.GetValue(obj, null).ToString();
+                        return propertyInfo.GetValue(obj, null).ToString();
                     }
                 }
             }
