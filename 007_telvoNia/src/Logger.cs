@@ -21,13 +21,13 @@ namespace telvoNia
         /// HelperAssemblyLog_4120_63800000000.txt, so two processes sharing a log folder never
         /// append to the same file.
         /// </summary>
-        internal Logger(string logPath, int maxLogFileSizeBytes, int maxRollingLogFiles, int loggerThreadPID, long defaultTickCount)
+        internal Logger(string logPath, int maxLogFileSizeBytes, int maxRollingLogFiles, int processId, long appDomainId)
         {
             // A trailing backslash is added unless one is present, because every later path is
             // built by plain string concatenation.
             this.logPath = ((logPath != null && logPath.EndsWith("\\")) ? logPath : logPath + "\\");
 
-            logPrefixName = logPrefix + Convert.ToString(loggerThreadPID) + "_" + Convert.ToString(defaultTickCount);
+            logPrefixName = logPrefix + Convert.ToString(processId) + "_" + Convert.ToString(appDomainId);
 
             baseLogFileName = logPrefixName + logExtName;
 
@@ -250,7 +250,7 @@ namespace telvoNia
 
                 // CreateNewLog points logFileInfo back at the base name, because MoveTo made it
                 // refer to the renamed file.
-                bool flagCreNewLog = CreateNewLog();
+                CreateNewLog();
                 
             }
             catch (ThreadAbortException)
@@ -273,7 +273,7 @@ namespace telvoNia
 
                 logFileInfo.Delete();
 
-                bool flagCreNewLog = CreateNewLog();
+                CreateNewLog();
                 
             }
             catch (ThreadAbortException)
@@ -347,7 +347,7 @@ namespace telvoNia
         /// </summary>
         private void CleanUpLogs()
         {
-            bool flag = true;
+            bool isFirstRun = true;
 
             DateTime lastDeletedTime = DateTime.UtcNow;
 
@@ -357,7 +357,7 @@ namespace telvoNia
             {
                 while (true)
                 {
-                    if (flag || DateTime.UtcNow.Subtract(lastDeletedTime).TotalHours >= logsCleanupHours)
+                    if (isFirstRun || DateTime.UtcNow.Subtract(lastDeletedTime).TotalHours >= logsCleanupHours)
                     {
                         try
                         {
@@ -369,7 +369,7 @@ namespace telvoNia
                             SelfLogger.LogSelfMessage("CleanUpLogs Processing Error: " + Convert.ToString(e));
                         }
 
-                        flag = false;
+                        isFirstRun = false;
 
                         lastDeletedTime = DateTime.UtcNow;
                     }
