@@ -234,10 +234,9 @@ namespace telvoNia
         private static string GetGenericInfo()
         {
             // Built on every call, so sites.getsites() runs each time generic info is requested.
-            string genInfo = " {Site: " + sites.getsites()
+            return " {Site: " + sites.getsites()
                                   + ", AppDominID: " + applDomId
                                   + ", PID: " + processId + "}";
-            return genInfo;
         }
     }
 }
