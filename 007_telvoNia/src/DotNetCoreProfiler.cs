@@ -1623,38 +1623,38 @@ namespace telvoNia{
         }
 
         /// <summary>
-        /// ex is the log message. When e is an Exception, the message is followed by the inner
+        /// message is the text to log. When e is an Exception, the message is followed by the inner
         /// exception's message and then the outer one's, and the stacks are joined the same way.
         /// Reported with flag "1", unlike the exception hooks, which use "0".
         /// </summary>
-        public static void errP(string? ex, object e, ThreadSpecific hObj)
+        public static void errP(string? message, object e, ThreadSpecific hObj)
         {
             if (e != null)
             {
-                var ex1 = (Exception)e;
+                var exception = (Exception)e;
 
-                if (ex1 != null)
+                if (exception != null)
                 {
                     string stk = "";
 
-                    string mess = ex;
+                    string mess = message;
 
-                    if (ex1.InnerException != null)
+                    if (exception.InnerException != null)
                     {
-                        stk = ex1.InnerException.StackTrace;
-                        mess = mess + " " + ex1.InnerException.Message;
+                        stk = exception.InnerException.StackTrace;
+                        mess = mess + " " + exception.InnerException.Message;
                     }
 
-                    stk = stk + ex1.StackTrace;
-                    mess = mess + " " + ex1.Message;
+                    stk = stk + exception.StackTrace;
+                    mess = mess + " " + exception.Message;
 
-                    Imports.Ned(ex1.GetType().Name, mess, stk, hObj.reqGUID, "1");
+                    Imports.Ned(exception.GetType().Name, mess, stk, hObj.reqGUID, "1");
 
                 }
             }
             else
             {
-                Imports.Ned("", ex, "", hObj.reqGUID, "1");
+                Imports.Ned("", message, "", hObj.reqGUID, "1");
             }
         }
 
