@@ -112,7 +112,7 @@ namespace quateNix
                     if (logQueue.Count > 0)
                     {
                         // Dequeue all available items.
-                        using (TextWriter textWriter = sWriter = new StreamWriter(logFileInfo.FullName, true, Encoding.UTF8, strBufferSize))
+                        using (sWriter = new StreamWriter(logFileInfo.FullName, true, Encoding.UTF8, strBufferSize))
                         {
                             int dequeueCount = 0;
                             while (logQueue.Count > 0)
@@ -297,7 +297,7 @@ namespace quateNix
                     }
                 }
                 //Finally, create a new current log file.
-                bool isCreated = CreateLogFile();
+                CreateLogFile();
             }
             catch (ThreadAbortException)
             {
@@ -323,7 +323,7 @@ namespace quateNix
                 logFileInfo.Delete();
 
                 //Create a new current log file.
-                bool isCreated = CreateLogFile();
+                CreateLogFile();
             }
             catch (ThreadAbortException)
             {
