@@ -152,10 +152,9 @@ namespace quateNix
                         contextInfo = GetContextInfo();
                     }
 
-                    string suffix = contextInfo;
                     // Invariant culture keeps the timestamp independent of the thread culture;
                     // "yyy" prints at least three year digits.
-                    objLogger.WriteMessage(DateTime.Now.ToString(timestampFormat, System.Globalization.CultureInfo.InvariantCulture) + "[DEBUG] " + Convert.ToString(message) + suffix);
+                    objLogger.WriteMessage(DateTime.Now.ToString(timestampFormat, System.Globalization.CultureInfo.InvariantCulture) + "[DEBUG] " + Convert.ToString(message) + contextInfo);
                 }
             }
             catch
