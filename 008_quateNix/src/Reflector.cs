@@ -16,8 +16,7 @@ namespace quateNix
         internal static object GetPropertyValue(object target, string propertyName)
         {
             PropertyInfo propertyInfo = target.GetType().GetProperty(propertyName); 
-            object propertyValue = propertyInfo.GetValue(target, null);
-            return propertyValue;
+            return propertyInfo.GetValue(target, null);
         }
 
         internal static string GetPropertyValueAsString(object target, string propertyName)
@@ -25,8 +24,7 @@ namespace quateNix
             PropertyInfo propertyInfo = target.GetType().GetProperty(propertyName); 
             object propertyValue = propertyInfo.GetValue(target, null);
             // A null property value throws here.
-            string result = propertyValue.ToString();
-            return result;
+            return propertyValue.ToString();
         }
 
         /// <summary>
@@ -36,8 +34,7 @@ namespace quateNix
         {
             PropertyInfo propertyInfo = target.GetType().GetProperty("Path");
             object propertyValue = propertyInfo.GetValue(target, null);
-            string result = propertyValue.ToString();
-            return result;
+            return propertyValue.ToString();
         }
 
         /// <summary>
@@ -54,8 +51,7 @@ namespace quateNix
                 {
                     if (string.Compare(property.Name, propertyName) == 0)
                     {
-                        object propertyValue = property.GetValue(target, null);
-                        return propertyValue;
+                        return property.GetValue(target, null);
                     }
                 }
             }
