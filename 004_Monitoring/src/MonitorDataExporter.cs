@@ -831,7 +831,7 @@ namespace Monitoring
                             string LogOnStartDate = emptyValue;
                             string FailureDate = emptyValue;
                             string ConnectionFailureEnumValue = emptyValue;
-                            string ConnectionFailureEnumValueText = emptyValue;
+                            string Category = emptyValue;
                             string ConnectionId = emptyValue;
                             string ClientName = emptyValue;
                             string ClientAddress = emptyValue;
@@ -932,8 +932,8 @@ namespace Monitoring
                                     {
                                         try
                                         {
-                                            string topfetch = "?$select=ConnectionFailureEnumValue &$filter=SessionKey eq guid'" + SessionKey + "'";
-                                            foreach (var pageresult2 in QueryAll("ConnectionFailureLogs", topfetch))
+                                            string failureLogQuery = "?$select=ConnectionFailureEnumValue &$filter=SessionKey eq guid'" + SessionKey + "'";
+                                            foreach (var pageresult2 in QueryAll("ConnectionFailureLogs", failureLogQuery))
                                             {
                                                 foreach (var result2 in pageresult2)
                                                 {
@@ -945,7 +945,7 @@ namespace Monitoring
                                                         // numeric, the conversion throws, the rest of this
                                                         // lookup is skipped, and the Category column stays
                                                         // "-".
-                                                        ConnectionFailureEnumValueText = GetFailureCategory(Convert.ToInt32(ConnectionFailureEnumValue)).ToString();
+                                                        Category = GetFailureCategory(Convert.ToInt32(ConnectionFailureEnumValue)).ToString();
                                                     }
                                                 }
                                             }
@@ -965,18 +965,18 @@ namespace Monitoring
                                                 }
                                                 if (failure.ContainsKey("Category"))
                                                 {
-                                                    if (!string.IsNullOrEmpty(Convert.ToString(failure["Category"]))) ConnectionFailureEnumValueText = failure["Category"].ToString();
+                                                    if (!string.IsNullOrEmpty(Convert.ToString(failure["Category"]))) Category = failure["Category"].ToString();
                                                 }
                                             }
                                         }
                                     }
                                 }
                             }
-                            // Matches the header order. ConnectionFailureEnumValueText fills the
+                            // Matches the header order. Category fills the
                             // "Category" column.
                             string row = string.Join(separator, new List<string>()
                             {
-                                SessionKey,ExitCode,MachineId,SessionType,LogOnStartDate,FailureDate,ConnectionFailureEnumValue,ConnectionFailureEnumValueText,ConnectionId,ClientName,ClientAddress,ClientVersion,Protocol,ConnectedViaHostName,ConnectedViaIPAddress,LaunchedViaHostName,LaunchedViaIPAddress,IsReconnect,IsSecureIca,UserID,UserWithDomain
+                                SessionKey,ExitCode,MachineId,SessionType,LogOnStartDate,FailureDate,ConnectionFailureEnumValue,Category,ConnectionId,ClientName,ClientAddress,ClientVersion,Protocol,ConnectedViaHostName,ConnectedViaIPAddress,LaunchedViaHostName,LaunchedViaIPAddress,IsReconnect,IsSecureIca,UserID,UserWithDomain
                             });
                             Logger.Data(row, false);
                         }
