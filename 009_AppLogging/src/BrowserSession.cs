@@ -492,16 +492,16 @@ namespace App.Logging
                         }
                     }
 
-                    IWebElement buttonNo = null;
+                    IWebElement accountMenu = null;
                     try
                     {
                         WebDriverWait wait = new WebDriverWait(mDriver, new TimeSpan(0, 0, 1));
-                        buttonNo = wait.Until(ExpectedConditions.ElementToBeClickable(By.Id("O365_MainLink_Me")));
+                        accountMenu = wait.Until(ExpectedConditions.ElementToBeClickable(By.Id("O365_MainLink_Me")));
                     }
                     catch
                     {
                     }
-                    if (buttonNo != null)
+                    if (accountMenu != null)
                     {
                         return true;
                     }
@@ -515,7 +515,7 @@ namespace App.Logging
                     WebDriverWait wait = new WebDriverWait(mDriver, new TimeSpan(0, 0, aNumberOfWaitInSeconds));
                     // The clickable menu button is used as the sign that the Exchange mail page
                     // has loaded after sign-in.
-                    IWebElement buttonNext = wait.Until(ExpectedConditions.ElementToBeClickable(By.XPath("//button[contains(@aria-label,'menu with submenu')]")));
+                    IWebElement menuButton = wait.Until(ExpectedConditions.ElementToBeClickable(By.XPath("//button[contains(@aria-label,'menu with submenu')]")));
                     return true;
                 }
                 catch (Exception)
@@ -686,13 +686,13 @@ namespace App.Logging
                         {
                             // Use this workaround to verify whether the window has been launched
                             WebDriverWait wait = new WebDriverWait(mDriver, new TimeSpan(0, 0, aNumberOfWaitInSeconds));
-                            IWebElement element1 = wait.Until(ExpectedConditions.ElementToBeClickable(By.XPath("//div[contains(@class,'folderHeadContainer')]")));
+                            IWebElement folderHeader = wait.Until(ExpectedConditions.ElementToBeClickable(By.XPath("//div[contains(@class,'folderHeadContainer')]")));
 
-                            if (element1 != null)
+                            if (folderHeader != null)
                             {
                                 // The XPath starts with "//", so it searches the whole document,
                                 // not only the folder header found above.
-                                appWaitElementSelectedItemResource = element1.FindElement(By.XPath("//span[contains(text(),'" + aResourceName + "')]"));
+                                appWaitElementSelectedItemResource = folderHeader.FindElement(By.XPath("//span[contains(text(),'" + aResourceName + "')]"));
                             }
                         }
                         catch
@@ -726,7 +726,7 @@ namespace App.Logging
         /// <param name="aIsO365"></param>
         internal void SignOut(int aNumberOfTimeoutRetriesForPageload, bool aIsO365)
         {
-            bool isError = false;
+            bool signOutClicked = false;
             IWebElement logOffLink = null;
             Logger.Info("Getting log off link", false);
 
@@ -770,16 +770,16 @@ namespace App.Logging
                         // Use JavaScript() click() call to click button within webpage
                         IJavaScriptExecutor executor = (IJavaScriptExecutor)mDriver;
                         executor.ExecuteScript("arguments[0].click()", logOffLink);
-                        // isError is set to true only after the sign-out click is sent. It then
+                        // signOutClicked is set to true only after the sign-out click is sent. It then
                         // decides whether to wait for the signed-out page.
-                        isError = true;
+                        signOutClicked = true;
                     }
                     catch
                     {
                     }
                 }
 
-                if (isError)
+                if (signOutClicked)
                 {
                     // Wait for the LogOff page to load
                     try
@@ -787,7 +787,7 @@ namespace App.Logging
                         WebDriverWait wait = new WebDriverWait(mDriver, new TimeSpan(0, 0, aNumberOfTimeoutRetriesForPageload));
                         // This waits only for the sign-in page logo to come up. A timeout is
                         // swallowed, and the result is not used.
-                        IWebElement loginTextBox = wait.Until(ExpectedConditions.ElementToBeClickable(By.Id("login_workload_logo_text")));
+                        IWebElement signInLogo = wait.Until(ExpectedConditions.ElementToBeClickable(By.Id("login_workload_logo_text")));
                     }
                     catch (Exception)
                     {
@@ -838,16 +838,16 @@ namespace App.Logging
                     {
                         // Logoff to Email Application
                         logOffLink.Click();
-                        // isError is set only after a successful click, so the logoff page wait
+                        // signOutClicked is set only after a successful click, so the logoff page wait
                         // below runs only after sign-out was actually triggered.
-                        isError = true;
+                        signOutClicked = true;
                     }
                     catch
                     {
                     }
                 }
 
-                if (isError)
+                if (signOutClicked)
                 {
                     // Wait for the LogOff page to load
                     try
@@ -855,7 +855,7 @@ namespace App.Logging
                         WebDriverWait wait = new WebDriverWait(mDriver, new TimeSpan(0, 0, aNumberOfTimeoutRetriesForPageload));
                         // This waits for the Exchange logon container to come back. A timeout is
                         // ignored.
-                        IWebElement loginTextBox = wait.Until(ExpectedConditions.ElementToBeClickable(By.ClassName("logonContainer")));
+                        IWebElement logonContainer = wait.Until(ExpectedConditions.ElementToBeClickable(By.ClassName("logonContainer")));
                     }
                     catch (Exception)
                     {
@@ -885,12 +885,12 @@ namespace App.Logging
 
         internal void KillChromeDriverProcesses()
         {
-            string convertedDriverName = "ChromeDriver";
+            string driverProcessName = "ChromeDriver";
             try
             {
                 // This ends every process named ChromeDriver on the machine, not only the one this
                 // session used.
-                Process[] ps = Process.GetProcessesByName(convertedDriverName);
+                Process[] ps = Process.GetProcessesByName(driverProcessName);
 
                 foreach (Process process in ps)
                 {
