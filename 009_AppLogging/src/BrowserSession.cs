@@ -240,8 +240,7 @@ namespace App.Logging
             else
             {
                 Logger.Info("Waiting for MS-Exchange Mail login form", false);
-                string aElementId = "username";
-                if (PageLoadCheck(aElementId, aNumberOfWaitInSeconds))
+                if (PageLoadCheck("username", aNumberOfWaitInSeconds))
                 {
                     return true;
                 }
