@@ -782,7 +782,7 @@ namespace HorizonAutomation
             IWebElement resourceElement = (IWebElement)resource;
             IWebElement mainCanvas = null;
 
-            bool accepteddialog = false;
+            bool canvasCaptured = false;
 
             try
             {
@@ -819,19 +819,19 @@ namespace HorizonAutomation
                         string preImageData = string.Empty;
                         string postImageData = string.Empty;
 
-                        DateTime dtNow = DateTime.Now;
-                        DateTime dtBlank = DateTime.Now;
+                        DateTime dtLastChange = DateTime.Now;
+                        DateTime dtWatchStart = DateTime.Now;
 
 
                         // The canvas watch runs for launchTimeout plus 90 seconds. For example, 60
                         // gives 150 s.
-                        double launchWaitSeconds = (double)launchTimeout + (double)90;
+                        double launchWaitSeconds = (double)launchTimeout + 90;
 
                         Logger.LogInfo("Waiting to find a launched resource, timeout is " + launchWaitSeconds + " seconds.", false);
-                        // The loop always runs for the whole window; it never breaks early. dtNow
+                        // The loop always runs for the whole window; it never breaks early. dtLastChange
                         // ends up as the last moment the canvas image changed, which is taken as
                         // the time the resource finished drawing.
-                        while (System.DateTime.Now.Subtract(dtBlank).TotalSeconds <= launchWaitSeconds)
+                        while (System.DateTime.Now.Subtract(dtWatchStart).TotalSeconds <= launchWaitSeconds)
                         {
                             try
                             {
@@ -845,19 +845,19 @@ namespace HorizonAutomation
                             catch { }
 
 
-                            if (accepteddialog == false)
+                            if (canvasCaptured == false)
                             {
                                 // The first non-empty capture proves the canvas is readable. This
                                 // flag is also the method's return value.
                                 if (!string.IsNullOrEmpty(postImageData))
-                                    accepteddialog = true;
+                                    canvasCaptured = true;
                             }
 
-                            if (accepteddialog && !string.IsNullOrEmpty(postImageData))
+                            if (canvasCaptured && !string.IsNullOrEmpty(postImageData))
                             {
                                 if (!postImageData.Equals(preImageData))
                                 {
-                                    dtNow = DateTime.Now;
+                                    dtLastChange = DateTime.Now;
                                 }
                             }
 
@@ -869,13 +869,13 @@ namespace HorizonAutomation
                             Thread.Sleep(new System.TimeSpan(0,0,0,0,250));
                         }
 
-                        if (accepteddialog)
+                        if (canvasCaptured)
                         {
                             try
                             {
                                 // Only a positive computed time is logged and optionally captured.
                                 // Failures in the calculation are ignored.
-                                double launchTime = BrowserHelper.CalculateLaunchTime(dtStart, dtNow, acceptDisclaimer, disclaimerWait);
+                                double launchTime = BrowserHelper.CalculateLaunchTime(dtStart, dtLastChange, acceptDisclaimer, disclaimerWait);
 
                                 if (launchTime > 0)
                                 {
@@ -906,7 +906,7 @@ namespace HorizonAutomation
             }
             catch { }
 
-            return accepteddialog;
+            return canvasCaptured;
         }
 
 
@@ -1087,7 +1087,7 @@ namespace HorizonAutomation
 
                     // This also runs for drivers that had already exited, where it returns
                     // immediately.
-                    bool started = runningDriver.WaitForExit(10000);
+                    bool exited = runningDriver.WaitForExit(10000);
                     runningDriver.Dispose();
                 }
             }
