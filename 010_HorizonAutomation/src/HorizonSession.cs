@@ -143,8 +143,7 @@ namespace HorizonAutomation
         {
             bool isLoaded = false;
             // pageLoadTimeout is in seconds. For example, 30 gives a TimeSpan of 00:00:30.
-            var wait = new System.TimeSpan(0, 0, pageLoadTimeout);
-            WebDriverWait pageLoadWait = new WebDriverWait(driver, wait);
+            WebDriverWait pageLoadWait = new WebDriverWait(driver, new System.TimeSpan(0, 0, pageLoadTimeout));
 
             try
             {
@@ -236,8 +235,7 @@ namespace HorizonAutomation
         /// </summary>
         internal string ClickWebClient()
         {
-            string elementId = "webClient";
-            bool isVisible = WaitForElementVisible(elementId);
+            bool isVisible = WaitForElementVisible("webClient");
 
             string clientType = "unknown";
 
