@@ -323,7 +323,7 @@ namespace Automation.Browser
             {
                 // The click runs through script so that an overlay or off-screen position cannot
                 // block it.
-                object o1 = ((IJavaScriptExecutor)driver).ExecuteScript("window.document.getElementById('signIn').click()");
+                ((IJavaScriptExecutor)driver).ExecuteScript("window.document.getElementById('signIn').click()");
                 return true;
             }
             catch (Exception)
@@ -571,7 +571,7 @@ namespace Automation.Browser
                     {
                         // Script fallback for when the sign-out link is present but is not
                         // reported clickable.
-                        object o1 = ((IJavaScriptExecutor)driver).ExecuteScript("window.document.getElementById('signout-link').click()");
+                        ((IJavaScriptExecutor)driver).ExecuteScript("window.document.getElementById('signout-link').click()");
                         bLoggedOf = true;
                         Logger.WriteInfo("Found the logoff element and click on it", false);
                     }
