@@ -357,7 +357,7 @@ namespace Tests.Recorder
             string before = File.ReadAllText(saved);
 
             // A node that is no step, under the second transaction: the script cannot be written whole.
-            w.On(() => { w.Node(1).Nodes.Add(new TreeNode("not a step")); w.Form.IsRecordingEnabled = true; });
+            w.On(() => { w.Node(1).Nodes.Add(new TreeNode("not a step")); w.Form.HasUnsavedChanges = true; });
             w.Click(w.Menu("mitSave"));
             string status = "";
             for (int i = 0; i < 50 && status != "Unable to save file" && status != "File saved"; i++)

@@ -130,7 +130,7 @@ namespace Recorder
         internal bool UseBrowserUserProfile { get { return browserDefaultUserProfile; } set { browserDefaultUserProfile = value; } }
 
         internal bool IgnoreCertErrors { get { return ignoreCertErrors; } set { ignoreCertErrors = value; } }
-        internal bool IsRecordingEnabled { get { return hasUnsavedChanges; } set { hasUnsavedChanges = value; } }
+        internal bool HasUnsavedChanges { get { return hasUnsavedChanges; } set { hasUnsavedChanges = value; } }
 
         internal int MaxScriptNameLength { get { return maxScriptNameLength; } }
 

@@ -20,9 +20,9 @@ namespace Recorder
             get { return MainForm.Instance.transactionTree; }
         }
 
-        private static bool IsRecordingEnabled
+        private static bool HasUnsavedChanges
         {
-            set { MainForm.Instance.IsRecordingEnabled = value; }
+            set { MainForm.Instance.HasUnsavedChanges = value; }
         }
 
         internal static TreeNode CreateRootNode()
@@ -48,7 +48,7 @@ namespace Recorder
                         tvxTransactions.Update();
                         // Any tree change sets this flag. Every add, edit and delete below does
                         // the same.
-                        IsRecordingEnabled = true;
+                        HasUnsavedChanges = true;
                     }
                 }
                 catch (Exception ex)
@@ -99,7 +99,7 @@ namespace Recorder
                             // Looks up the root by its index in the top-level nodes and adds to
                             // the node found there, not necessarily to rootNode itself.
                             int transactionIndex = tvxTransactions.Nodes[rootNode.Index].Nodes.Add(transactionNode);
-                            IsRecordingEnabled = true;
+                            HasUnsavedChanges = true;
                         }
                     }
                 }
@@ -143,7 +143,7 @@ namespace Recorder
                             // Insert shifts later siblings without updating their text, so all
                             // labels are rebuilt from their current indices.
                             RenumberTransactions(tvxTransactions.Nodes);
-                            IsRecordingEnabled = true;
+                            HasUnsavedChanges = true;
                         }
                     }
                 }
@@ -211,7 +211,7 @@ namespace Recorder
                         }
 
                         transactionNode.ExpandAll();
-                        IsRecordingEnabled = true;
+                        HasUnsavedChanges = true;
                     }
                 }
                 catch (Exception ex)
@@ -311,7 +311,7 @@ namespace Recorder
                                         activityNode.Parent.Expand();
                                 }
 
-                                IsRecordingEnabled = true;
+                                HasUnsavedChanges = true;
                             }
                         }
                     }
@@ -361,7 +361,7 @@ namespace Recorder
                                         activityNode.Parent.Expand();
                                 }
 
-                                IsRecordingEnabled = true;
+                                HasUnsavedChanges = true;
                             }
                         }
                     }
@@ -413,7 +413,7 @@ namespace Recorder
                                         activityNode.Parent.Expand();
                                 }
 
-                                IsRecordingEnabled = true;
+                                HasUnsavedChanges = true;
                             }
                         }
                     }
@@ -447,7 +447,7 @@ namespace Recorder
                             // The label is numbered from the node's current position, 1-based.
                             currentNode.Text = StepFactory.FormatTransaction(currentNode.Index + 1, editTx.Name);
 
-                            IsRecordingEnabled = true;
+                            HasUnsavedChanges = true;
                         }
                     }
                 }
@@ -479,7 +479,7 @@ namespace Recorder
                             activityNode.Tag = editActivity;
                             activityNode.Text = StepFactory.DescribeActivity(editActivity.Command, editActivity.Target, editActivity.Value);
 
-                            IsRecordingEnabled = true;
+                            HasUnsavedChanges = true;
                         }
                     }
                 }
@@ -517,7 +517,7 @@ namespace Recorder
                         // Remove detaches the node, and with it its original activity nodes. The
                         // returned node is no longer in the tree.
                         transactionNode.Remove();
-                        IsRecordingEnabled = true;
+                        HasUnsavedChanges = true;
                     }
                 }
                 catch (Exception ex)
@@ -539,7 +539,7 @@ namespace Recorder
                     if (activityNode != null)
                     {
                         activityNode.Remove();
-                        IsRecordingEnabled = true;
+                        HasUnsavedChanges = true;
                     }
                 }
                 catch (Exception ex)

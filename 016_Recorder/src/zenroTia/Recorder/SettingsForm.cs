@@ -168,11 +168,11 @@ namespace zenroTia.Recorder
                     return;
                 }
 
-                // IsRecordingEnabled is set only when one of the six MainForm values actually
+                // HasUnsavedChanges is set only when one of the six MainForm values actually
                 // changed. A change to the log level alone does not set it.
                 if (isSettingsChanged)
                 {
-                    global::Recorder.MainForm.Instance.IsRecordingEnabled = true;
+                    global::Recorder.MainForm.Instance.HasUnsavedChanges = true;
                 }
 
                 // Save log settings
