@@ -283,7 +283,7 @@ namespace Tests.Playback
             Assert.True(b.StartDriver());
             Assert.True(b.LaunchBrowser(false, false, AppDomain.CurrentDomain.BaseDirectory + "\\Extension\\"));
             Assert.True(b.OpenUrl(Site.Url, 10));
-            Assert.Equal("Playback Page", b.GetCurrentFrameName());
+            Assert.Equal("Playback Page", b.GetPageTitle());
             b.ExitDriverInstance();
             Assert.True(b.WaitUntilCompleted());
             Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port));

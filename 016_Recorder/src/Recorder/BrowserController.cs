@@ -187,7 +187,7 @@ namespace Recorder
         /// <summary>
         /// The title of the current page, which names the first recorded transaction.
         /// </summary>
-        internal string GetCurrentFrameName()
+        internal string GetPageTitle()
         {
             try
             {

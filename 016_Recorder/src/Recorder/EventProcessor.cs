@@ -24,7 +24,7 @@ namespace Recorder
         /// <summary>
         /// Used as the transaction name for a new tree when the first event carries none.
         /// </summary>
-        static string frameName = string.Empty;
+        static string pageTitle = string.Empty;
         /// <summary>
         /// Milliseconds between queue drains; the worker also sleeps 500 ms while the queue is
         /// empty.
@@ -54,11 +54,11 @@ namespace Recorder
             }
         }
 
-        internal static string FrameName
+        internal static string PageTitle
         {
             set
             {
-                frameName = value;
+                pageTitle = value;
             }
         }
 
@@ -197,10 +197,10 @@ namespace Recorder
                                 if (treeNodes == null || treeNodes.Count <= 0)
                                 {
                                     // An event without a transaction name falls back to the
-                                    // configured frame name for the first transaction.
+                                    // starting page's title for the first transaction.
                                     if (string.IsNullOrEmpty(transactionName))
                                     {
-                                        transactionName = frameName;
+                                        transactionName = pageTitle;
                                     }
 
                                     rootNode = TransactionTreeBuilder.CreateRootNode();
@@ -306,8 +306,7 @@ namespace Recorder
         /// </summary>
         static void InitializeNodes()
         {
-            System.Windows.Forms.TreeView treeCoreData = transactionTree;
-            treeCoreData.Invoke(  (MethodInvoker)(() =>
+            transactionTree.Invoke(  (MethodInvoker)(() =>
             {
                 try
                 {
@@ -343,9 +342,7 @@ namespace Recorder
 
                                     // The scan keeps the index of the last SelectFrame step and
                                     // the last ExitFrame step.
-                                    int firstSwitchFrameNodeIndex = 0;
-                                    // This local hides the static frameName field inside this
-                                    // method.
+                                    int lastSelectFrameNodeIndex = 0;
                                     string frameName = string.Empty;
                                     int lastExitFrameNodeIndex = 0;
 
@@ -356,7 +353,7 @@ namespace Recorder
 
                                         if (activity.Command.ToLower().Equals(Commands.SelectFrame.ToLower()))
                                         {
-                                            firstSwitchFrameNodeIndex = nodeCollection.IndexOf(node);
+                                            lastSelectFrameNodeIndex = nodeCollection.IndexOf(node);
                                             frameName = activity.Target;
                                         }
                                         if (activity.Command.ToLower().Equals(Commands.ExitFrame.ToLower()))
@@ -368,7 +365,7 @@ namespace Recorder
                                     // Still inside a frame if there was a select with no exit
                                     // after it. A SelectFrame at index 0 counts as no select,
                                     // because the index stays 0.
-                                    if (firstSwitchFrameNodeIndex != 0 && lastExitFrameNodeIndex < firstSwitchFrameNodeIndex)
+                                    if (lastSelectFrameNodeIndex != 0 && lastExitFrameNodeIndex < lastSelectFrameNodeIndex)
                                     {
                                         currentFrameName = frameName;
                                     }

@@ -391,12 +391,12 @@ namespace Recorder
                             
                             if(ListenerProbe.StartListener(eventListenerPort))
                             {
-                                // The window and frame names must be set before
+                                // The window name and page title must be set before
                                 // StartEventProcessor, so that the first recorded events are tied
                                 // to the starting page.
                                 EventProcessor.WindowName = url;
 
-                                EventProcessor.FrameName = browserController.GetCurrentFrameName();
+                                EventProcessor.PageTitle = browserController.GetPageTitle();
 
                                 if (EventProcessor.StartEventProcessor())
                                 {
