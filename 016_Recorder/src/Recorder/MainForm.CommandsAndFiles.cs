@@ -175,10 +175,10 @@ namespace Recorder
         {
             try
             {
-                var lExpandRootNodeArgs = transactionTree.Nodes;
-                if (lExpandRootNodeArgs != null)
+                var treeNodes = transactionTree.Nodes;
+                if (treeNodes != null)
                 {
-                    if (lExpandRootNodeArgs.Count > 0)
+                    if (treeNodes.Count > 0)
                     {
                         if (MessageBox.Show("Do you want to abort the current recording?",
                             this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
@@ -206,19 +206,19 @@ namespace Recorder
             urlTextBox.Enabled = true;
             urlTextBox.Text = String.Empty;
 
-            var lExpandRootNodeArgs = transactionTree.Nodes;
-            if (lExpandRootNodeArgs != null)
+            var treeNodes = transactionTree.Nodes;
+            if (treeNodes != null)
             {
-                if (lExpandRootNodeArgs.Count > 0)
+                if (treeNodes.Count > 0)
                 {
                     // LockPageTree and UnlockPageTree run on the UI thread through Invoke, and
                     // they wrap the clear. Invoke blocks until each one finishes, so the clear
                     // happens between them in that order.
-                    var lDisableTreeViewResults = this.Invoke(new Action(LockPageTree));
+                    this.Invoke(new Action(LockPageTree));
 
-                    lExpandRootNodeArgs.Clear();
+                    treeNodes.Clear();
 
-                    var lEnableTreeViewResults = this.Invoke(new Action(UnlockPageTree));
+                    this.Invoke(new Action(UnlockPageTree));
                 }
             }
 
@@ -244,10 +244,10 @@ namespace Recorder
 
             try
             {
-                var lExpandRootNodeArgs = transactionTree.Nodes;
-                if (lExpandRootNodeArgs != null)
+                var treeNodes = transactionTree.Nodes;
+                if (treeNodes != null)
                 {
-                    if (lExpandRootNodeArgs.Count > 0)
+                    if (treeNodes.Count > 0)
                     {
                         if (MessageBox.Show("Do you want to abort the current recording?",
                             this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes)

@@ -111,7 +111,7 @@ namespace Recorder
 
         private void SaveRecording(object sender, EventArgs args)
         {
-            bool isLoaded = false;
+            bool isSaved = false;
 
             try
             {
@@ -131,7 +131,7 @@ namespace Recorder
                     string ret = ShowSaveFileDialog();
 
                     // An "error" result from the dialog matches neither branch, so control falls
-                    // through with isLoaded false and the failure status is shown.
+                    // through with isSaved false and the failure status is shown.
                     if (ret.ToLower().Equals("ok"))
                     {
                         if (!string.IsNullOrEmpty(lastSavePath))
@@ -140,7 +140,7 @@ namespace Recorder
                             statusLabel.Text = "Saving...";
                             HintLabel.Text = "Please wait until saving is completed.";
 
-                            isLoaded = SaveXmlFile(transTree);
+                            isSaved = SaveXmlFile(transTree);
                         }
                     }
                     else if (ret.ToLower().Equals("cancel"))
@@ -158,7 +158,7 @@ namespace Recorder
                         statusLabel.Text = "Saving...";
                         HintLabel.Text = "Please wait until saving is completed.";
 
-                        isLoaded = SaveXmlFile(transTree);
+                        isSaved = SaveXmlFile(transTree);
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace Recorder
                 DialogResult dr = MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if (isLoaded)
+            if (isSaved)
             {
                 StatusIcon.Image = zenroTia.Recorder.Properties.Resources.Save;
                 statusLabel.Text = "File saved";
@@ -188,7 +188,7 @@ namespace Recorder
 
         private void SaveRecordingAs(object sender, EventArgs e)
         {
-            bool isLoaded = false;
+            bool isSaved = false;
 
             try
             {
@@ -210,7 +210,7 @@ namespace Recorder
                         statusLabel.Text = "Saving...";
                         HintLabel.Text = "Please wait until saving is completed.";
 
-                        isLoaded = SaveXmlFile(transTree);
+                        isSaved = SaveXmlFile(transTree);
                     }
                 }
                 else if (ret.ToLower().Equals("cancel"))
@@ -223,7 +223,7 @@ namespace Recorder
                 DialogResult dr = MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if (isLoaded)
+            if (isSaved)
             {
                 StatusIcon.Image = zenroTia.Recorder.Properties.Resources.SaveAs;
                 statusLabel.Text = "File saved";
@@ -513,10 +513,10 @@ namespace Recorder
 
                             if (ret.ToLower().Equals("ok"))
                             {
-                                bool isLoaded = SaveXmlFile(transTree);
+                                bool isSaved = SaveXmlFile(transTree);
                                 // Closing is allowed only once the save has succeeded; a failed
                                 // save keeps the form open with its changes.
-                                allow = isLoaded;
+                                allow = isSaved;
                             }
                             else
                             {
@@ -527,8 +527,8 @@ namespace Recorder
                         {
                             //Save to existing file.
 
-                            bool isLoaded = SaveXmlFile(transTree);
-                            allow = isLoaded;
+                            bool isSaved = SaveXmlFile(transTree);
+                            allow = isSaved;
                         }
                     }
                     else if (dr3 == DialogResult.No)
