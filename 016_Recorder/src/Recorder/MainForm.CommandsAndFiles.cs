@@ -330,7 +330,7 @@ namespace Recorder
                     }
                     else
                     {
-                        DialogResult result2 = MessageBox.Show("The file opening format is incorrect. Please open file as .xml format.",
+                        MessageBox.Show("The file opening format is incorrect. Please open file as .xml format.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }

@@ -119,7 +119,7 @@ namespace Recorder
 
                 if (transTree == null || transTree.Count <= 0)
                 {
-                    DialogResult dr1 = MessageBox.Show("Web transactions are not available to save recording.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("Web transactions are not available to save recording.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                     return;
                 }
@@ -195,7 +195,7 @@ namespace Recorder
                 TreeNodeCollection transTree = transactionTree.Nodes;
                 if (transTree == null || transTree.Count <= 0)
                 {
-                    DialogResult dr1 = MessageBox.Show("Web transactions are not available to save recording.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("Web transactions are not available to save recording.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                     return;
                 }
@@ -281,7 +281,7 @@ namespace Recorder
                                         }
                                         else
                                         {
-                                            DialogResult result1 = MessageBox.Show("The script file name you specified is too long. The script file name " +
+                                            MessageBox.Show("The script file name you specified is too long. The script file name " +
                                                 "must be less than or equal to " + maxScriptNameLength + " characters.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                             ok_error_cancel = "error";
                                         }
@@ -293,11 +293,11 @@ namespace Recorder
                                         // one.
                                         if (string.IsNullOrEmpty(filename))
                                         {
-                                            DialogResult result1 = MessageBox.Show("Please give valid script file name and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                            MessageBox.Show("Please give valid script file name and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                         }
                                         else
                                         {
-                                            DialogResult result1 = MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_)" +
+                                            MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_)" +
                                                 " and hyphen(-) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                         }
 
@@ -461,7 +461,7 @@ namespace Recorder
             // always refused then, even with nothing unsaved.
             if (StopButton.Enabled)
             {
-                DialogResult dr3 = MessageBox.Show("Recording or Playback is in progress. Press STOP before quitting.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Recording or Playback is in progress. Press STOP before quitting.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                 e.Cancel = true;
             }
@@ -501,9 +501,9 @@ namespace Recorder
 
                 if (transTree != null && transTree.Count > 0)
                 {
-                    DialogResult dr3 = MessageBox.Show("Do you want to save current changes before quitting?", this.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+                    DialogResult dr = MessageBox.Show("Do you want to save current changes before quitting?", this.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
 
-                    if (dr3 == DialogResult.Yes)
+                    if (dr == DialogResult.Yes)
                     {
                         //Save.
                         if (string.IsNullOrEmpty(lastSavePath) || !File.Exists(lastSavePath))
@@ -531,11 +531,11 @@ namespace Recorder
                             allow = isSaved;
                         }
                     }
-                    else if (dr3 == DialogResult.No)
+                    else if (dr == DialogResult.No)
                     {
                         allow = true;
                     }
-                    else if (dr3 == DialogResult.Cancel)
+                    else if (dr == DialogResult.Cancel)
                     {
                         // Cancel in the dialog keeps the form open.
                         allow = false;
@@ -637,11 +637,11 @@ namespace Recorder
                                 // names are entered without a number.
                                 TransactionTreeBuilder.RenumberTransactions(transactionTree.Nodes);
 
-                                DialogResult dr1 = MessageBox.Show("Transaction added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                MessageBox.Show("Transaction added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             else
                             {
-                                DialogResult dr1 = MessageBox.Show("The transaction name cannot be empty." +
+                                MessageBox.Show("The transaction name cannot be empty." +
                                     " Please enter a vaild transaction name and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
@@ -681,11 +681,11 @@ namespace Recorder
                                 TreeNode transNode = TransactionTreeBuilder.NestTransactionNodes(simNode, parentTransNode, transactionName, transIndex);
                                 TransactionTreeBuilder.RenumberTransactions(transactionTree.Nodes);
 
-                                DialogResult dr1 = MessageBox.Show("Transaction added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                MessageBox.Show("Transaction added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             else
                             {
-                                DialogResult dr1 = MessageBox.Show("The transaction name cannot be empty." +
+                                MessageBox.Show("The transaction name cannot be empty." +
                                     " Please enter a vaild transaction name and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
@@ -780,11 +780,11 @@ namespace Recorder
                             if (!string.IsNullOrEmpty(transactionName))
                             {
                                 TreeNode transNode = TransactionTreeBuilder.EditTransactionNode(transactionNode, transactionName);
-                                DialogResult dr1 = MessageBox.Show("Transaction edited successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                MessageBox.Show("Transaction edited successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             else
                             {
-                                DialogResult dr1 = MessageBox.Show("The transaction name cannot be empty. Please enter a vaild transaction name and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show("The transaction name cannot be empty. Please enter a vaild transaction name and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
                     }

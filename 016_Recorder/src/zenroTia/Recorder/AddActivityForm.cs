@@ -163,7 +163,7 @@ namespace zenroTia.Recorder
 
                     if (cmbActivity.Text.Equals(hideActivityName))
                     {
-                        DialogResult dlsResult = MessageBox.Show("Select a valid activity and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Select a valid activity and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         bool objActivityFocus = cmbActivity.Focus();
                         return;
                     }

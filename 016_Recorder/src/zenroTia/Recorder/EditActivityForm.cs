@@ -287,7 +287,7 @@ namespace zenroTia.Recorder {
 					// Update Tree Node
 					TreeNode node = TransactionTreeBuilder.EditActivityNode(_Node, _newActivity, _newTarget, _newValue);
 
-					DialogResult dlg2 = MessageBox.Show("Activity updated successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+					MessageBox.Show("Activity updated successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 
 				// Close and Dispose also run on the path with no node, so the dialog cannot be
