@@ -50,23 +50,23 @@ namespace Recorder
                                 TreeNodeCollection childNodeCollection = rootTxn.Nodes;
                                 if (childNodeCollection.Count > 0)
                                 {
-                                    foreach (TreeNode node1 in childNodeCollection)
+                                    foreach (TreeNode transactionNode in childNodeCollection)
                                     {
-                                        if (((Transaction)node1.Tag).IsEnabled)
+                                        if (((Transaction)transactionNode.Tag).IsEnabled)
                                         {
-                                            Log.Info("<Start Transaction> - " + node1.Text);
+                                            Log.Info("<Start Transaction> - " + transactionNode.Text);
 
                                             this.Invoke(new Action(() => rootTxn.BackColor = Color.Empty));
-                                            this.Invoke(new Action(() => node1.Expand()));
-                                            this.Invoke(new Action(() => node1.BackColor = Color.LightSkyBlue));
+                                            this.Invoke(new Action(() => transactionNode.Expand()));
+                                            this.Invoke(new Action(() => transactionNode.BackColor = Color.LightSkyBlue));
 
                                             bool isError = false;
 
-                                            if (node1.Nodes.Count > 0)
+                                            if (transactionNode.Nodes.Count > 0)
                                             {
-                                                foreach (TreeNode node2 in node1.Nodes)
+                                                foreach (TreeNode activityNode in transactionNode.Nodes)
                                                 {
-                                                    Activity activity = (Activity)node2.Tag;
+                                                    Activity activity = (Activity)activityNode.Tag;
 
                                                     if (activity.IsEnabled)
                                                     {
@@ -76,12 +76,12 @@ namespace Recorder
                                                         if (isRecordingStopRequested)
                                                             break;
 
-                                                        this.Invoke(new Action(() => node1.BackColor = Color.Empty));
+                                                        this.Invoke(new Action(() => transactionNode.BackColor = Color.Empty));
 
                                                         this.Invoke(new Action(() =>
                                                         {
-                                                            node2.EnsureVisible();
-                                                            node2.BackColor = Color.LightSkyBlue;
+                                                            activityNode.EnsureVisible();
+                                                            activityNode.BackColor = Color.LightSkyBlue;
                                                         }));
 
                                                         if (activity.IsBrkpointEnabled)
@@ -108,14 +108,14 @@ namespace Recorder
                                                                 " <Value> " + strMaskedValue);
 
                                                             //  Display status in tree view
-                                                            this.Invoke(new Action(() => node2.BackColor = Color.Empty));
+                                                            this.Invoke(new Action(() => activityNode.BackColor = Color.Empty));
                                                         }
                                                         else
                                                         {
                                                             Log.Info("<Failed Activity> " + cmd + " <Target> " + target + " <Value> " + strMaskedValue);
 
                                                             //  Display status in tree view
-                                                            this.Invoke(new Action(() => node2.BackColor = Color.Red));
+                                                            this.Invoke(new Action(() => activityNode.BackColor = Color.Red));
 
                                                             isError = true;
 
@@ -141,7 +141,7 @@ namespace Recorder
                                         }
                                         // A disabled last transaction fails the replay only when
                                         // no enabled transaction before it has run.
-                                        else if (node1.NextNode == null && !isRecordSuccess)
+                                        else if (transactionNode.NextNode == null && !isRecordSuccess)
                                         {
                                             isRecordSuccess = false;
                                         }
@@ -407,35 +407,35 @@ namespace Recorder
                                     TreeNodeCollection childNodeCollection = rootTxn.Nodes;
                                     if (childNodeCollection.Count > 0)
                                     {
-                                        foreach (TreeNode node1 in childNodeCollection)
+                                        foreach (TreeNode transactionNode in childNodeCollection)
                                         {
-                                            if (((Transaction)node1.Tag).IsEnabled)
+                                            if (((Transaction)transactionNode.Tag).IsEnabled)
                                             {
-                                                Log.Info("<Start Transaction> - " + node1.Text);
+                                                Log.Info("<Start Transaction> - " + transactionNode.Text);
 
                                                 this.Invoke(new Action(() => rootTxn.BackColor = Color.Empty));
-                                                this.Invoke(new Action(() => node1.Expand()));
-                                                this.Invoke(new Action(() => node1.BackColor = Color.LightSkyBlue));
+                                                this.Invoke(new Action(() => transactionNode.Expand()));
+                                                this.Invoke(new Action(() => transactionNode.BackColor = Color.LightSkyBlue));
 
                                                 //  Execute all activities
                                                 bool isError = false;
-                                                if (node1.Nodes.Count > 0)
+                                                if (transactionNode.Nodes.Count > 0)
                                                 {
-                                                    foreach (TreeNode node2 in node1.Nodes)
+                                                    foreach (TreeNode activityNode in transactionNode.Nodes)
                                                     {
-                                                        Activity activity = (Activity)node2.Tag;
+                                                        Activity activity = (Activity)activityNode.Tag;
                                                         if (activity.IsEnabled)
                                                         {
                                                             if (isClosing)
                                                                 break;
 
-                                                            this.Invoke(new Action(() => node1.BackColor = Color.Empty));
+                                                            this.Invoke(new Action(() => transactionNode.BackColor = Color.Empty));
 
                                                             this.Invoke(new Action(() =>
                                                             {
                                                                 //  Ensures that the active node is visible and updates the TreeView control
-                                                                node2.EnsureVisible();
-                                                                node2.BackColor = Color.LightSkyBlue;
+                                                                activityNode.EnsureVisible();
+                                                                activityNode.BackColor = Color.LightSkyBlue;
                                                             }));
 
                                                             if (activity.IsBrkpointEnabled)
@@ -462,14 +462,14 @@ namespace Recorder
                                                                 Thread.Sleep(new TimeSpan(0, 0, activityWaitTime));
 
                                                                 //  Mark success in treeview
-                                                                this.Invoke(new Action(() => node2.BackColor = Color.Empty));
+                                                                this.Invoke(new Action(() => activityNode.BackColor = Color.Empty));
                                                             }
                                                             else
                                                             {
                                                                 Log.Info("<Failed Activity> " + cmd + " <Target> " + target + " <Value> " + strMaskedValue);
 
                                                                 //  Mark fail in tree view.
-                                                                this.Invoke(new Action(() => node2.BackColor = Color.Red));
+                                                                this.Invoke(new Action(() => activityNode.BackColor = Color.Red));
 
                                                                 isError = true;
                                                                 break;

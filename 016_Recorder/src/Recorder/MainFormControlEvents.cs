@@ -41,14 +41,14 @@ namespace Recorder
                         foreach (var act in trans.Activities)
                         {
                             bool isEnableActivity = act.IsEnabled;
-                            string command1 = act.Command;
+                            string command = act.Command;
                             string target = act.Target;
 
                             // Saved TOTP token activities keep their target encrypted in the file,
                             // so it is decrypted here before it reaches the tree. BuildXmlWriter
                             // writes activity.Target back as it stands in the node, so any
                             // re-encryption has to happen in the Activity or the DataWriter.
-                            if (command1.ToLower().Equals(zenroTia.Common.Config.Commands.StoreTotpMFAToken.ToLower()))
+                            if (command.ToLower().Equals(zenroTia.Common.Config.Commands.StoreTotpMFAToken.ToLower()))
                             {
                                 target = zenroTia.Common.Config.Crypt.Decrypt(target);
                             }
@@ -60,19 +60,19 @@ namespace Recorder
                             // it is decrypted here for display and editing. Command names are
                             // compared without regard to case, so a file with "typewithencrypt"
                             // takes this branch too.
-                            if (command1.ToLower().Equals(zenroTia.Common.Config.Commands.TypeWithEncrypt.ToLower()))
+                            if (command.ToLower().Equals(zenroTia.Common.Config.Commands.TypeWithEncrypt.ToLower()))
                             {
                                 value = zenroTia.Common.Config.Crypt.Decrypt(value);
                             }
 
-                            TreeNode activityNode = TransactionTreeBuilder.AddActivityNode(parentNode, transNode, command1, target, value, true, isEnableActivity);
+                            TreeNode activityNode = TransactionTreeBuilder.AddActivityNode(parentNode, transNode, command, target, value, true, isEnableActivity);
                             // The builder sets its own selector kind; the file's one replaces it.
                             if (activityNode.Tag is Activity loaded)
                                 loaded.TargetSelector = act.TargetSelector;
 
                             // Only "open" commands set the tooltip. With several open activities,
                             // the last one loaded sets the final tooltip.
-                            if (command1.ToLower().Equals(zenroTia.Common.Config.Commands.Open.ToLower()))
+                            if (command.ToLower().Equals(zenroTia.Common.Config.Commands.Open.ToLower()))
                             {
                                 this.Invoke(new Action(() =>
                                 {
