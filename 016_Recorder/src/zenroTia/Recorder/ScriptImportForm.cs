@@ -179,11 +179,11 @@ namespace zenroTia.Recorder
             // This runs on the worker thread. Status and enable changes and the loaded values go
             // through Invoke so they run on the UI thread.
             try {
-                object returnVal = this.Invoke(new MethodInvoker(OnLoading));
+                this.Invoke(new MethodInvoker(OnLoading));
 
                 RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registrySubKey + @"\" + registryPath);
 
-                object returnVal2 = this.Invoke(new MethodInvoker(delegate ()
+                this.Invoke(new MethodInvoker(delegate ()
                 {
                     // A registry key is present only after a successful import with Remember me
                     // checked, because DeleteCredentials removes it otherwise. The ini file is only
@@ -203,7 +203,7 @@ namespace zenroTia.Recorder
                     }
                 }));
 
-                object returnVal1 = this.Invoke(new MethodInvoker(OnLoaded));
+                this.Invoke(new MethodInvoker(OnLoaded));
             } catch(Exception ex) {
                 DialogResult dialogResult = MessageBox.Show("Form Auto-fill failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -440,7 +440,7 @@ namespace zenroTia.Recorder
                 // set, and the connect ends there.
                 bool fieldsRead = false;
                 string userName = string.Empty, password = string.Empty, url = string.Empty;
-                object returnVal0 = this.Invoke(new MethodInvoker(delegate ()
+                this.Invoke(new MethodInvoker(delegate ()
                 {
                     //Automation for negative validations
                     if(string.IsNullOrEmpty(txtIP.Text) ||
@@ -548,7 +548,7 @@ namespace zenroTia.Recorder
                     // reported as an error, and the button stays on Connect.
                     if(collectScriptFiles != null && collectScriptFiles.Count > 0) {
                         //diplay script name in combobox
-                        object returnVal1 = this.Invoke(new MethodInvoker(delegate ()
+                        this.Invoke(new MethodInvoker(delegate ()
                         {
                             cmbScriptName.Items.AddRange(collectScriptFiles.ToArray());
                             DialogResult dialogResult = MessageBox.Show("Connection succeeded. \nPlease select the script and import.", this.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Information);
@@ -575,7 +575,7 @@ namespace zenroTia.Recorder
                 DialogResult dialogResult = MessageBox.Show("ConnectToeGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 //Enable the controls
-                object returnVal = this.Invoke(new MethodInvoker(Imported));
+                this.Invoke(new MethodInvoker(Imported));
             }
         }
 
@@ -602,7 +602,7 @@ namespace zenroTia.Recorder
                 // set, and the import ends there.
                 bool fieldsRead = false;
                 string userName = string.Empty, password = string.Empty, url = string.Empty, scriptName = string.Empty;
-                object returnVal0 = this.Invoke(new MethodInvoker(delegate ()
+                this.Invoke(new MethodInvoker(delegate ()
                 {
                     // The placeholder means no script was chosen, so no request is made.
                     if(cmbScriptName.Text.Equals(defaultScriptName)) {
@@ -661,7 +661,7 @@ namespace zenroTia.Recorder
                     bool loadStatus = _DataReader.LoadXmlFile(xmlDoc);
                     if(loadStatus) {
                         //prepare the recorder window for the imported script
-                        object returnVal1 = parentForm.Invoke(new Action(delegate ()
+                        parentForm.Invoke(new Action(delegate ()
                         {
                             parentForm.ResetState();
                             parentForm.recordButton.Enabled = true;
@@ -681,7 +681,7 @@ namespace zenroTia.Recorder
                             }
 
                             //Statusbar update
-                            object returnVal2 = parentForm.Invoke(new Action(delegate ()
+                            parentForm.Invoke(new Action(delegate ()
                             {
                                 parentForm.StatusIcon.Image = global::zenroTia.Recorder.Properties.Resources.Import;
                                 parentForm.statusLabel.Text = "File imported";
@@ -700,7 +700,7 @@ namespace zenroTia.Recorder
                 DialogResult dialogResult = MessageBox.Show("Import Script From eGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 //Enable the controls, close the form once the script is loaded
-                object returnVal = this.Invoke(new MethodInvoker(delegate ()
+                this.Invoke(new MethodInvoker(delegate ()
                 {
                     picBoxStatus.Image = null;
                     lblStatus.Text = string.Empty;
