@@ -30,39 +30,39 @@ namespace Recorder
         /// </summary>
         private static bool IsPreRequestInstalled()
         {
-            string m_strRecording = "Web App Simulation Recorder";
+            string caption = "Web App Simulation Recorder";
             try
             {
-                bool m_isValidFx = false;
+                bool isValidFramework = false;
                 foreach (var Item in BrowserEnvironment.GetInstalledDotNetFramework())
                 {
                     if (!string.IsNullOrEmpty(Item))
                     {
                         // Dot net 4.0 or greater
-                        int FxNo = 0;
+                        int frameworkMajor = 0;
                         try
                         {
-                            // A version string such as "4.8.03761" gives FxNo 4; a non-numeric
-                            // first segment leaves FxNo at 0 and relies on the StartsWith check.
-                            FxNo = Convert.ToInt32(Item.Split('.')[0]);
+                            // A version string such as "4.8.03761" gives frameworkMajor 4; a non-numeric
+                            // first segment leaves frameworkMajor at 0 and relies on the StartsWith check.
+                            frameworkMajor = Convert.ToInt32(Item.Split('.')[0]);
                         }
                         catch
                         {
                             // Ignore any conversion error
                         }
-                        // Either test is enough: "4.0" passes by prefix, and "10.0" gives FxNo 10.
-                        if (Item.StartsWith("4.") || FxNo >= 4)
+                        // Either test is enough: "4.0" passes by prefix, and "10.0" gives frameworkMajor 10.
+                        if (Item.StartsWith("4.") || frameworkMajor >= 4)
                         {
-                            m_isValidFx = true;
+                            isValidFramework = true;
                             break;
                         }
                     }
                 }
 
                 // check the framework
-                if (!m_isValidFx)
+                if (!isValidFramework)
                 {
-                    DialogResult result = MessageBox.Show("Missing .NET framework. Please install .NET framework 4.0 or later, and try again.", m_strRecording, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    DialogResult result = MessageBox.Show("Missing .NET framework. Please install .NET framework 4.0 or later, and try again.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
 
@@ -73,13 +73,13 @@ namespace Recorder
                     // error dialog is shown.
                     if (BrowserEnvironment.GetChromeVersion() < 81)
                     {
-                        DialogResult result = MessageBox.Show("Please upgrade the Chrome browser to v81 or above and try again!",m_strRecording, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        DialogResult result = MessageBox.Show("Please upgrade the Chrome browser to v81 or above and try again!",caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                 }
                 else
                 {
-                    DialogResult result = MessageBox.Show("Chrome Browser Not Installed. Please Install latest chrome browser and try again!.", m_strRecording, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    DialogResult result = MessageBox.Show("Chrome Browser Not Installed. Please Install latest chrome browser and try again!.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
                 return true;
