@@ -245,14 +245,14 @@ namespace zenroTia.Recorder
                     if (File.Exists(iniLocation))
                     {
                         IniConfiguration ini = new IniConfiguration(iniLocation);
-                        List<string> secProp = ini.GetSections();
-                        if (secProp != null)
+                        List<string> sections = ini.GetSections();
+                        if (sections != null)
                         {
-                            if (secProp.Count > 0)
+                            if (sections.Count > 0)
                             {
                                 // Only the first section of the setup file is used. Files with no
                                 // sections are skipped.
-                                string section = secProp[0];
+                                string section = sections[0];
                                 bool sslEnabled = false;
                                 // The ssl value must parse as a bool. A missing or unparsable
                                 // value selects HTTP.
@@ -841,8 +841,8 @@ namespace zenroTia.Recorder
                 {
                     // Every existing value under the key is deleted first. Proxy values from an
                     // earlier save therefore don't survive when the proxy is now off.
-                    string[] mySubKeyVal = mySubKey.GetValueNames();
-                    foreach (string val in mySubKeyVal)
+                    string[] valueNames = mySubKey.GetValueNames();
+                    foreach (string val in valueNames)
                     {
                         mySubKey.DeleteValue(val);
                     }
