@@ -84,14 +84,14 @@ namespace Tests.Playback
             {
                 // As File > Open loads a script: reset, Play enabled, the transactions read.
                 form.ResetState();
-                form.recordButton.Enabled = true;
+                form.PlayButton.Enabled = true;
                 var reader = new DataReader();
                 reader.LoadXmlFile(script);
                 form.LoadTransactions(reader);
                 form.PlaybackCount = 2;
                 form.PlaybackInterval = 1;
                 form.UseBrowserUserProfile = form.IgnoreCertErrors = false;
-                form.recordButton.PerformClick();
+                form.PlayButton.PerformClick();
             }));
             File.Delete(script);
             return ReplayWindowTests.WaitForStatus(form, "Playback ");
@@ -168,7 +168,7 @@ namespace Tests.Playback
             form.Invoke(new Action(() =>
             {
                 form.ResetState();
-                form.recordButton.Enabled = form.PauseButton.Enabled = true;
+                form.PlayButton.Enabled = form.RecordButton.Enabled = true;
                 var reader = new DataReader();
                 reader.LoadXmlFile(script);
                 form.LoadTransactions(reader);
@@ -206,7 +206,7 @@ namespace Tests.Playback
                     File.Move(driverFile, kept);
                 });
                 takeDriver.Start();
-                form.Invoke(new Action(() => form.recordButton.PerformClick()));
+                form.Invoke(new Action(() => form.PlayButton.PerformClick()));
                 takeDriver.Join();
                 Assert.Equal("Playback failed", WaitForStatus(form, "Playback "));
             }
@@ -226,7 +226,7 @@ namespace Tests.Playback
             try
             {
                 Load(form, true);
-                form.Invoke(new Action(() => form.recordButton.PerformClick()));
+                form.Invoke(new Action(() => form.PlayButton.PerformClick()));
                 Assert.StartsWith("Playback completed in ", WaitForStatus(form, "Playback "));
             }
             finally
@@ -244,7 +244,7 @@ namespace Tests.Playback
                 try
                 {
                     Load(w.Form, false);
-                    w.Post(() => w.Form.PauseButton.PerformClick());
+                    w.Post(() => w.Form.RecordButton.PerformClick());
                     w.Dialog(true);
                     // The replay's first control change, the status icon, is checked for the window's thread.
                     Control.CheckForIllegalCrossThreadCalls = true;

@@ -192,7 +192,7 @@ namespace Tests.Recorder
             Assert.Equal(new[] { "&File", "&Actions", "&Settings", "&Help" }, w.On(() => w.Form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
             w.On(() => w.Form.ResetState());
             Assert.Equal("Getting started", w.On(() => w.Form.statusLabel.Text));
-            Assert.False(w.On(() => w.Form.recordButton.Enabled));
+            Assert.False(w.On(() => w.Form.PlayButton.Enabled));
         }
 
         [Fact]

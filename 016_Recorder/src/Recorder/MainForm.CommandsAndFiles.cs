@@ -305,7 +305,7 @@ namespace Recorder
                         // even if loading fails.
                         ResetState();
 
-                        recordButton.Enabled = true;
+                        PlayButton.Enabled = true;
                         PlayMenuItem.Enabled = true;
 
                         // lastSavePath is set before loading, so later saves target this file even

@@ -7,61 +7,61 @@ namespace Recorder
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.mainMenu = new System.Windows.Forms.MenuStrip();
-            this.saveMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
-            this.insertTransactionAboveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.newRecordingMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.saveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.openMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator3 = new System.Windows.Forms.ToolStripSeparator();
-            this.clearMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.addActivityAboveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.saveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.saveAsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator5 = new System.Windows.Forms.ToolStripSeparator();
             this.importMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.addActivityBelowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator4 = new System.Windows.Forms.ToolStripSeparator();
-            this.aboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.RecordMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.StopMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.PlayMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.fileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.editMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.viewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.newRecordingMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.menuSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.settingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.recorderSettingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.urlGroupBox = new System.Windows.Forms.GroupBox();
-            this.recordButton = new System.Windows.Forms.Button();
+            this.viewHelpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.aboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.recordGroupBox = new System.Windows.Forms.GroupBox();
+            this.PlayButton = new System.Windows.Forms.Button();
             this.StopButton = new System.Windows.Forms.Button();
-            this.PauseButton = new System.Windows.Forms.Button();
+            this.RecordButton = new System.Windows.Forms.Button();
             this.urlTextBox = new System.Windows.Forms.TextBox();
-            this.optionsGroupBox = new System.Windows.Forms.GroupBox();
+            this.transactionsGroupBox = new System.Windows.Forms.GroupBox();
             this.transactionTree = new System.Windows.Forms.TreeView();
             this.treeContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.treeAddMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeEditMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeCopyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treePasteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.insertTransactionAboveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.insertTransactionBelowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.addActivityAboveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.addActivityBelowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.treeSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            this.treeDeleteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeMoveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editTransactionMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editActivityMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.treeSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.treeExpandMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeCollapseMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeRefreshMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deleteTransactionMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deleteTransactionAndActivitiesMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deleteActivityMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator6 = new System.Windows.Forms.ToolStripSeparator();
-            this.undoMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.nextStepMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.stepOverMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toggleBreakpointMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.helpTopicsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.exportShortcutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.duplicateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.breakpointMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.addBreakpointMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.continueBreakpointMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.removeBreakpointMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.enableMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.disableMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator7 = new System.Windows.Forms.ToolStripSeparator();
             this.cutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.copyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.pasteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.pasteSpecialMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.urlLabel = new System.Windows.Forms.Label();
+            this.pasteAboveMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.pasteBelowMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.logoLabel = new System.Windows.Forms.Label();
             this.mainPanel = new System.Windows.Forms.Panel();
             this.layoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.indicatorPictureBox = new System.Windows.Forms.PictureBox();
@@ -73,8 +73,8 @@ namespace Recorder
             this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.mainMenu.SuspendLayout();
-            this.urlGroupBox.SuspendLayout();
-            this.optionsGroupBox.SuspendLayout();
+            this.recordGroupBox.SuspendLayout();
+            this.transactionsGroupBox.SuspendLayout();
             this.treeContextMenu.SuspendLayout();
             this.mainPanel.SuspendLayout();
             this.layoutPanel.SuspendLayout();
@@ -86,37 +86,37 @@ namespace Recorder
             // 
             this.mainMenu.BackColor = System.Drawing.SystemColors.ButtonFace;
             this.mainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.saveMenuItem2,
-            this.exitMenuItem,
             this.fileMenuItem,
-            this.viewMenuItem});
+            this.actionsMenuItem,
+            this.settingsMenuItem,
+            this.helpMenuItem});
             resources.ApplyResources(this.mainMenu, "menuToolBar");
             this.mainMenu.Name = "menuToolBar";
             // 
             // mnuFile
             // 
-            this.saveMenuItem2.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.insertTransactionAboveMenuItem,
+            this.fileMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.newRecordingMenuItem,
             this.menuSeparator2,
-            this.saveMenuItem,
+            this.openMenuItem,
             this.menuSeparator3,
-            this.clearMenuItem,
-            this.addActivityAboveMenuItem,
+            this.saveMenuItem,
+            this.saveAsMenuItem,
             this.menuSeparator5,
             this.importMenuItem,
-            this.addActivityBelowMenuItem,
+            this.exportMenuItem,
             this.menuSeparator4,
-            this.aboutMenuItem});
-            this.saveMenuItem2.Name = "mnuFile";
-            resources.ApplyResources(this.saveMenuItem2, "mnuFile");
-            this.saveMenuItem2.MouseEnter += new System.EventHandler(this.UpdateMenuState);
+            this.exitMenuItem});
+            this.fileMenuItem.Name = "mnuFile";
+            resources.ApplyResources(this.fileMenuItem, "mnuFile");
+            this.fileMenuItem.MouseEnter += new System.EventHandler(this.UpdateMenuState);
             // 
             // mitNewRecording
             // 
-            this.insertTransactionAboveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.NewRecord;
-            this.insertTransactionAboveMenuItem.Name = "mitNewRecording";
-            resources.ApplyResources(this.insertTransactionAboveMenuItem, "mitNewRecording");
-            this.insertTransactionAboveMenuItem.Click += new System.EventHandler(this.OnNewRecordingClick);
+            this.newRecordingMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.NewRecord;
+            this.newRecordingMenuItem.Name = "mitNewRecording";
+            resources.ApplyResources(this.newRecordingMenuItem, "mitNewRecording");
+            this.newRecordingMenuItem.Click += new System.EventHandler(this.OnNewRecordingClick);
             // 
             // toolStripSeparator1
             // 
@@ -125,10 +125,10 @@ namespace Recorder
             // 
             // mitOpen
             // 
-            this.saveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Openfile;
-            this.saveMenuItem.Name = "mitOpen";
-            resources.ApplyResources(this.saveMenuItem, "mitOpen");
-            this.saveMenuItem.Click += new System.EventHandler(this.OnOpenFileClick);
+            this.openMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Openfile;
+            this.openMenuItem.Name = "mitOpen";
+            resources.ApplyResources(this.openMenuItem, "mitOpen");
+            this.openMenuItem.Click += new System.EventHandler(this.OnOpenFileClick);
             // 
             // toolStripSeparator2
             // 
@@ -137,17 +137,17 @@ namespace Recorder
             // 
             // mitSave
             // 
-            this.clearMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Save;
-            this.clearMenuItem.Name = "mitSave";
-            resources.ApplyResources(this.clearMenuItem, "mitSave");
-            this.clearMenuItem.Click += new System.EventHandler(this.SaveRecording);
+            this.saveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Save;
+            this.saveMenuItem.Name = "mitSave";
+            resources.ApplyResources(this.saveMenuItem, "mitSave");
+            this.saveMenuItem.Click += new System.EventHandler(this.SaveRecording);
             // 
             // mitSaveAs
             // 
-            this.addActivityAboveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.SaveAs;
-            this.addActivityAboveMenuItem.Name = "mitSaveAs";
-            resources.ApplyResources(this.addActivityAboveMenuItem, "mitSaveAs");
-            this.addActivityAboveMenuItem.Click += new System.EventHandler(this.SaveRecordingAs);
+            this.saveAsMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.SaveAs;
+            this.saveAsMenuItem.Name = "mitSaveAs";
+            resources.ApplyResources(this.saveAsMenuItem, "mitSaveAs");
+            this.saveAsMenuItem.Click += new System.EventHandler(this.SaveRecordingAs);
             // 
             // toolStripSeparator6
             // 
@@ -163,10 +163,10 @@ namespace Recorder
             // 
             // mitExport
             // 
-            this.addActivityBelowMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Export;
-            this.addActivityBelowMenuItem.Name = "mitExport";
-            resources.ApplyResources(this.addActivityBelowMenuItem, "mitExport");
-            this.addActivityBelowMenuItem.Click += new System.EventHandler(this.mitExport_Click);
+            this.exportMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Export;
+            this.exportMenuItem.Name = "mitExport";
+            resources.ApplyResources(this.exportMenuItem, "mitExport");
+            this.exportMenuItem.Click += new System.EventHandler(this.mitExport_Click);
             // 
             // toolStripSeparator3
             // 
@@ -175,33 +175,33 @@ namespace Recorder
             // 
             // mitExit
             // 
-            this.aboutMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Exit;
-            this.aboutMenuItem.Name = "mitExit";
-            resources.ApplyResources(this.aboutMenuItem, "mitExit");
-            this.aboutMenuItem.Click += new System.EventHandler(this.CloseActiveForm);
+            this.exitMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Exit;
+            this.exitMenuItem.Name = "mitExit";
+            resources.ApplyResources(this.exitMenuItem, "mitExit");
+            this.exitMenuItem.Click += new System.EventHandler(this.CloseActiveForm);
             // 
             // mnuActions
             // 
-            this.exitMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.actionsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.RecordMenuItem,
             this.StopMenuItem,
             this.PlayMenuItem});
-            this.exitMenuItem.Name = "mnuActions";
-            resources.ApplyResources(this.exitMenuItem, "mnuActions");
+            this.actionsMenuItem.Name = "mnuActions";
+            resources.ApplyResources(this.actionsMenuItem, "mnuActions");
             // 
             // mitRecord
             // 
             this.RecordMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Record;
             this.RecordMenuItem.Name = "mitRecord";
             resources.ApplyResources(this.RecordMenuItem, "mitRecord");
-            this.RecordMenuItem.Click += new System.EventHandler(this.OnAddMenuItemClick);
+            this.RecordMenuItem.Click += new System.EventHandler(this.OnRecordMenuClick);
             // 
             // mitStop
             // 
             this.StopMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Stop;
             this.StopMenuItem.Name = "mitStop";
             resources.ApplyResources(this.StopMenuItem, "mitStop");
-            this.StopMenuItem.Click += new System.EventHandler(this.OnRecordMenuClick);
+            this.StopMenuItem.Click += new System.EventHandler(this.OnStopMenuClick);
             // 
             // mitPlay
             // 
@@ -212,34 +212,34 @@ namespace Recorder
             // 
             // mnuSettings
             // 
-            this.fileMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.editMenuItem});
-            this.fileMenuItem.Name = "mnuSettings";
-            resources.ApplyResources(this.fileMenuItem, "mnuSettings");
-            this.fileMenuItem.MouseEnter += new System.EventHandler(this.mnuSettings_MouseEnter);
+            this.settingsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.recorderSettingsMenuItem});
+            this.settingsMenuItem.Name = "mnuSettings";
+            resources.ApplyResources(this.settingsMenuItem, "mnuSettings");
+            this.settingsMenuItem.MouseEnter += new System.EventHandler(this.mnuSettings_MouseEnter);
             // 
             // mitRecorderSettings
             // 
-            this.editMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Settings;
-            this.editMenuItem.Name = "mitRecorderSettings";
-            resources.ApplyResources(this.editMenuItem, "mitRecorderSettings");
-            this.editMenuItem.Click += new System.EventHandler(this.mitRecorderSettings_Click);
+            this.recorderSettingsMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Settings;
+            this.recorderSettingsMenuItem.Name = "mitRecorderSettings";
+            resources.ApplyResources(this.recorderSettingsMenuItem, "mitRecorderSettings");
+            this.recorderSettingsMenuItem.Click += new System.EventHandler(this.mitRecorderSettings_Click);
             // 
             // mnuHelp
             // 
-            this.viewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.newRecordingMenuItem,
+            this.helpMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.viewHelpMenuItem,
             this.menuSeparator1,
-            this.helpMenuItem});
-            this.viewMenuItem.Name = "mnuHelp";
-            resources.ApplyResources(this.viewMenuItem, "mnuHelp");
+            this.aboutMenuItem});
+            this.helpMenuItem.Name = "mnuHelp";
+            resources.ApplyResources(this.helpMenuItem, "mnuHelp");
             // 
             // mitViewHelp
             // 
-            this.newRecordingMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Help;
-            this.newRecordingMenuItem.Name = "mitViewHelp";
-            resources.ApplyResources(this.newRecordingMenuItem, "mitViewHelp");
-            this.newRecordingMenuItem.Click += new System.EventHandler(this.mitViewHelp_Click);
+            this.viewHelpMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Help;
+            this.viewHelpMenuItem.Name = "mitViewHelp";
+            resources.ApplyResources(this.viewHelpMenuItem, "mitViewHelp");
+            this.viewHelpMenuItem.Click += new System.EventHandler(this.mitViewHelp_Click);
             // 
             // toolStripSeparator8
             // 
@@ -248,31 +248,31 @@ namespace Recorder
             // 
             // mitAbtRecorder
             // 
-            this.helpMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.About;
-            this.helpMenuItem.Name = "mitAbtRecorder";
-            resources.ApplyResources(this.helpMenuItem, "mitAbtRecorder");
-            this.helpMenuItem.Click += new System.EventHandler(this.mitAbtRecorder_Click);
+            this.aboutMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.About;
+            this.aboutMenuItem.Name = "mitAbtRecorder";
+            resources.ApplyResources(this.aboutMenuItem, "mitAbtRecorder");
+            this.aboutMenuItem.Click += new System.EventHandler(this.mitAbtRecorder_Click);
             // 
             // grpRecord
             // 
-            this.urlGroupBox.Controls.Add(this.recordButton);
-            this.urlGroupBox.Controls.Add(this.StopButton);
-            this.urlGroupBox.Controls.Add(this.PauseButton);
-            this.urlGroupBox.Controls.Add(this.urlTextBox);
-            resources.ApplyResources(this.urlGroupBox, "grpRecord");
-            this.urlGroupBox.ForeColor = System.Drawing.Color.Maroon;
-            this.urlGroupBox.Name = "grpRecord";
-            this.urlGroupBox.TabStop = false;
+            this.recordGroupBox.Controls.Add(this.PlayButton);
+            this.recordGroupBox.Controls.Add(this.StopButton);
+            this.recordGroupBox.Controls.Add(this.RecordButton);
+            this.recordGroupBox.Controls.Add(this.urlTextBox);
+            resources.ApplyResources(this.recordGroupBox, "grpRecord");
+            this.recordGroupBox.ForeColor = System.Drawing.Color.Maroon;
+            this.recordGroupBox.Name = "grpRecord";
+            this.recordGroupBox.TabStop = false;
             // 
             // btnPlay
             // 
-            this.recordButton.ForeColor = System.Drawing.Color.Black;
-            this.recordButton.Image = global::zenroTia.Recorder.Properties.Resources.Play;
-            resources.ApplyResources(this.recordButton, "btnPlay");
-            this.recordButton.Name = "btnPlay";
-            this.toolTip.SetToolTip(this.recordButton, resources.GetString("btnPlay.ToolTip"));
-            this.recordButton.UseVisualStyleBackColor = true;
-            this.recordButton.Click += new System.EventHandler(this.OnPlayClick);
+            this.PlayButton.ForeColor = System.Drawing.Color.Black;
+            this.PlayButton.Image = global::zenroTia.Recorder.Properties.Resources.Play;
+            resources.ApplyResources(this.PlayButton, "btnPlay");
+            this.PlayButton.Name = "btnPlay";
+            this.toolTip.SetToolTip(this.PlayButton, resources.GetString("btnPlay.ToolTip"));
+            this.PlayButton.UseVisualStyleBackColor = true;
+            this.PlayButton.Click += new System.EventHandler(this.OnPlayClick);
             // 
             // btnStop
             // 
@@ -282,17 +282,17 @@ namespace Recorder
             this.StopButton.Name = "btnStop";
             this.toolTip.SetToolTip(this.StopButton, resources.GetString("btnStop.ToolTip"));
             this.StopButton.UseVisualStyleBackColor = true;
-            this.StopButton.Click += new System.EventHandler(this.OnRecordClick);
+            this.StopButton.Click += new System.EventHandler(this.OnStopClick);
             // 
             // btnRecord
             // 
-            this.PauseButton.ForeColor = System.Drawing.Color.Black;
-            this.PauseButton.Image = global::zenroTia.Recorder.Properties.Resources.Record;
-            resources.ApplyResources(this.PauseButton, "btnRecord");
-            this.PauseButton.Name = "btnRecord";
-            this.toolTip.SetToolTip(this.PauseButton, resources.GetString("btnRecord.ToolTip"));
-            this.PauseButton.UseVisualStyleBackColor = true;
-            this.PauseButton.Click += new System.EventHandler(this.OnRecordButtonClick);
+            this.RecordButton.ForeColor = System.Drawing.Color.Black;
+            this.RecordButton.Image = global::zenroTia.Recorder.Properties.Resources.Record;
+            resources.ApplyResources(this.RecordButton, "btnRecord");
+            this.RecordButton.Name = "btnRecord";
+            this.toolTip.SetToolTip(this.RecordButton, resources.GetString("btnRecord.ToolTip"));
+            this.RecordButton.UseVisualStyleBackColor = true;
+            this.RecordButton.Click += new System.EventHandler(this.OnRecordButtonClick);
             // 
             // txtURL
             // 
@@ -303,11 +303,11 @@ namespace Recorder
             // 
             // grpTransAndActivities
             // 
-            this.optionsGroupBox.Controls.Add(this.transactionTree);
-            resources.ApplyResources(this.optionsGroupBox, "grpTransAndActivities");
-            this.optionsGroupBox.ForeColor = System.Drawing.Color.Maroon;
-            this.optionsGroupBox.Name = "grpTransAndActivities";
-            this.optionsGroupBox.TabStop = false;
+            this.transactionsGroupBox.Controls.Add(this.transactionTree);
+            resources.ApplyResources(this.transactionsGroupBox, "grpTransAndActivities");
+            this.transactionsGroupBox.ForeColor = System.Drawing.Color.Maroon;
+            this.transactionsGroupBox.Name = "grpTransAndActivities";
+            this.transactionsGroupBox.TabStop = false;
             // 
             // tvwTransAndAct
             // 
@@ -323,51 +323,51 @@ namespace Recorder
             // ctxMenuStrip
             // 
             this.treeContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.treeAddMenuItem,
-            this.treeEditMenuItem,
-            this.treeCopyMenuItem,
-            this.treePasteMenuItem,
+            this.insertTransactionAboveMenuItem,
+            this.insertTransactionBelowMenuItem,
+            this.addActivityAboveMenuItem,
+            this.addActivityBelowMenuItem,
             this.treeSeparator1,
-            this.treeDeleteMenuItem,
-            this.treeMoveMenuItem,
+            this.editTransactionMenuItem,
+            this.editActivityMenuItem,
             this.treeSeparator2,
-            this.treeExpandMenuItem,
-            this.treeCollapseMenuItem,
-            this.treeRefreshMenuItem,
+            this.deleteTransactionMenuItem,
+            this.deleteTransactionAndActivitiesMenuItem,
+            this.deleteActivityMenuItem,
             this.menuSeparator6,
-            this.undoMenuItem,
-            this.helpTopicsMenuItem});
+            this.breakpointMenuItem,
+            this.optionsMenuItem});
             this.treeContextMenu.Name = "ctxMenuStrip";
             resources.ApplyResources(this.treeContextMenu, "ctxMenuStrip");
             this.treeContextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.ctxMenuStrip_Opening);
             // 
             // ctxInsertTransAbv
             // 
-            this.treeAddMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddTransactionAbove;
-            this.treeAddMenuItem.Name = "ctxInsertTransAbv";
-            resources.ApplyResources(this.treeAddMenuItem, "ctxInsertTransAbv");
-            this.treeAddMenuItem.Click += new System.EventHandler(this.InsertTransactionAbove);
+            this.insertTransactionAboveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddTransactionAbove;
+            this.insertTransactionAboveMenuItem.Name = "ctxInsertTransAbv";
+            resources.ApplyResources(this.insertTransactionAboveMenuItem, "ctxInsertTransAbv");
+            this.insertTransactionAboveMenuItem.Click += new System.EventHandler(this.InsertTransactionAbove);
             // 
             // ctxInsertTransBlw
             // 
-            this.treeEditMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddTransactionBelow;
-            this.treeEditMenuItem.Name = "ctxInsertTransBlw";
-            resources.ApplyResources(this.treeEditMenuItem, "ctxInsertTransBlw");
-            this.treeEditMenuItem.Click += new System.EventHandler(this.InsertTransactionBelow);
+            this.insertTransactionBelowMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddTransactionBelow;
+            this.insertTransactionBelowMenuItem.Name = "ctxInsertTransBlw";
+            resources.ApplyResources(this.insertTransactionBelowMenuItem, "ctxInsertTransBlw");
+            this.insertTransactionBelowMenuItem.Click += new System.EventHandler(this.InsertTransactionBelow);
             // 
             // ctxInsertActAbv
             // 
-            this.treeCopyMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddActivityAbove;
-            this.treeCopyMenuItem.Name = "ctxInsertActAbv";
-            resources.ApplyResources(this.treeCopyMenuItem, "ctxInsertActAbv");
-            this.treeCopyMenuItem.Click += new System.EventHandler(this.AddActivityAbove);
+            this.addActivityAboveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddActivityAbove;
+            this.addActivityAboveMenuItem.Name = "ctxInsertActAbv";
+            resources.ApplyResources(this.addActivityAboveMenuItem, "ctxInsertActAbv");
+            this.addActivityAboveMenuItem.Click += new System.EventHandler(this.AddActivityAbove);
             // 
             // ctxInsertActBlw
             // 
-            this.treePasteMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddActivityBelow;
-            this.treePasteMenuItem.Name = "ctxInsertActBlw";
-            resources.ApplyResources(this.treePasteMenuItem, "ctxInsertActBlw");
-            this.treePasteMenuItem.Click += new System.EventHandler(this.AddActivityBelow);
+            this.addActivityBelowMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddActivityBelow;
+            this.addActivityBelowMenuItem.Name = "ctxInsertActBlw";
+            resources.ApplyResources(this.addActivityBelowMenuItem, "ctxInsertActBlw");
+            this.addActivityBelowMenuItem.Click += new System.EventHandler(this.AddActivityBelow);
             // 
             // toolStripSeparator4
             // 
@@ -376,17 +376,17 @@ namespace Recorder
             // 
             // ctxEditTransaction
             // 
-            this.treeDeleteMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.EditTransaction;
-            this.treeDeleteMenuItem.Name = "ctxEditTransaction";
-            resources.ApplyResources(this.treeDeleteMenuItem, "ctxEditTransaction");
-            this.treeDeleteMenuItem.Click += new System.EventHandler(this.EditTransaction);
+            this.editTransactionMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.EditTransaction;
+            this.editTransactionMenuItem.Name = "ctxEditTransaction";
+            resources.ApplyResources(this.editTransactionMenuItem, "ctxEditTransaction");
+            this.editTransactionMenuItem.Click += new System.EventHandler(this.EditTransaction);
             // 
             // ctxEditActivity
             // 
-            this.treeMoveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.EditActivity;
-            this.treeMoveMenuItem.Name = "ctxEditActivity";
-            resources.ApplyResources(this.treeMoveMenuItem, "ctxEditActivity");
-            this.treeMoveMenuItem.Click += new System.EventHandler(this.ctxEditActivity_Click);
+            this.editActivityMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.EditActivity;
+            this.editActivityMenuItem.Name = "ctxEditActivity";
+            resources.ApplyResources(this.editActivityMenuItem, "ctxEditActivity");
+            this.editActivityMenuItem.Click += new System.EventHandler(this.ctxEditActivity_Click);
             // 
             // toolStripSeparator5
             // 
@@ -395,24 +395,24 @@ namespace Recorder
             // 
             // ctxDelTransOnly
             // 
-            this.treeExpandMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelTransaction;
-            this.treeExpandMenuItem.Name = "ctxDelTransOnly";
-            resources.ApplyResources(this.treeExpandMenuItem, "ctxDelTransOnly");
-            this.treeExpandMenuItem.Click += new System.EventHandler(this.ctxDelTransOnly_Click);
+            this.deleteTransactionMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelTransaction;
+            this.deleteTransactionMenuItem.Name = "ctxDelTransOnly";
+            resources.ApplyResources(this.deleteTransactionMenuItem, "ctxDelTransOnly");
+            this.deleteTransactionMenuItem.Click += new System.EventHandler(this.ctxDelTransOnly_Click);
             // 
             // ctxDelTransAndAct
             // 
-            this.treeCollapseMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelTransactionAndActivity;
-            this.treeCollapseMenuItem.Name = "ctxDelTransAndAct";
-            resources.ApplyResources(this.treeCollapseMenuItem, "ctxDelTransAndAct");
-            this.treeCollapseMenuItem.Click += new System.EventHandler(this.ctxDelTransAndAct_Click);
+            this.deleteTransactionAndActivitiesMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelTransactionAndActivity;
+            this.deleteTransactionAndActivitiesMenuItem.Name = "ctxDelTransAndAct";
+            resources.ApplyResources(this.deleteTransactionAndActivitiesMenuItem, "ctxDelTransAndAct");
+            this.deleteTransactionAndActivitiesMenuItem.Click += new System.EventHandler(this.ctxDelTransAndAct_Click);
             // 
             // ctxDelActivity
             // 
-            this.treeRefreshMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelActivity;
-            this.treeRefreshMenuItem.Name = "ctxDelActivity";
-            resources.ApplyResources(this.treeRefreshMenuItem, "ctxDelActivity");
-            this.treeRefreshMenuItem.Click += new System.EventHandler(this.ctxDelActivity_Click);
+            this.deleteActivityMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.DelActivity;
+            this.deleteActivityMenuItem.Name = "ctxDelActivity";
+            resources.ApplyResources(this.deleteActivityMenuItem, "ctxDelActivity");
+            this.deleteActivityMenuItem.Click += new System.EventHandler(this.ctxDelActivity_Click);
             // 
             // toolStripSeparator9
             // 
@@ -421,62 +421,62 @@ namespace Recorder
             // 
             // ctxBreakpoint
             // 
-            this.undoMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.nextStepMenuItem,
-            this.stepOverMenuItem,
-            this.toggleBreakpointMenuItem});
-            this.undoMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Brkpoint;
-            this.undoMenuItem.Name = "ctxBreakpoint";
-            resources.ApplyResources(this.undoMenuItem, "ctxBreakpoint");
+            this.breakpointMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.addBreakpointMenuItem,
+            this.continueBreakpointMenuItem,
+            this.removeBreakpointMenuItem});
+            this.breakpointMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Brkpoint;
+            this.breakpointMenuItem.Name = "ctxBreakpoint";
+            resources.ApplyResources(this.breakpointMenuItem, "ctxBreakpoint");
             // 
             // ctxAddBreakpoint
             // 
-            this.nextStepMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddBrkpoint;
-            this.nextStepMenuItem.Name = "ctxAddBreakpoint";
-            resources.ApplyResources(this.nextStepMenuItem, "ctxAddBreakpoint");
-            this.nextStepMenuItem.Click += new System.EventHandler(this.ctxAddBreakpoint_Click);
+            this.addBreakpointMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.AddBrkpoint;
+            this.addBreakpointMenuItem.Name = "ctxAddBreakpoint";
+            resources.ApplyResources(this.addBreakpointMenuItem, "ctxAddBreakpoint");
+            this.addBreakpointMenuItem.Click += new System.EventHandler(this.ctxAddBreakpoint_Click);
             // 
             // ctxContinueBreakpoint
             // 
-            this.stepOverMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.ContinueBrkpoint;
-            this.stepOverMenuItem.Name = "ctxContinueBreakpoint";
-            resources.ApplyResources(this.stepOverMenuItem, "ctxContinueBreakpoint");
-            this.stepOverMenuItem.Click += new System.EventHandler(this.ctxContinueBreakpoint_Click);
+            this.continueBreakpointMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.ContinueBrkpoint;
+            this.continueBreakpointMenuItem.Name = "ctxContinueBreakpoint";
+            resources.ApplyResources(this.continueBreakpointMenuItem, "ctxContinueBreakpoint");
+            this.continueBreakpointMenuItem.Click += new System.EventHandler(this.ctxContinueBreakpoint_Click);
             // 
             // ctxRemoveBreakpoint
             // 
-            this.toggleBreakpointMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.RemoveBrkpoint;
-            this.toggleBreakpointMenuItem.Name = "ctxRemoveBreakpoint";
-            resources.ApplyResources(this.toggleBreakpointMenuItem, "ctxRemoveBreakpoint");
-            this.toggleBreakpointMenuItem.Click += new System.EventHandler(this.ctxRemoveBreakpoint_Click);
+            this.removeBreakpointMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.RemoveBrkpoint;
+            this.removeBreakpointMenuItem.Name = "ctxRemoveBreakpoint";
+            resources.ApplyResources(this.removeBreakpointMenuItem, "ctxRemoveBreakpoint");
+            this.removeBreakpointMenuItem.Click += new System.EventHandler(this.ctxRemoveBreakpoint_Click);
             // 
             // ctxOptions
             // 
-            this.helpTopicsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.exportShortcutMenuItem,
-            this.duplicateMenuItem,
+            this.optionsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.enableMenuItem,
+            this.disableMenuItem,
             this.menuSeparator7,
             this.cutMenuItem,
             this.copyMenuItem,
-            this.pasteMenuItem,
-            this.pasteSpecialMenuItem});
-            this.helpTopicsMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Options;
-            this.helpTopicsMenuItem.Name = "ctxOptions";
-            resources.ApplyResources(this.helpTopicsMenuItem, "ctxOptions");
+            this.pasteAboveMenuItem,
+            this.pasteBelowMenuItem});
+            this.optionsMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Options;
+            this.optionsMenuItem.Name = "ctxOptions";
+            resources.ApplyResources(this.optionsMenuItem, "ctxOptions");
             // 
             // ctxEnable
             // 
-            this.exportShortcutMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Enable;
-            this.exportShortcutMenuItem.Name = "ctxEnable";
-            resources.ApplyResources(this.exportShortcutMenuItem, "ctxEnable");
-            this.exportShortcutMenuItem.Click += new System.EventHandler(this.ctxEnable_Click);
+            this.enableMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Enable;
+            this.enableMenuItem.Name = "ctxEnable";
+            resources.ApplyResources(this.enableMenuItem, "ctxEnable");
+            this.enableMenuItem.Click += new System.EventHandler(this.ctxEnable_Click);
             // 
             // ctxDisable
             // 
-            this.duplicateMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Disable;
-            this.duplicateMenuItem.Name = "ctxDisable";
-            resources.ApplyResources(this.duplicateMenuItem, "ctxDisable");
-            this.duplicateMenuItem.Click += new System.EventHandler(this.ctxDisable_Click);
+            this.disableMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.Disable;
+            this.disableMenuItem.Name = "ctxDisable";
+            resources.ApplyResources(this.disableMenuItem, "ctxDisable");
+            this.disableMenuItem.Click += new System.EventHandler(this.ctxDisable_Click);
             // 
             // toolStripSeparator10
             // 
@@ -499,24 +499,24 @@ namespace Recorder
             // 
             // ctxPasteAbv
             // 
-            this.pasteMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.PasteAbove;
-            this.pasteMenuItem.Name = "ctxPasteAbv";
-            resources.ApplyResources(this.pasteMenuItem, "ctxPasteAbv");
-            this.pasteMenuItem.Click += new System.EventHandler(this.ctxPasteAbv_Click);
+            this.pasteAboveMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.PasteAbove;
+            this.pasteAboveMenuItem.Name = "ctxPasteAbv";
+            resources.ApplyResources(this.pasteAboveMenuItem, "ctxPasteAbv");
+            this.pasteAboveMenuItem.Click += new System.EventHandler(this.ctxPasteAbv_Click);
             // 
             // ctxPasteBlw
             // 
-            this.pasteSpecialMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.PasteBelow;
-            this.pasteSpecialMenuItem.Name = "ctxPasteBlw";
-            resources.ApplyResources(this.pasteSpecialMenuItem, "ctxPasteBlw");
-            this.pasteSpecialMenuItem.Click += new System.EventHandler(this.ctxPasteBlw_Click);
+            this.pasteBelowMenuItem.Image = global::zenroTia.Recorder.Properties.Resources.PasteBelow;
+            this.pasteBelowMenuItem.Name = "ctxPasteBlw";
+            resources.ApplyResources(this.pasteBelowMenuItem, "ctxPasteBlw");
+            this.pasteBelowMenuItem.Click += new System.EventHandler(this.ctxPasteBlw_Click);
             // 
             // lblLogo
             // 
-            this.urlLabel.ForeColor = System.Drawing.Color.Black;
-            this.urlLabel.Image = global::zenroTia.Recorder.Properties.Resources.eGLogo;
-            resources.ApplyResources(this.urlLabel, "lblLogo");
-            this.urlLabel.Name = "lblLogo";
+            this.logoLabel.ForeColor = System.Drawing.Color.Black;
+            this.logoLabel.Image = global::zenroTia.Recorder.Properties.Resources.eGLogo;
+            resources.ApplyResources(this.logoLabel, "lblLogo");
+            this.logoLabel.Name = "lblLogo";
             // 
             // pnlInfo
             // 
@@ -581,9 +581,9 @@ namespace Recorder
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.mainPanel);
-            this.Controls.Add(this.urlLabel);
-            this.Controls.Add(this.optionsGroupBox);
-            this.Controls.Add(this.urlGroupBox);
+            this.Controls.Add(this.logoLabel);
+            this.Controls.Add(this.transactionsGroupBox);
+            this.Controls.Add(this.recordGroupBox);
             this.Controls.Add(this.mainMenu);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MainMenuStrip = this.mainMenu;
@@ -591,9 +591,9 @@ namespace Recorder
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
             this.mainMenu.ResumeLayout(false);
             this.mainMenu.PerformLayout();
-            this.urlGroupBox.ResumeLayout(false);
-            this.urlGroupBox.PerformLayout();
-            this.optionsGroupBox.ResumeLayout(false);
+            this.recordGroupBox.ResumeLayout(false);
+            this.recordGroupBox.PerformLayout();
+            this.transactionsGroupBox.ResumeLayout(false);
             this.treeContextMenu.ResumeLayout(false);
             this.mainPanel.ResumeLayout(false);
             this.mainPanel.PerformLayout();

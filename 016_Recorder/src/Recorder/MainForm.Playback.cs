@@ -199,14 +199,14 @@ namespace Recorder
             }
         }
 
-        private void OnRecordClick(object sender, EventArgs e)
+        private void OnStopClick(object sender, EventArgs e)
         {
             if (!backgroundWorker.IsBusy)
             {
                 backgroundWorker.RunWorkerAsync(StopButton.Name);
             }
         }
-        private void OnRecordMenuClick(object sender, EventArgs e)
+        private void OnStopMenuClick(object sender, EventArgs e)
         {
             if (!backgroundWorker.IsBusy)
             {
@@ -227,7 +227,7 @@ namespace Recorder
                 this.Invoke(new MethodInvoker(SetStoppingState));
 
                 //  If playback in progress
-                if (lastClickedButtonName.Equals(recordButton.Name) || lastClickedButtonName.Equals(PlayMenuItem.Name))
+                if (lastClickedButtonName.Equals(PlayButton.Name) || lastClickedButtonName.Equals(PlayMenuItem.Name))
                 {
                     //Stop Work Thread.
                     if (backgroundThread != null)
@@ -269,7 +269,7 @@ namespace Recorder
                     }
                 }
                 //  If recording in progress
-                else if (lastClickedButtonName.Equals(PauseButton.Name) || lastClickedButtonName.Equals(RecordMenuItem.Name))
+                else if (lastClickedButtonName.Equals(RecordButton.Name) || lastClickedButtonName.Equals(RecordMenuItem.Name))
                 {
                     if (recordingThread != null)
                     {
@@ -329,7 +329,7 @@ namespace Recorder
         {
             try
             {
-                lastClickedButtonName = recordButton.Name;
+                lastClickedButtonName = PlayButton.Name;
                 isClosing = false;
                 // A fresh thread is made on each click. backgroundThread is the field StopRunning
                 // interrupts, so it must be assigned before Start.

@@ -18,7 +18,7 @@ namespace Recorder
                     // Tree edits are accepted only while StopButton is disabled and recording or
                     // pausing is still possible. The same guard is repeated in every editing
                     // shortcut.
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -50,7 +50,7 @@ namespace Recorder
                 }
                 else if (e.Control && e.KeyCode == Keys.D)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -75,7 +75,7 @@ namespace Recorder
                 }
                 else if (e.Control && e.KeyCode == Keys.X)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -104,7 +104,7 @@ namespace Recorder
                 }
                 else if (e.Control && e.KeyCode == Keys.C)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -132,7 +132,7 @@ namespace Recorder
                 }
                 else if (e.Control && e.Shift && e.KeyCode == Keys.V)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -202,7 +202,7 @@ namespace Recorder
                 }
                 else if (e.Control && e.KeyCode == Keys.V)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         if (transactionTree != null)
                         {
@@ -262,7 +262,7 @@ namespace Recorder
                 }
                 else if (e.KeyCode == Keys.F7)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         AddBreakpoint();
                     }
@@ -277,7 +277,7 @@ namespace Recorder
                 }
                 else if (e.KeyCode == Keys.F9)
                 {
-                    if (!StopButton.Enabled && (recordButton.Enabled || PauseButton.Enabled))
+                    if (!StopButton.Enabled && (PlayButton.Enabled || RecordButton.Enabled))
                     {
                         RemoveBreakpoint();
                     }

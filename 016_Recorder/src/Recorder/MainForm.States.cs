@@ -30,11 +30,11 @@ namespace Recorder
         private void SetOpeningBrowserState()
         {
             urlTextBox.Enabled = false;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             StopButton.Enabled = false;
             StopMenuItem.Enabled = false;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StatusIcon.Image = Resources.Loader;
             statusLabel.Text = "Opening browser...";
@@ -44,11 +44,11 @@ namespace Recorder
         private void SetRecordingState()
         {
             urlTextBox.Enabled = false;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StatusIcon.Image = Resources.Recording;
             statusLabel.Text = "Recording...";
@@ -63,11 +63,11 @@ namespace Recorder
             // The address box is re-enabled after a failed recording, while Stop remains available
             // to end the session.
             urlTextBox.Enabled = true;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             statusLabel.Text = "Recording failed";
             HintLabel.Text = "Press STOP once you finish recording.";
@@ -79,11 +79,11 @@ namespace Recorder
         /// </summary>
         private void SetStoppableState()
         {
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
            
         }
@@ -103,22 +103,22 @@ namespace Recorder
             StatusIcon.Image = Resources.Play;
             statusLabel.Text = "PlayBack failed";
             HintLabel.Text = "Please wait until playback finished in browser.";
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             
         }
 
         private void SetRecordingActiveState()
         {
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StatusIcon.Image = Resources.Recording;
             statusLabel.Text = "Recording...";
@@ -129,11 +129,11 @@ namespace Recorder
 
         private void SetRecordingFailedStatus()
         {
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             statusLabel.Text = "Recording Failed";
             HintLabel.Text = "Press STOP once you finish recording.";
@@ -146,9 +146,9 @@ namespace Recorder
             // browser closes.
             StopButton.Enabled = false;
             StopMenuItem.Enabled = false;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StatusIcon.Image = Resources.Loader;
             statusLabel.Text = "Stopping...";
@@ -157,7 +157,7 @@ namespace Recorder
 
         private void SetStoppedState()
         {
-            PauseButton.Enabled = true;
+            RecordButton.Enabled = true;
             RecordMenuItem.Enabled = true;
             StopButton.Enabled = false;
             StopMenuItem.Enabled = false;
@@ -168,13 +168,13 @@ namespace Recorder
             TreeNodeCollection t = this.transactionTree.Nodes;
             if (t != null && t.Count > 0)
             {
-                recordButton.Enabled = true;
+                PlayButton.Enabled = true;
                 PlayMenuItem.Enabled = true;
                 this.urlTextBox.Enabled = false;
             }
             else
             {
-                recordButton.Enabled = false;
+                PlayButton.Enabled = false;
                 PlayMenuItem.Enabled = false;
                 this.urlTextBox.Enabled = true;
             }
@@ -182,12 +182,12 @@ namespace Recorder
             // The status text depends on whichever control started the session; if
             // lastClickedButtonName matches neither pair, the label keeps its previous text, such
             // as "Stopping...".
-            if (lastClickedButtonName.Equals(PauseButton.Name)||
+            if (lastClickedButtonName.Equals(RecordButton.Name)||
             lastClickedButtonName.Equals(RecordMenuItem.Name))
             {
                 statusLabel.Text = "Recording stopped";
             }
-            else if (lastClickedButtonName.Equals(recordButton.Name)
+            else if (lastClickedButtonName.Equals(PlayButton.Name)
             || lastClickedButtonName.Equals(PlayMenuItem.Name))
             {
                 statusLabel.Text = "Playback stopped";
@@ -198,21 +198,21 @@ namespace Recorder
 
         private void SetStopFailedState()
         {
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
             // Stop stays enabled after a failed stop so the user can try again.
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             // Same control-based choice as in the stopped state; with no match the status label is
             // left unchanged.
-            if (lastClickedButtonName.Equals(PauseButton.Name)
+            if (lastClickedButtonName.Equals(RecordButton.Name)
             || lastClickedButtonName.Equals(RecordMenuItem.Name))
             {
                 statusLabel.Text = "Could not stop recording";
             }
-            else if (lastClickedButtonName.Equals(recordButton.Name)
+            else if (lastClickedButtonName.Equals(PlayButton.Name)
             || lastClickedButtonName.Equals(PlayMenuItem.Name))
             {
                 this.statusLabel.Text = "Could not stop playback";
@@ -222,11 +222,11 @@ namespace Recorder
 
         private void SetPlaybackStoppableState()
         {
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
         }
 
@@ -245,11 +245,11 @@ namespace Recorder
             StatusIcon.Image = Resources.Play;
             statusLabel.Text = "Playback failed";
             HintLabel.Text = "Press STOP once playback ends.";
-            recordButton.Enabled = false;
+            PlayButton.Enabled = false;
             PlayMenuItem.Enabled = false;
             StopButton.Enabled = true;
             StopMenuItem.Enabled = true;
-            PauseButton.Enabled = false;
+            RecordButton.Enabled = false;
             RecordMenuItem.Enabled = false;
         }
 

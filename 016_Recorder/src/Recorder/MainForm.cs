@@ -49,48 +49,48 @@ namespace Recorder
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.MenuStrip mainMenu;
-        private System.Windows.Forms.ToolStripMenuItem fileMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem editMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem viewMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem settingsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem recorderSettingsMenuItem;
         private System.Windows.Forms.ToolStripMenuItem helpMenuItem;
-        private System.Windows.Forms.GroupBox urlGroupBox;
-        private System.Windows.Forms.GroupBox optionsGroupBox;
-        private System.Windows.Forms.Label urlLabel;
+        private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
+        private System.Windows.Forms.GroupBox recordGroupBox;
+        private System.Windows.Forms.GroupBox transactionsGroupBox;
+        private System.Windows.Forms.Label logoLabel;
         private System.Windows.Forms.TextBox urlTextBox;
         private System.Windows.Forms.Panel mainPanel;
-        private System.Windows.Forms.ToolStripMenuItem newRecordingMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem viewHelpMenuItem;
         private System.Windows.Forms.ToolStripSeparator menuSeparator1;
-        private System.Windows.Forms.ToolStripMenuItem saveMenuItem2;
-        private System.Windows.Forms.ToolStripMenuItem insertTransactionAboveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem fileMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem newRecordingMenuItem;
         private System.Windows.Forms.ToolStripSeparator menuSeparator2;
-        private System.Windows.Forms.ToolStripMenuItem clearMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem addActivityAboveMenuItem;
-        private System.Windows.Forms.ToolStripSeparator menuSeparator3;
         private System.Windows.Forms.ToolStripMenuItem saveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveAsMenuItem;
+        private System.Windows.Forms.ToolStripSeparator menuSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem openMenuItem;
         private System.Windows.Forms.ToolStripSeparator menuSeparator4;
-        private System.Windows.Forms.ToolStripMenuItem aboutMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem actionsMenuItem;
         private System.Windows.Forms.TableLayoutPanel layoutPanel;
         public System.ComponentModel.BackgroundWorker backgroundWorker;
         public System.Windows.Forms.TreeView transactionTree;
         private System.Windows.Forms.SaveFileDialog saveFileDialog;
         private System.Windows.Forms.OpenFileDialog openFileDialog;
         private System.Windows.Forms.ContextMenuStrip treeContextMenu;
-        private System.Windows.Forms.ToolStripMenuItem treeAddMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treeEditMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treeCopyMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treePasteMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertTransactionAboveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertTransactionBelowMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem addActivityAboveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem addActivityBelowMenuItem;
         private System.Windows.Forms.ToolStripSeparator treeSeparator1;
-        private System.Windows.Forms.ToolStripMenuItem treeDeleteMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treeMoveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editTransactionMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editActivityMenuItem;
         private System.Windows.Forms.ToolStripSeparator treeSeparator2;
-        private System.Windows.Forms.ToolStripMenuItem treeExpandMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treeCollapseMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem treeRefreshMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deleteTransactionMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deleteTransactionAndActivitiesMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deleteActivityMenuItem;
         private System.Windows.Forms.ToolTip toolTip;
-        public System.Windows.Forms.Button recordButton;
+        public System.Windows.Forms.Button PlayButton;
         public System.Windows.Forms.Button StopButton;
-        public System.Windows.Forms.Button PauseButton;
+        public System.Windows.Forms.Button RecordButton;
         public System.Windows.Forms.ToolStripMenuItem RecordMenuItem;
         public System.Windows.Forms.ToolStripMenuItem StopMenuItem;
         public System.Windows.Forms.ToolStripMenuItem PlayMenuItem;
@@ -100,19 +100,19 @@ namespace Recorder
         public System.Windows.Forms.Label HintLabel;
         private System.Windows.Forms.ToolStripSeparator menuSeparator5;
         private System.Windows.Forms.ToolStripMenuItem importMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem addActivityBelowMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportMenuItem;
         private System.Windows.Forms.ToolStripSeparator menuSeparator6;
-        private System.Windows.Forms.ToolStripMenuItem helpTopicsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem optionsMenuItem;
         private System.Windows.Forms.ToolStripMenuItem cutMenuItem;
         private System.Windows.Forms.ToolStripMenuItem copyMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem pasteMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem pasteSpecialMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem undoMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem nextStepMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem stepOverMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem toggleBreakpointMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem exportShortcutMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem duplicateMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pasteAboveMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pasteBelowMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem breakpointMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem addBreakpointMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem continueBreakpointMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem removeBreakpointMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem enableMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem disableMenuItem;
         private System.Windows.Forms.ToolStripSeparator menuSeparator7;
 
         public MainForm()
@@ -170,7 +170,7 @@ namespace Recorder
 
                 this.MaximizeBox = false;
 
-                this.ActiveControl = urlGroupBox;
+                this.ActiveControl = recordGroupBox;
 
                 urlPlaceholder = "Enter full URL beginning with HTTP/S and press Record to start"; 
 
@@ -187,13 +187,13 @@ namespace Recorder
                 // selection. They are enabled again elsewhere once there is something to act on.
                 StopButton.Enabled = false;
                 StopMenuItem.Enabled = false;
-                recordButton.Enabled = false;
+                PlayButton.Enabled = false;
 
                 PlayMenuItem.Enabled = false;
-                insertTransactionAboveMenuItem.Enabled = false;
-                clearMenuItem.Enabled = false;
-                addActivityAboveMenuItem.Enabled = false;
-                addActivityBelowMenuItem.Enabled = false;               
+                newRecordingMenuItem.Enabled = false;
+                saveMenuItem.Enabled = false;
+                saveAsMenuItem.Enabled = false;
+                exportMenuItem.Enabled = false;               
 
                 encodingName = "UTF-8";
 
@@ -251,13 +251,13 @@ namespace Recorder
                 // itself has to be wired separately.
                 cutMenuItem.ShortcutKeyDisplayString = "Ctrl+X";
                 copyMenuItem.ShortcutKeyDisplayString = "Ctrl+C";
-                pasteMenuItem.ShortcutKeyDisplayString = "Ctrl+V";
-                pasteSpecialMenuItem.ShortcutKeyDisplayString = "Ctrl+Shift+V";
-                nextStepMenuItem.ShortcutKeyDisplayString = "F7";
-                stepOverMenuItem.ShortcutKeyDisplayString = "F8";
-                toggleBreakpointMenuItem.ShortcutKeyDisplayString = "F9";
-                exportShortcutMenuItem.ShortcutKeyDisplayString = "Ctrl+E";
-                duplicateMenuItem.ShortcutKeyDisplayString = "Ctrl+D";
+                pasteAboveMenuItem.ShortcutKeyDisplayString = "Ctrl+V";
+                pasteBelowMenuItem.ShortcutKeyDisplayString = "Ctrl+Shift+V";
+                addBreakpointMenuItem.ShortcutKeyDisplayString = "F7";
+                continueBreakpointMenuItem.ShortcutKeyDisplayString = "F8";
+                removeBreakpointMenuItem.ShortcutKeyDisplayString = "F9";
+                enableMenuItem.ShortcutKeyDisplayString = "Ctrl+E";
+                disableMenuItem.ShortcutKeyDisplayString = "Ctrl+D";
             }
             catch (System.Exception ex)
             {
@@ -297,7 +297,7 @@ namespace Recorder
         /// </summary>
         private void OnRecordButtonClick(object sender, EventArgs e)
         {
-            lastClickedButtonName = PauseButton.Name;
+            lastClickedButtonName = RecordButton.Name;
 
             isRecordingStopRequested = false;
 
@@ -310,7 +310,7 @@ namespace Recorder
         /// Does the same as the Record button, but remembers the menu item as the last control
         /// used.
         /// </summary>
-        private void OnAddMenuItemClick(object sender, EventArgs e)
+        private void OnRecordMenuClick(object sender, EventArgs e)
         {
             lastClickedButtonName = RecordMenuItem.Name;
 

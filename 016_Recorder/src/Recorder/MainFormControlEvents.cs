@@ -566,36 +566,36 @@ namespace Recorder
                 // or playback is running.
                 if (!StopButton.Enabled)
                 {
-                    insertTransactionAboveMenuItem.Enabled = true;
-                    clearMenuItem.Enabled = true;
-                    addActivityAboveMenuItem.Enabled = true;
-                    addActivityBelowMenuItem.Enabled = true;
+                    newRecordingMenuItem.Enabled = true;
+                    saveMenuItem.Enabled = true;
+                    saveAsMenuItem.Enabled = true;
+                    exportMenuItem.Enabled = true;
                 }
                 else
                 {
-                    insertTransactionAboveMenuItem.Enabled = false;
-                    clearMenuItem.Enabled = false;
-                    addActivityAboveMenuItem.Enabled = false;
-                    addActivityBelowMenuItem.Enabled = false;
+                    newRecordingMenuItem.Enabled = false;
+                    saveMenuItem.Enabled = false;
+                    saveAsMenuItem.Enabled = false;
+                    exportMenuItem.Enabled = false;
                 }
             }
             else
             {
-                insertTransactionAboveMenuItem.Enabled = false;
-                clearMenuItem.Enabled = false;
-                addActivityAboveMenuItem.Enabled = false;
-                addActivityBelowMenuItem.Enabled = false;
+                newRecordingMenuItem.Enabled = false;
+                saveMenuItem.Enabled = false;
+                saveAsMenuItem.Enabled = false;
+                exportMenuItem.Enabled = false;
             }
 
             // Save and import need the session stopped, with pause or record available.
-            if (!StopButton.Enabled && (PauseButton.Enabled || recordButton.Enabled))
+            if (!StopButton.Enabled && (RecordButton.Enabled || PlayButton.Enabled))
             {
-                saveMenuItem.Enabled = true;
+                openMenuItem.Enabled = true;
                 importMenuItem.Enabled = true;
             }
             else
             {
-                saveMenuItem.Enabled = false;
+                openMenuItem.Enabled = false;
                 importMenuItem.Enabled = false;
             }
 

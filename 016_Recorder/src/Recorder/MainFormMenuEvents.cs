@@ -29,7 +29,7 @@ namespace Recorder
         private void mnuSettings_MouseEnter(object sender, EventArgs e)
         {
             // Settings can be changed while no recording or playback runs, as with save and import.
-            editMenuItem.Enabled = !StopButton.Enabled && (PauseButton.Enabled || recordButton.Enabled);
+            recorderSettingsMenuItem.Enabled = !StopButton.Enabled && (RecordButton.Enabled || PlayButton.Enabled);
         }
 
         private void mitRecorderSettings_Click(object sender, EventArgs e)
@@ -89,28 +89,28 @@ namespace Recorder
                 return;
             }
 
-            bool idle = !StopButton.Enabled && (PauseButton.Enabled || recordButton.Enabled);
+            bool idle = !StopButton.Enabled && (RecordButton.Enabled || PlayButton.Enabled);
             bool isTransaction = node.Tag is Transaction, isActivity = node.Tag is Activity;
             bool editable = IsEditableNode(node);
             // Below the AssertTitle activity is the first place a new item may go.
             bool belowAllowed = editable || (isActivity && node.Index == 1);
 
             // A new transaction splits the selected activity's transaction at that activity.
-            treeAddMenuItem.Enabled = idle && isActivity && editable;
-            treeEditMenuItem.Enabled = idle && isActivity && belowAllowed;
-            treeCopyMenuItem.Enabled = idle && (isTransaction || editable);
-            treePasteMenuItem.Enabled = idle && (isTransaction || belowAllowed);
-            treeDeleteMenuItem.Enabled = idle && isTransaction;
-            treeMoveMenuItem.Enabled = idle && isActivity && editable;
-            treeExpandMenuItem.Enabled = idle && isTransaction && editable;
-            treeCollapseMenuItem.Enabled = idle && isTransaction && editable;
-            treeRefreshMenuItem.Enabled = idle && isActivity && editable;
+            insertTransactionAboveMenuItem.Enabled = idle && isActivity && editable;
+            insertTransactionBelowMenuItem.Enabled = idle && isActivity && belowAllowed;
+            addActivityAboveMenuItem.Enabled = idle && (isTransaction || editable);
+            addActivityBelowMenuItem.Enabled = idle && (isTransaction || belowAllowed);
+            editTransactionMenuItem.Enabled = idle && isTransaction;
+            editActivityMenuItem.Enabled = idle && isActivity && editable;
+            deleteTransactionMenuItem.Enabled = idle && isTransaction && editable;
+            deleteTransactionAndActivitiesMenuItem.Enabled = idle && isTransaction && editable;
+            deleteActivityMenuItem.Enabled = idle && isActivity && editable;
             // Continue stays open while a playback waits at a breakpoint.
-            undoMenuItem.Enabled = isActivity;
-            nextStepMenuItem.Enabled = idle;
-            stepOverMenuItem.Enabled = isBreakpointWaiting;
-            toggleBreakpointMenuItem.Enabled = idle;
-            helpTopicsMenuItem.Enabled = idle;
+            breakpointMenuItem.Enabled = isActivity;
+            addBreakpointMenuItem.Enabled = idle;
+            continueBreakpointMenuItem.Enabled = isBreakpointWaiting;
+            removeBreakpointMenuItem.Enabled = idle;
+            optionsMenuItem.Enabled = idle;
         }
 
         private void ctxEditActivity_Click(object sender, EventArgs e)

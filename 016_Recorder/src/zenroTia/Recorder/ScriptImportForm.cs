@@ -664,7 +664,7 @@ namespace zenroTia.Recorder
                         parentForm.Invoke(new Action(delegate ()
                         {
                             parentForm.ResetState();
-                            parentForm.recordButton.Enabled = true;
+                            parentForm.PlayButton.Enabled = true;
                             parentForm.PlayMenuItem.Enabled = true;
                         }));
 
