@@ -230,30 +230,30 @@ namespace Recorder
                 if (lastClickedButtonName.Equals(PlayButton.Name) || lastClickedButtonName.Equals(PlayMenuItem.Name))
                 {
                     //Stop Work Thread.
-                    if (backgroundThread != null)
+                    if (playbackThread != null)
                     {
-                        if (backgroundThread.IsAlive)
+                        if (playbackThread.IsAlive)
                         {
-                            // isClosing is set before the interrupt so the playback loop, when it
+                            // isPlaybackStopRequested is set before the interrupt so the playback loop, when it
                             // wakes, sees the stop and skips its own end-state UI.
-                            isClosing = true;
+                            isPlaybackStopRequested = true;
                             try
                             {
-                                backgroundThread.Interrupt();
+                                playbackThread.Interrupt();
                             }
                             catch { }
 
                             // A second IsAlive check after the interrupt skips the join when the
                             // thread has already ended.
-                            if (backgroundThread != null)
+                            if (playbackThread != null)
                             {
-                                if (backgroundThread.IsAlive)
+                                if (playbackThread.IsAlive)
                                 {
                                     try
                                     {
                                         // The join is capped at 10 seconds; after that shutdown
                                         // goes on whether or not the thread has exited.
-                                        backgroundThread.Join(new TimeSpan(0, 0, 10));
+                                        playbackThread.Join(new TimeSpan(0, 0, 10));
                                     }
                                     catch { }
                                 }
@@ -330,11 +330,11 @@ namespace Recorder
             try
             {
                 lastClickedButtonName = PlayButton.Name;
-                isClosing = false;
-                // A fresh thread is made on each click. backgroundThread is the field StopRunning
+                isPlaybackStopRequested = false;
+                // A fresh thread is made on each click. playbackThread is the field StopRunning
                 // interrupts, so it must be assigned before Start.
-                backgroundThread = new Thread(new ThreadStart(PlayTransactions));
-                backgroundThread.Start();
+                playbackThread = new Thread(new ThreadStart(PlayTransactions));
+                playbackThread.Start();
             }
             catch { }
         }
@@ -344,9 +344,9 @@ namespace Recorder
             try
             {
                 lastClickedButtonName = PlayMenuItem.Name;
-                isClosing = false;
-                backgroundThread = new Thread(new ThreadStart(PlayTransactions));
-                backgroundThread.Start();
+                isPlaybackStopRequested = false;
+                playbackThread = new Thread(new ThreadStart(PlayTransactions));
+                playbackThread.Start();
             }
             catch { }
         }
@@ -426,7 +426,7 @@ namespace Recorder
                                                         Activity activity = (Activity)activityNode.Tag;
                                                         if (activity.IsEnabled)
                                                         {
-                                                            if (isClosing)
+                                                            if (isPlaybackStopRequested)
                                                                 break;
 
                                                             this.Invoke(new Action(() => transactionNode.BackColor = Color.Empty));
@@ -447,7 +447,7 @@ namespace Recorder
 
                                                             bool isSuccessActivity = ExecuteCommand(cmd, target, targetSelector, value);
 
-                                                            if (isClosing)
+                                                            if (isPlaybackStopRequested)
                                                                 break;
 
                                                             // This mask must match the one in
@@ -478,7 +478,7 @@ namespace Recorder
                                                     }
                                                 }
 
-                                                if (isClosing)
+                                                if (isPlaybackStopRequested)
                                                     break;
 
                                                 if (isError)
@@ -503,7 +503,7 @@ namespace Recorder
                             }
 
                             //  If error occured while replaying transaction;
-                            if (isClosing || isSuccess == false)
+                            if (isPlaybackStopRequested || isSuccess == false)
                                 break;
 
                             // The browser is closed and the pause taken only between runs; the
@@ -534,7 +534,7 @@ namespace Recorder
                 DialogResult result = MessageBox.Show("Playback Failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if (!isClosing)
+            if (!isPlaybackStopRequested)
             {
                 if (isSuccess)
                 {
@@ -566,9 +566,9 @@ namespace Recorder
                 {
                     if (isPlaying)
                     {
-                        // Playback stops through isClosing while recording stops through
+                        // Playback stops through isPlaybackStopRequested while recording stops through
                         // isRecordingStopRequested, so isPlaying selects which flag ends the wait.
-                        if (isClosing || isLoopBreakRequested)
+                        if (isPlaybackStopRequested || isLoopBreakRequested)
                         {
                             ready = true;
                         }

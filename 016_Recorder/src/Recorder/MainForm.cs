@@ -35,9 +35,9 @@ namespace Recorder
 
         private bool isRecordingStopRequested;
 
-        private Thread backgroundThread;
+        private Thread playbackThread;
 
-        private bool isClosing;
+        private bool isPlaybackStopRequested;
 
         private System.Text.Encoding encoding;
 
