@@ -192,7 +192,7 @@ namespace Recorder
             {
                 // Any failure during the prompt or the reset is reported to the user and
                 // swallowed, so the form stays open.
-                DialogResult result = MessageBox.Show("New recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("New recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
@@ -278,7 +278,7 @@ namespace Recorder
                         {
                             if (lScriptNameExceptExtension.Length > maxScriptNameLength)
                             {
-                                DialogResult result = MessageBox.Show("This script file name is too long. The script file name must be less than or equal to " + maxScriptNameLength + " characters.",
+                                MessageBox.Show("This script file name is too long. The script file name must be less than or equal to " + maxScriptNameLength + " characters.",
                                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 return;
                             }
@@ -289,12 +289,12 @@ namespace Recorder
                             // different message from a name with bad characters.
                             if (String.IsNullOrEmpty(lScriptNameExceptExtension))
                             {
-                                DialogResult result = MessageBox.Show("Please give valid file name and try again.",
+                                MessageBox.Show("Please give valid file name and try again.",
                                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             else
                             {
-                                DialogResult result = MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_) and hyphen(-) characters are allowed.",
+                                MessageBox.Show("Invalid characters in script file name. Only letters, digits, underscore(_) and hyphen(-) characters are allowed.",
                                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             return;
@@ -340,7 +340,7 @@ namespace Recorder
             {
                 // Exceptions from the dialog, the reader or the loader end up here. lResult is
                 // then false, so the failure status is shown after the message box.
-                DialogResult result = MessageBox.Show("File could not be opened. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("File could not be opened. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // Runs after every path that did not return early, including caught exceptions. A

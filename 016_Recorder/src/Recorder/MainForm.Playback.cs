@@ -158,7 +158,7 @@ namespace Recorder
                 {
                     if (isRecordSuccess)
                     {
-                        DialogResult result = MessageBox.Show("Start your recording now!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information,
+                        MessageBox.Show("Start your recording now!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information,
                                                                     MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
 
                         // Gives the user two seconds after closing the prompt before the listener
@@ -183,7 +183,7 @@ namespace Recorder
             catch (ThreadInterruptedException) { }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (!isRecordingStopRequested)
@@ -312,7 +312,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Stop Recording/Playback failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Stop Recording/Playback failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (stopRecord)
@@ -531,7 +531,7 @@ namespace Recorder
             catch (ThreadInterruptedException) { }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Playback Failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Playback Failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (!isPlaybackStopRequested)

@@ -38,7 +38,7 @@ namespace Recorder
                                 }
                                 else
                                 {
-                                    DialogResult result = MessageBox.Show("Enable operation is not allowed.",
+                                    MessageBox.Show("Enable operation is not allowed.",
                                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                             }
@@ -65,7 +65,7 @@ namespace Recorder
                                 }
                                 else
                                 {
-                                    DialogResult result = MessageBox.Show("Disable operation is not allowed.",
+                                    MessageBox.Show("Disable operation is not allowed.",
                                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                             }
@@ -94,7 +94,7 @@ namespace Recorder
                                 }
                                 else
                                 {
-                                    DialogResult result = MessageBox.Show("Cut operation is not allowed.",
+                                    MessageBox.Show("Cut operation is not allowed.",
                                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                             }
@@ -122,7 +122,7 @@ namespace Recorder
                                 }
                                 else
                                 {
-                                    DialogResult result = MessageBox.Show("Copy operation is not allowed.",
+                                    MessageBox.Show("Copy operation is not allowed.",
                                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                             }
@@ -172,7 +172,7 @@ namespace Recorder
                                         }
                                         else
                                         {
-                                            DialogResult result = MessageBox.Show("Paste below operation is not allowed.",
+                                            MessageBox.Show("Paste below operation is not allowed.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                     }
@@ -184,13 +184,13 @@ namespace Recorder
                                         if (rootNode.Tag is zenroTia.Data.Interface.Activity && ((zenroTia.Data.Interface.Activity)rootNode.Tag).IsEnabled &&
                                             (data.GetDataPresent(ClipboardFormats.CutTransactionFormat) || data.GetDataPresent(ClipboardFormats.CopyTransactionFormat)))
                                         {
-                                            DialogResult result = MessageBox.Show("Please select any transaction to paste it below.",
+                                            MessageBox.Show("Please select any transaction to paste it below.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                         else if (rootNode.Tag is zenroTia.Data.Interface.Transaction && ((zenroTia.Data.Interface.Transaction)rootNode.Tag).IsEnabled && 
                                             (data.GetDataPresent(ClipboardFormats.CutActivityFormat) || data.GetDataPresent(ClipboardFormats.CopyActivityFormat)))
                                         {
-                                            DialogResult result = MessageBox.Show("Please select any activity to paste it below.",
+                                            MessageBox.Show("Please select any activity to paste it below.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                     }
@@ -235,7 +235,7 @@ namespace Recorder
                                         }
                                         else
                                         {
-                                            DialogResult result = MessageBox.Show("Paste above operation is not allowed.",
+                                            MessageBox.Show("Paste above operation is not allowed.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                     }
@@ -244,13 +244,13 @@ namespace Recorder
                                         if (rootNode.Tag is zenroTia.Data.Interface.Activity && ((zenroTia.Data.Interface.Activity)rootNode.Tag).IsEnabled &&
                                             (data.GetDataPresent(ClipboardFormats.CutTransactionFormat) || data.GetDataPresent(ClipboardFormats.CopyTransactionFormat)))
                                         {
-                                            DialogResult result = MessageBox.Show("Please select any transaction to paste it above.",
+                                            MessageBox.Show("Please select any transaction to paste it above.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                         else if (rootNode.Tag is zenroTia.Data.Interface.Transaction && ((zenroTia.Data.Interface.Transaction)rootNode.Tag).IsEnabled &&
                                             (data.GetDataPresent(ClipboardFormats.CutActivityFormat) || data.GetDataPresent(ClipboardFormats.CopyActivityFormat)))
                                         {
-                                            DialogResult result = MessageBox.Show("Please select any activity to paste it above.",
+                                            MessageBox.Show("Please select any activity to paste it above.",
                                                 this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                         }
                                     }
@@ -288,7 +288,7 @@ namespace Recorder
             {
                 // A single handler covers every shortcut, so a failure in any branch shows an
                 // error box instead of escaping the key event.
-                DialogResult result = MessageBox.Show("Shortcut Error. " + ex.Message,
+                MessageBox.Show("Shortcut Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -315,13 +315,13 @@ namespace Recorder
                                 selectedNode.ImageKey = "BreakpointImg";
                                 selectedNode.SelectedImageKey = "BreakpointImg";
                                 ((zenroTia.Data.Interface.Activity)selectedNode.Tag).IsBrkpointEnabled = true;
-                                DialogResult result = MessageBox.Show("Breakpoint added successfully.", this.Text,
+                                MessageBox.Show("Breakpoint added successfully.", this.Text,
                                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             }
                         }
                         else
                         {
-                            DialogResult result = MessageBox.Show("Breakpoint is only allowed for activities.", this.Text,
+                            MessageBox.Show("Breakpoint is only allowed for activities.", this.Text,
                                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }
                     }
@@ -329,7 +329,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("AddBreakpoint Error. " + ex.Message,
+                MessageBox.Show("AddBreakpoint Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -358,7 +358,7 @@ namespace Recorder
                                         selectedNode.ImageKey = "ActivityImg";
                                         selectedNode.SelectedImageKey = "ActivityImg";
                                         ((zenroTia.Data.Interface.Activity)selectedNode.Tag).IsBrkpointEnabled = false;
-                                        DialogResult result = MessageBox.Show("Breakpoint removed successfully.", this.Text,
+                                        MessageBox.Show("Breakpoint removed successfully.", this.Text,
                                                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                     }
 
@@ -370,7 +370,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("RemoveBreakpoint Error. " + ex.Message,
+                MessageBox.Show("RemoveBreakpoint Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -392,7 +392,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("ContinueBreakpoint Error. " + ex.Message,
+                MessageBox.Show("ContinueBreakpoint Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -444,7 +444,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Enable Error. " + ex.Message,
+                MessageBox.Show("Enable Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -499,7 +499,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show("Disable Error. " + ex.Message,
+                MessageBox.Show("Disable Error. " + ex.Message,
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

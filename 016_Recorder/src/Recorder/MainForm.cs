@@ -261,7 +261,7 @@ namespace Recorder
             }
             catch (System.Exception ex)
             {
-                DialogResult result = MessageBox.Show("Initialize Form failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Initialize Form failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -387,7 +387,7 @@ namespace Recorder
                             // The ServiceNotification option shows this box on the active desktop
                             // even while the launched browser has focus. The listener does not
                             // start until the user dismisses it.
-                            DialogResult recordingPromptResult = MessageBox.Show("Start your recording now!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                            MessageBox.Show("Start your recording now!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                             
                             if(ListenerProbe.StartListener(eventListenerPort))
                             {
@@ -409,7 +409,7 @@ namespace Recorder
             }
             catch (System.Exception ex)
             {
-                DialogResult result = MessageBox.Show("Recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Recording failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             
             if (recordingStarted == true)

@@ -164,7 +164,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dr = MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (isSaved)
@@ -176,7 +176,7 @@ namespace Recorder
                 // then lets the form close without asking again.
                 hasUnsavedChanges = false;
 
-                DialogResult dr = MessageBox.Show("File saved successfully in " + lastSavePath + ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show("File saved successfully in " + lastSavePath + ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
@@ -220,7 +220,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dr = MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Unable to save file. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             if (isSaved)
@@ -230,7 +230,7 @@ namespace Recorder
                 HintLabel.Text = "Start monitoring after copying the file to the zenroTia agent.";
                 hasUnsavedChanges = false;
 
-                DialogResult dr = MessageBox.Show("File saved successfully in " + lastSavePath + ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show("File saved successfully in " + lastSavePath + ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
@@ -306,13 +306,13 @@ namespace Recorder
                                 }
                                 else
                                 {
-                                    DialogResult dr = MessageBox.Show("The file saving format is incorrect. Please save file as .xml format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show("The file saving format is incorrect. Please save file as .xml format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     ok_error_cancel = "error";
                                 }
                             }
                             else
                             {
-                                DialogResult dr = MessageBox.Show("The file saving format is incorrect. Please save file as .xml format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show("The file saving format is incorrect. Please save file as .xml format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 ok_error_cancel = "error";
                             }
                             break;
@@ -694,7 +694,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dr = MessageBox.Show("Insert Transaction Below Failed." + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Insert Transaction Below Failed." + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -792,7 +792,7 @@ namespace Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dr = MessageBox.Show("Edit Transaction failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Edit Transaction failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -62,7 +62,7 @@ namespace Recorder
                 // check the framework
                 if (!isValidFramework)
                 {
-                    DialogResult result = MessageBox.Show("Missing .NET framework. Please install .NET framework 4.0 or later, and try again.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Missing .NET framework. Please install .NET framework 4.0 or later, and try again.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
 
@@ -73,13 +73,13 @@ namespace Recorder
                     // error dialog is shown.
                     if (BrowserEnvironment.GetChromeVersion() < 81)
                     {
-                        DialogResult result = MessageBox.Show("Please upgrade the Chrome browser to v81 or above and try again!",caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Please upgrade the Chrome browser to v81 or above and try again!",caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                 }
                 else
                 {
-                    DialogResult result = MessageBox.Show("Chrome Browser Not Installed. Please Install latest chrome browser and try again!.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Chrome Browser Not Installed. Please Install latest chrome browser and try again!.", caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
                 return true;

@@ -55,7 +55,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("InitializeForm Error: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("InitializeForm Error: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -127,7 +127,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("SelectedIndexChanged Error: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("SelectedIndexChanged Error: " + ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -182,7 +182,7 @@ namespace zenroTia.Recorder
                             {
                                 if (string.IsNullOrEmpty(txtTarget.Text) || txtTarget.Text == "")
                                 {
-                                    DialogResult dlgResult = MessageBox.Show("The Target cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show("The Target cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     bool objTargetFocus = txtTarget.Focus();
                                     return;
                                 }
@@ -195,7 +195,7 @@ namespace zenroTia.Recorder
                             {
                                 if (string.IsNullOrEmpty(txtValue.Text) || txtValue.Text == "")
                                 {
-                                    DialogResult dlgResult = MessageBox.Show("The Value cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show("The Value cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     bool objValueFocus = txtValue.Focus();
                                     return;
                                 }
@@ -209,7 +209,7 @@ namespace zenroTia.Recorder
                     {
                         if (!InputValidator.IsNonNegative(txtTarget.Text))
                         {
-                            DialogResult dlgResult = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objValueFocus = txtTarget.Focus();
                             return;
                         }
@@ -219,7 +219,7 @@ namespace zenroTia.Recorder
                     {
                         if (!InputValidator.IsNonNegative(txtValue.Text))
                         {
-                            DialogResult dlgResult = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objValueFocus = txtValue.Focus();
                             return;
                         }
@@ -229,7 +229,7 @@ namespace zenroTia.Recorder
                     {
                         if (!(txtTarget.Text.ToLower().StartsWith("http://") || txtTarget.Text.ToLower().StartsWith("https://")))
                         {
-                            DialogResult dlgResult = MessageBox.Show("Enter a valid URL starting with HTTP/S.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Enter a valid URL starting with HTTP/S.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objTargetFocus = txtTarget.Focus();
                             return;
                         }
@@ -243,7 +243,7 @@ namespace zenroTia.Recorder
                             // key is reported first.
                             if (!zenroTia.Common.Utilities.TOTP.IsTotpSecretKey(txtTarget.Text))
                             {
-                                DialogResult dlgResult = MessageBox.Show("Invalid secret key.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show("Invalid secret key.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 bool objTargetFocus = txtTarget.Focus();
                                 return;
                             }
@@ -253,7 +253,7 @@ namespace zenroTia.Recorder
                         // wrapper.
                         if (!InputValidator.VariableNameValidation(txtValue.Text, false))
                         {
-                            DialogResult dlgResult = MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objValueFocus = txtValue.Focus();
                             return;
                         }
@@ -280,7 +280,7 @@ namespace zenroTia.Recorder
                         // true means the name must be wrapped, for example @{VAR_1}.
                         if (!InputValidator.VariableNameValidation(txtTarget.Text, true))
                         {
-                            DialogResult dlgResult = MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             bool objTargetFocus = txtTarget.Focus();
                             return;
                         }
@@ -302,7 +302,7 @@ namespace zenroTia.Recorder
                         TreeNode addedNode = TransactionTreeBuilder.InsertActivityNode(greatGrandParentNode, grandParentNode, activity, target, value, nodeRelativeInsertPosition, false);
                     }
 
-                    DialogResult result = MessageBox.Show("Activity added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show("Activity added successfully!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
 
                 // This point is also reached when no tree node was passed in, so the dialog closes
@@ -312,7 +312,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("Add Activity failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Add Activity failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -330,7 +330,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -343,7 +343,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -369,7 +369,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -391,7 +391,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception ex)
             {
-                DialogResult dialogResult = MessageBox.Show("Mouse Leave failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Mouse Leave failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -83,7 +83,7 @@ namespace zenroTia.Recorder {
 					txtValue.Text = _Value;
 				}
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("InitializeForm Error: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("InitializeForm Error: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace zenroTia.Recorder {
 					strEncrypted = String.Empty;
 				}
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("SelectedIndexChanged Error: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("SelectedIndexChanged Error: " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace zenroTia.Recorder {
 					// The placeholder item is listed among the activities, so it has to be
 					// rejected explicitly before the requirement lookup.
 					if(cmbActivity.Text.Equals(defaultActivity)) {
-						DialogResult dlg = MessageBox.Show("Select a valid activity and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show("Select a valid activity and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						cmbActivity.Focus();
 						return;
 					}
@@ -197,7 +197,7 @@ namespace zenroTia.Recorder {
 						if(!requirement.ToLower().Contains("target: not applicable")) {
 							if(!requirement.ToLower().Contains("target: optional")) {
 								if(String.IsNullOrEmpty(txtTarget.Text) || (txtTarget.Text == "")) {
-									DialogResult dlg = MessageBox.Show("The Target cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+									MessageBox.Show("The Target cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 									txtTarget.Focus();
 									return;
 								}
@@ -207,7 +207,7 @@ namespace zenroTia.Recorder {
 						if(!requirement.ToLower().Contains("value: not applicable")) {
 							if(!requirement.ToLower().Contains("value: optional")) {
 								if(String.IsNullOrEmpty(txtValue.Text) || (txtValue.Text == "")) {
-									DialogResult dlg = MessageBox.Show("The Value cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+									MessageBox.Show("The Value cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 									txtValue.Focus();
 									return;
 								}
@@ -218,7 +218,7 @@ namespace zenroTia.Recorder {
 					// Pause
 					if(cmbActivity.Text == Common.Config.Commands.Pause) {
 						if(!InputValidator.IsNonNegative(txtTarget.Text)) {
-							DialogResult dlg = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtTarget.Focus();
 							return;
 						}
@@ -228,7 +228,7 @@ namespace zenroTia.Recorder {
 					if(cmbActivity.Text == Common.Config.Commands.WaitForElementPresent || 
 						cmbActivity.Text == Common.Config.Commands.WaitForElementNotPresent) {
 						if(!InputValidator.IsNonNegative(txtValue.Text)) {
-							DialogResult dlg = MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtValue.Focus();
 							return;
 						}
@@ -237,7 +237,7 @@ namespace zenroTia.Recorder {
 					// Go-To-URL
 					if(cmbActivity.Text == Common.Config.Commands.GoToUrl) {
 						if(!txtTarget.Text.ToLower().StartsWith("http://") && !txtTarget.Text.ToLower().StartsWith("https://")) {
-							DialogResult dlg = MessageBox.Show("Enter a valid URL starting with HTTP/S.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show("Enter a valid URL starting with HTTP/S.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtTarget.Focus();
 							return;
 						}
@@ -250,14 +250,14 @@ namespace zenroTia.Recorder {
 						// value holds the variable name that receives the generated code.
 						if(cmbActivity.Text == Common.Config.Commands.StoreTotpMFAToken) {
 							if(!Common.Utilities.TOTP.IsTotpSecretKey(txtTarget.Text)) {
-								DialogResult dlg = MessageBox.Show("Invalid secret key.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+								MessageBox.Show("Invalid secret key.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 								txtTarget.Focus();
 								return;
 							}
 						}
 
 						if(!InputValidator.VariableNameValidation(txtValue.Text, false)) {
-							DialogResult dlg = MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtValue.Focus();
 							return;
 						}
@@ -278,7 +278,7 @@ namespace zenroTia.Recorder {
 						// The true flag requires the @{NAME} wrapper, unlike the bare variable
 						// names accepted when storing.
 						if(!InputValidator.VariableNameValidation(txtTarget.Text, true)) {
-							DialogResult dr = MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							txtTarget.Focus();
 							return;
 						}
@@ -295,7 +295,7 @@ namespace zenroTia.Recorder {
 				this.Close();
 				this.Dispose();
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("Update Activity failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("Update Activity failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -311,7 +311,7 @@ namespace zenroTia.Recorder {
 				txtValue.Enabled = true;
 				txtValue.Text = String.Empty;
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace zenroTia.Recorder {
 				this.Close();
 				this.Dispose();
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -339,7 +339,7 @@ namespace zenroTia.Recorder {
 					SendKeysToolTip.Show();
 				}
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -355,7 +355,7 @@ namespace zenroTia.Recorder {
 					}
 				}
 			} catch(Exception ex) {
-				DialogResult dlg = MessageBox.Show("Mouse Leave failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show("Mouse Leave failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 

@@ -94,7 +94,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Initialize Form failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Initialize Form failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -156,7 +156,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Form Auto-fill failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Form Auto-fill failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -223,7 +223,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Load Registry Values failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Load Registry Values failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -295,7 +295,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Load SetupIni failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Load SetupIni failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -322,7 +322,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Reset failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Reset failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -368,7 +368,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Cancel failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Cancel failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -394,7 +394,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Export failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Export failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -430,7 +430,7 @@ namespace zenroTia.Recorder
                     }
                     else
                     {
-                        DialogResult diaRes = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
@@ -438,7 +438,7 @@ namespace zenroTia.Recorder
                     // shows.
                     if (!InputValidator.IsValidUserName(this.txtUser.Text.Trim()))
                     {
-                        DialogResult diaRes = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         this.ActiveControl = this.txtUser;
                         return;
                     }
@@ -453,7 +453,7 @@ namespace zenroTia.Recorder
                         }
                         else
                         {
-                            DialogResult diaRes = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         }
 
@@ -465,7 +465,7 @@ namespace zenroTia.Recorder
                             }
                             else
                             {
-                                DialogResult diaRes = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 return;
                             }
                         }
@@ -494,7 +494,7 @@ namespace zenroTia.Recorder
                     //try converting the specified port to integer. 
                     if (!InputValidator.ValidPort(this.txtPort.Text.Trim()))
                     {
-                        DialogResult diaRes = MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Please enter valid port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         this.ActiveControl = this.txtPort;
                         return;
                     }
@@ -506,7 +506,7 @@ namespace zenroTia.Recorder
                         // its default of 80 and is not read.
                         if (!InputValidator.ValidPort(this.txtProxyPort.Text.Trim()))
                         {
-                            DialogResult diaRes = MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Please enter valid proxy port number, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             this.ActiveControl = this.txtProxyPort;
                             return;
                         }
@@ -562,7 +562,7 @@ namespace zenroTia.Recorder
                     // other text is either a known reply or an error message to show.
                     if (string.IsNullOrEmpty(result))
                     {
-                        DialogResult res = MessageBox.Show("Script exported successfully.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show("Script exported successfully.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                         // Save credentials
                         if (cbRememberMe.Checked)
@@ -583,22 +583,22 @@ namespace zenroTia.Recorder
                     }
                     else if (result.ToLower().Contains("user cannot perform the administration activities") || result.ToLower().Contains("user does not have privilege to do this administration activity"))
                     {
-                        DialogResult diaRes = MessageBox.Show("User does not have privilege to do this administration activity.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("User does not have privilege to do this administration activity.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     else
                     {
-                        DialogResult diaRes = MessageBox.Show(result, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(result, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
                 else
                 {
-                    DialogResult res = MessageBox.Show("Script XML parsing Error.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Script XML parsing Error.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Export Script failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Export Script failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -708,7 +708,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Mouse Enter failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Mouse Enter failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -739,7 +739,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("BgWorker DoWork failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("BgWorker DoWork failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -775,7 +775,7 @@ namespace zenroTia.Recorder
                     string result = this.lblStatus.Text;
                     if (!string.IsNullOrEmpty(result))
                     {
-                        DialogResult diaRes = MessageBox.Show(result, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(result, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     // Cancelling the close covers the Cancel button, the title bar close button
                     // and the Close call made after export.
@@ -784,7 +784,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("Script Export Form Closing failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Script Export Form Closing failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -812,7 +812,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("ProxySettings failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ProxySettings failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -891,7 +891,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("SaveCredential failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("SaveCredential failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -915,7 +915,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("DeleteCredentials failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("DeleteCredentials failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -942,7 +942,7 @@ namespace zenroTia.Recorder
             }
             catch (Exception pException)
             {
-                DialogResult diaRes = MessageBox.Show("ProxyUserAuthentication failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ProxyUserAuthentication failed. " + pException.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion Events

@@ -151,7 +151,7 @@ namespace zenroTia.Recorder
 
                 Application.DoEvents();
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Initialize Form failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Initialize Form failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -205,7 +205,7 @@ namespace zenroTia.Recorder
 
                 this.Invoke(new MethodInvoker(OnLoaded));
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Form Auto-fill failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Form Auto-fill failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -262,7 +262,7 @@ namespace zenroTia.Recorder
                     }
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Load Registry Values failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Load Registry Values failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -330,7 +330,7 @@ namespace zenroTia.Recorder
                     }
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Load SetupIni failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Load SetupIni failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -354,7 +354,7 @@ namespace zenroTia.Recorder
                 helpTip.ToolTipTitle = "Script Name";
                 helpTip.SetToolTip(btnHelp, "Select the script to import from the zenroTia Manager.");
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Mouse Enter failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -377,7 +377,7 @@ namespace zenroTia.Recorder
                     grpProxySettings.Enabled = false;
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("ProxySettings failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ProxySettings failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -390,7 +390,7 @@ namespace zenroTia.Recorder
                     grpProxyUserAuthentication.Enabled = false;
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("ProxyUserAuthentication failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ProxyUserAuthentication failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -416,7 +416,7 @@ namespace zenroTia.Recorder
                     worker.RunWorkerAsync(argType); //Control is passed to Worker_DoWork()
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Import failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Import failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -446,13 +446,13 @@ namespace zenroTia.Recorder
                     if(string.IsNullOrEmpty(txtIP.Text) ||
                         string.IsNullOrEmpty(txtPort.Text) ||
                         string.IsNullOrEmpty(txtUser.Text) || string.IsNullOrEmpty(txtPwd.Text)) {
-                        DialogResult dialogResult = MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Please enter valid information in all the fields, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
 
                     //validate username
                     if(!InputValidator.IsValidUserName(txtUser.Text.Trim())) {
-                        DialogResult dialogResult = MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Invalid characters in user name. These characters colon(:), asterisk(*), question mark(?), pipe(|), angle brackets(<>), double quotes(\"), hat(^), tilde(~), parenthesis(), comma(,) and semi-colon(;) are not allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         this.ActiveControl = txtUser;
                         return;
                     }
@@ -462,12 +462,12 @@ namespace zenroTia.Recorder
                     //validate proxy
                     if(cbProxySettings.Checked) {
                         if(string.IsNullOrEmpty(txtProxyIp.Text) || string.IsNullOrEmpty(txtProxyPort.Text)) {
-                            DialogResult dialogResult = MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Please enter proxy details, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         } else {
                             if(cbProxyUserAuthentication.Checked) {
                                 if(string.IsNullOrEmpty(txtProxyUser.Text) || string.IsNullOrEmpty(txtProxyPwd.Text)) {
-                                    DialogResult dialogResult = MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show("Please enter proxy credentials, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     return;
                                 }
                             }
@@ -560,19 +560,19 @@ namespace zenroTia.Recorder
                             }
                         }));
                     } else {
-                        DialogResult dialogResult = MessageBox.Show("Script(s) not available for this user.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Script(s) not available for this user.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 } else {
                     // The server's privilege errors are matched by lowercase substring and shown
                     // as one fixed message. All other errors are shown as the server's text.
                     if(argError.ToLower().Contains("user cannot perform the administration activities") || argError.ToLower().Contains("user does not have privilege to do this administration activity")) {
-                        DialogResult dialogResult = MessageBox.Show("User does not have privilege to do this administration activity.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("User does not have privilege to do this administration activity.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     } else {
-                        DialogResult dialogResult = MessageBox.Show(argError, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(argError, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("ConnectToeGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("ConnectToeGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 //Enable the controls
                 this.Invoke(new MethodInvoker(Imported));
@@ -606,7 +606,7 @@ namespace zenroTia.Recorder
                 {
                     // The placeholder means no script was chosen, so no request is made.
                     if(cmbScriptName.Text.Equals(defaultScriptName)) {
-                        DialogResult dialogResult = MessageBox.Show("Please select a valid script, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Please select a valid script, and try again.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         bool focus = cmbScriptName.Focus();
                         return;
                     }
@@ -688,16 +688,16 @@ namespace zenroTia.Recorder
                                 parentForm.HintLabel.Text = "Resume recording or start playback.";
                             }));
                         } else {
-                            DialogResult dialogResult = MessageBox.Show("Script file could not be imported due to invalid format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Script file could not be imported due to invalid format.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     } else {
-                        DialogResult dialogResult = MessageBox.Show("Invalid Xml File.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("Invalid Xml File.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 } else {
-                    DialogResult dialogResult = MessageBox.Show(argError, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(argError, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Import Script From eGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Import Script From eGManager failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             } finally {
                 //Enable the controls, close the form once the script is loaded
                 this.Invoke(new MethodInvoker(delegate ()
@@ -783,7 +783,7 @@ namespace zenroTia.Recorder
                     rkSubKey.Close();
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("SaveCredential failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("SaveCredential failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -806,7 +806,7 @@ namespace zenroTia.Recorder
                     rk.Close();
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("DeleteCredentials failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("DeleteCredentials failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -824,7 +824,7 @@ namespace zenroTia.Recorder
 
                 ResetScriptCombobox(); //clear the script name combobox
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("SwitchButtonText failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("SwitchButtonText failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -921,7 +921,7 @@ namespace zenroTia.Recorder
                     ImportScriptFileFromManager();
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("BgWorker DoWork failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("BgWorker DoWork failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -964,7 +964,7 @@ namespace zenroTia.Recorder
 
                 ResetScriptCombobox(); //clear the script name combobox
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Reset failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1017,7 +1017,7 @@ namespace zenroTia.Recorder
                 Close();
                 this.Dispose();
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Cancel failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace zenroTia.Recorder
                     string statusBarMessage = lblStatus.Text;
 
                     if(!string.IsNullOrEmpty(statusBarMessage)) {
-                        DialogResult dialogResult = MessageBox.Show(statusBarMessage, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(statusBarMessage, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
                     // The close is cancelled even when the status text is empty and no message was
@@ -1043,7 +1043,7 @@ namespace zenroTia.Recorder
                     e.Cancel = true;
                 }
             } catch(Exception ex) {
-                DialogResult dialogResult = MessageBox.Show("Script Import Form Closing failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Script Import Form Closing failed. " + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

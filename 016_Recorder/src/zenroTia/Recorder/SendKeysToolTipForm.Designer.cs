@@ -133,7 +133,7 @@ namespace zenroTia.Recorder
       }
       catch (Exception exception)
       {
-        DialogResult result = MessageBox.Show("Timer Event failed. " + exception.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        MessageBox.Show("Timer Event failed. " + exception.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

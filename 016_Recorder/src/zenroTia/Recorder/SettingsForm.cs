@@ -181,13 +181,13 @@ namespace zenroTia.Recorder
                 bool result = this.logDataAccess.SaveXMLFile(this.configFile);
                 if (!result)
                 {
-                    DialogResult dlgError = MessageBox.Show("The log level could not be saved to " + this.configFile + ".",
+                    MessageBox.Show("The log level could not be saved to " + this.configFile + ".",
                         this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 
                 // Display success message to the user
-                DialogResult dlgResult = MessageBox.Show("Settings are updated successfully!", 
+                MessageBox.Show("Settings are updated successfully!", 
                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                 // The form disposes itself after closing. The caller must not reuse this instance
@@ -199,7 +199,7 @@ namespace zenroTia.Recorder
             {
                 // Any other failure in reading, applying or saving ends up here. MainForm values
                 // that were already assigned before the failure are not rolled back.
-                DialogResult dlgResult = MessageBox.Show("Error in updating recorder settings. " + ex.Message,
+                MessageBox.Show("Error in updating recorder settings. " + ex.Message,
                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -232,7 +232,7 @@ namespace zenroTia.Recorder
                     }
                     else
                     {
-                        DialogResult result = MessageBox.Show("Minimum number of playback count is " + AppSettings.DefaultPlaybackCount +
+                        MessageBox.Show("Minimum number of playback count is " + AppSettings.DefaultPlaybackCount +
                         ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         this.txtPlaybackCount.Focus();
                     }
@@ -257,7 +257,7 @@ namespace zenroTia.Recorder
                     {
                         this.txtPlaybackInterval.Focus();
                     }
-                    DialogResult result = MessageBox.Show("Enter a valid and non-negative number.",
+                    MessageBox.Show("Enter a valid and non-negative number.",
                     this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
@@ -281,7 +281,7 @@ namespace zenroTia.Recorder
                 {
                     this.txtPlaybackInterval.Focus();
                 }
-                DialogResult result = MessageBox.Show("Fields cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Fields cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return dataIsValid;
