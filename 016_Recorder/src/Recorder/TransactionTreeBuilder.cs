@@ -44,7 +44,7 @@ namespace Recorder
                         rootNode.ImageKey = "RootImg";
                         rootNode.SelectedImageKey = "RootImg";
 
-                        int rootIndex = tvxTransactions.Nodes.Add(rootNode);
+                        tvxTransactions.Nodes.Add(rootNode);
                         tvxTransactions.Update();
                         // Any tree change sets this flag. Every add, edit and delete below does
                         // the same.
@@ -509,7 +509,7 @@ namespace Recorder
                             // transaction is not removed.
                             foreach (TreeNode activityNode in transactionNode.Nodes)
                             {
-                                int addNewActivity = transactionNode.PrevNode.Nodes.Add((TreeNode)activityNode.Clone());
+                                transactionNode.PrevNode.Nodes.Add((TreeNode)activityNode.Clone());
                                 activityNode.Expand();
                             }
                         }

@@ -164,7 +164,7 @@ namespace zenroTia.Recorder
                     if (cmbActivity.Text.Equals(hideActivityName))
                     {
                         MessageBox.Show("Select a valid activity and try again!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        bool objActivityFocus = cmbActivity.Focus();
+                        cmbActivity.Focus();
                         return;
                     }
 
@@ -183,7 +183,7 @@ namespace zenroTia.Recorder
                                 if (string.IsNullOrEmpty(txtTarget.Text) || txtTarget.Text == "")
                                 {
                                     MessageBox.Show("The Target cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                    bool objTargetFocus = txtTarget.Focus();
+                                    txtTarget.Focus();
                                     return;
                                 }
                             }
@@ -196,7 +196,7 @@ namespace zenroTia.Recorder
                                 if (string.IsNullOrEmpty(txtValue.Text) || txtValue.Text == "")
                                 {
                                     MessageBox.Show("The Value cannot be empty!", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                    bool objValueFocus = txtValue.Focus();
+                                    txtValue.Focus();
                                     return;
                                 }
                             }
@@ -210,7 +210,7 @@ namespace zenroTia.Recorder
                         if (!InputValidator.IsNonNegative(txtTarget.Text))
                         {
                             MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            bool objValueFocus = txtTarget.Focus();
+                            txtTarget.Focus();
                             return;
                         }
                     }
@@ -220,7 +220,7 @@ namespace zenroTia.Recorder
                         if (!InputValidator.IsNonNegative(txtValue.Text))
                         {
                             MessageBox.Show("Enter a valid and non-negative number.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            bool objValueFocus = txtValue.Focus();
+                            txtValue.Focus();
                             return;
                         }
                     }
@@ -230,7 +230,7 @@ namespace zenroTia.Recorder
                         if (!(txtTarget.Text.ToLower().StartsWith("http://") || txtTarget.Text.ToLower().StartsWith("https://")))
                         {
                             MessageBox.Show("Enter a valid URL starting with HTTP/S.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            bool objTargetFocus = txtTarget.Focus();
+                            txtTarget.Focus();
                             return;
                         }
                     }
@@ -244,7 +244,7 @@ namespace zenroTia.Recorder
                             if (!zenroTia.Common.Utilities.TOTP.IsTotpSecretKey(txtTarget.Text))
                             {
                                 MessageBox.Show("Invalid secret key.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                bool objTargetFocus = txtTarget.Focus();
+                                txtTarget.Focus();
                                 return;
                             }
                         }
@@ -254,7 +254,7 @@ namespace zenroTia.Recorder
                         if (!InputValidator.VariableNameValidation(txtValue.Text, false))
                         {
                             MessageBox.Show("Invalid characters in variable name. Only uppercase letters, digits and underscore (_) characters are allowed.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            bool objValueFocus = txtValue.Focus();
+                            txtValue.Focus();
                             return;
                         }
 
@@ -269,7 +269,7 @@ namespace zenroTia.Recorder
                             // confirms it. Answering No returns focus to Value and adds nothing.
                             if (MessageBox.Show("This variable name has been already declared. Do you want to use it again?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.No)
                             {
-                                bool objValueFocus = txtValue.Focus();
+                                txtValue.Focus();
                                 return;
                             }
                         }
@@ -281,7 +281,7 @@ namespace zenroTia.Recorder
                         if (!InputValidator.VariableNameValidation(txtTarget.Text, true))
                         {
                             MessageBox.Show("Invalid variable name.\nThe variable name must be enclosed with '@{' and '}' like @{VariableName}.\nThe variable name must contain only uppercase, digits, underscore(_) characters. eg., @{VAR_1}.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            bool objTargetFocus = txtTarget.Focus();
+                            txtTarget.Focus();
                             return;
                         }
                     }
